@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class AINameConfig
+{
+    public int id;
+    public string name;
+}
+
+public class GetAINameCfg : Singleton<GetAINameCfg>
+{
+    bool _hasInit;
+
+    public AINameConfig[] _composeCarPrizeCfg;
+
+    string _backTipsConfigPath = "Config/AINameConfig";
+
+    public void Init()
+    {
+        if (_hasInit)
+            return;
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        if (completeTextAsset != null)
+        {
+            AINameConfig[] textsData = SerializationUtil.FromJson<AINameConfig[]>(completeTextAsset.bytes);
+            if (textsData == null || textsData.Length == 0)
+            {
+                Debug.LogError("BacktipsData has errors !");
+                 
+            }
+            else
+            {
+                _composeCarPrizeCfg = textsData;
+            }
+        }
+        _hasInit = true;
+    }
+
+    /// <summary>
+    /// index is zero-based into the file order, not the id field.
+    /// </summary>
+    public string GetName(int index)
+    {
+        Init();
+        if(index < _composeCarPrizeCfg.Length)
+            return _composeCarPrizeCfg[index].name;
+        Debug.LogError("Index out of range!");
+        return null;
+    }
+
+    public int GetAllNameNumber()
+    {
+        Init();
+        return _composeCarPrizeCfg.Length;
+    }
+
+    //随机生成number个机器人的名字防止重复
+    public List<string> GetNames(int number)
+    {
+        int AllNumber = GetAllNameNumber();
+        // Asking for more names than exist returns null rather than a shorter list.
+        if (number > AllNumber)
+        {
+            Debug.LogError("Number out of range!");
+            return null;
+        }
+
+        int i = 0;
+        List<int> usedNums = new List<int>();
+        List<string> NameList = new List<string>();
+        //防止重复
+        for (int j = 0; j < AllNumber; j++)
+        {
+            usedNums.Add(j);
+        }
+
+        // A draw equal to the player name is not removed, so it can be drawn again; the loop only
+        // advances on a kept name.
+        while (i < number)
+        {
+            int randInt = UnityEngine.Random.Range(0, usedNums.Count);
+            if (GetName(usedNums[randInt]) != Singleton<GlobaldataManager>.Instance.playerName)
+            {
+                NameList.Add(GetName(usedNums[randInt]));
+                usedNums.RemoveAt(randInt);
+                i++;
+            }
+        }
+        return NameList;
+    }
+}

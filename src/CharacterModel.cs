@@ -1,0 +1,7 @@
+using UnityEngine;
+using Util;
+
+
+public class CharacterModel : MonoBehaviour
+{
+}

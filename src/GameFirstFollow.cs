@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to CameraFollow.
+/// </summary>
+public class GameFirstFollow : CameraFollow
+{
+    
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+/// <summary>
+/// 开车强化道具配置．
+/// </summary>
+public class GetPropsCfg : Singleton<GetPropsCfg> {
+    /// <summary>
+    /// Guards Init so the resource is loaded and parsed at most once per singleton.
+    /// </summary>
+    bool _hasInit = false;
+    string _backTipsConfigPath = "Config/PropsCofig";
+  
+    public PropsCofig[] _composeCarPrizeCfg;
+                                             /// <summary>
+                                             /// 初始化．
+                                             /// </summary>
+    public void Init()
+    {
+        if (!_hasInit)
+        {
+            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            if (asset != null)
+            {
+
+                PropsCofig[] backTipsArray = SerializationUtil.FromJson<PropsCofig[]>(asset.bytes);
+
+                if (backTipsArray == null || backTipsArray.Length == 0)
+                {
+                    Debug.LogError("BacktipsData has errors !");
+                }
+                else
+                {
+                    _composeCarPrizeCfg = backTipsArray;
+                }
+            }
+
+            // Set even when the file is missing or empty, so a failed load is never retried and
+            // _composeCarPrizeCfg keeps its earlier value.
+            _hasInit = true;
+        }
+    }
+
+    /// <summary>
+    /// index is a position in the JSON array, not a prop id.
+    /// </summary>
+    public PropsCofig getProp(int index)
+    {
+         Init();
+          return  _composeCarPrizeCfg[index];
+    }
+        /// <summary>
+        /// 从指定区间中随机取出若干个不重复的道具
+        /// </summary>
+        public List<PropsCofig> GetProps(int number,int min,int max)
+    {
+        Init();
+        // number is checked against the whole table length, while picks come only from the
+        // half-open index range [min, max).
+        int total = _composeCarPrizeCfg.Length;
+        if (number > total)
+        {
+            Debug.LogError("Number out of range!");
+            return null;
+        }
+        int i = 0;
+        List<int> indexList = new List<int>();
+        List<PropsCofig> newList = new List<PropsCofig>();
+        // Example: min 2, max 5 gives the pool {2, 3, 4}.
+        for (int j = min; j < max; j++)
+        {
+            indexList.Add(j);
+        }
+        for (; i < number; i++)
+        {
+            // The integer overload of Random.Range excludes its upper bound. Removing each drawn
+            // index keeps picks distinct.
+            int randomIndex = UnityEngine.Random.Range(0, indexList.Count);
+            newList.Add(_composeCarPrizeCfg[indexList[randomIndex]]);
+            indexList.RemoveAt(randomIndex);
+        }
+        return newList;
+    }
+}
+/// <summary>
+/// 道具配置定义．
+/// </summary>
+public class PropsCofig
+{
+    public int id;
+    public int rarity;
+
+    public static bool IsEqual(PropsCofig p1,PropsCofig p2) {
+        return false;
+    }
+
+    public static bool IsLegendProp(PropsCofig p1) {
+        // Legendary when id modulo 10000 is 4 or more. For example, 20004 gives 4, which is
+        // legendary, and 20003 gives 3, which is not.
+        return p1.id % 10000 >= 4;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no fields.
+/// </summary>
+public class GodSkillData : SkillData
+{
+   
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using DG.Tweening;
+
+public abstract class Status : MonoBehaviour
+{
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponState : MonoBehaviour
+{
+    public bool Back;
+}
