@@ -1,5 +1,4 @@
 using DG.Tweening;
-using NewHrefDataAccessSystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using NewHrefDataAccessSystem;
 
 /// <summary>
 /// Stamina shop: 100 diamonds for 100 stamina, or 5 stamina per rewarded ad, up to 10 ads a day.

@@ -3,7 +3,7 @@ using UnityEngine;
 public abstract class CarComponent
 {
     public int PartID;
-    public GivenSkill PartSkill;
+    public Skill PartSkill;
     public int Rarity;
     public int PartStar;
     public GameObject[] PartModel;   //承载组件的模型

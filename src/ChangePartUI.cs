@@ -1,9 +1,7 @@
-using Developers.CarAssembly;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Developers.Animation;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -126,7 +126,7 @@ public class CharacterBuff : MonoBehaviour
             {
                 _CharacterStatus.Hp = _CharacterStatus.MaxHp;
             }
-            _CharacterStatus.SetHpUI(_CharacterStatus.Hp, showEffect: true, hp);
+            _CharacterStatus.SetHpUI(_CharacterStatus.Hp, anim: true, hp);
             MonoSingleton_OnlyGM<EffectManager>.instance.CreateJiaXueEffect(base.transform.position, base.transform.rotation);
             if (showTips)
             {
@@ -137,7 +137,7 @@ public class CharacterBuff : MonoBehaviour
         {
             int attack = _CharacterStatus.Attack;
             _CharacterStatus.Attack += (int)((float)_CharacterStatus.DefaultAttack * 0.1f);
-            _CharacterStatus.SetAttack(_CharacterStatus.Attack, showEffect: true, attack);
+            _CharacterStatus.SetAttack(_CharacterStatus.Attack, anim: true, attack);
             if (showTips)
             {
                 _CharacterStatus.CreateBuffTips(BuffType.Attack);

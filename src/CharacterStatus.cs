@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UI;
 using AI.FSM;
 using System.Collections.Generic;
 
@@ -483,7 +482,7 @@ public class CharacterStatus : MonoBehaviour
     /// 受伤变红时的显示
     /// </summary>
     /// <param name="show"></param>
-    public void ShowDamageEffect(bool show)
+    public void ShowDamageEffect(bool show = true)
     {
         // The effect object is turned off before it is turned on again, so a new hit restarts it
         // while it is already showing.
@@ -793,7 +792,7 @@ public class CharacterStatus : MonoBehaviour
     /// 失去操控效果
     /// </summary>
     /// <param name="show"></param>
-    public void PlayLostControll(bool show)
+    public void PlayLostControll(bool show = true)
     {
         ChBuff.LostControllDebuff.SetActive(show);
         animator.SetBool("zhuan", show);
@@ -802,7 +801,7 @@ public class CharacterStatus : MonoBehaviour
     /// 减速Debuff
     /// </summary>
     /// <param name="show"></param>
-    public void SpeedDownEffect(bool show)
+    public void SpeedDownEffect(bool show = true)
     {
         if (chBuilder.BodyPartID == 10004)
         {
@@ -1222,7 +1221,7 @@ public class CharacterStatus : MonoBehaviour
             CreateParts(killer);
             MonoSingleton_OnlyGM<EnemyManager>.Instance.ToTalLeft--;
             MonoSingleton_OnlyGM<Global>.instance.DieTime++;
-            MonoSingleton_OnlyGM<AudioManager>.instance.PlayDie();
+            SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.Die);
             Die();
             CleanMySelf(true);
             StopFSM();

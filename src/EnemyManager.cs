@@ -5,7 +5,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TDTank;
 public delegate void EnemyCDEvent();
 public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
 {

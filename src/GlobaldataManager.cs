@@ -9,7 +9,9 @@ public enum GameMode
     JetEngine,
     //默认模式
     DefaultMode,
-    Steering
+    Steering,
+    //无尽模式
+    wujin
 }
 /// <summary>
 /// Central store for player progress and settings. Most properties read and write PlayerPrefs

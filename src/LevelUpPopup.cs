@@ -1,7 +1,4 @@
-using Config;
 using DG.Tweening;
-using Renmeza.Scripts.UI;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Util;

@@ -127,7 +127,7 @@ public class MainManager : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void ShowPlayer(bool b)
+    public void ShowPlayer(bool b = true)
     {
         player.gameObject.SetActive(b);
         if (b)

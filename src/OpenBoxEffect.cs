@@ -257,7 +257,7 @@ public class OpenBoxEffect : MonoBehaviour {
   /// Unschedule keeps a pending auto-hide from firing after a manual close.
   /// </summary>
   public void Hide() {
-    if (Singleton<GlobaldataManager>.Instance.isFirstOpenMain || GuideManager.Instance.curStep == GuideStep.BuyBox) {
+    if (Singleton<GlobaldataManager>.Instance.isFirstOpenMain || GuideManager.Instance.curStep == Step.mainStep_1) {
       GuideManager.Instance.ShowMainGuide_2();
     }
 

@@ -56,7 +56,7 @@ public class PartChooseUI:MonoBehaviour {
         }
         return false;
     }
-    public void ReLoadItem(int id) {
+    public void ReLoadItem(int id = -1) {
         for(int i = 0; i < UnLockItems.Count; i++) {
             if(UnLockItems[i].ID == id) {
                 UnLockItems[i].Reload();

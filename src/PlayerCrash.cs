@@ -80,7 +80,7 @@ public class PlayerCrash : CharacterCrash
                     else
                     {
                         MonoSingleton_OnlyGM<Global>.instance.DieTime++;
-                        MonoSingleton_OnlyGM<AudioManager>.instance.PlayDie();
+                        SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.Die);
                         _CharacterStatus.Die();
                         _CharacterStatus.CleanMySelf(true);
                         MonoSingleton_OnlyGM<Global>.instance.SetCarNum();
@@ -197,7 +197,7 @@ public class PlayerCrash : CharacterCrash
                 else
                 {
                     MonoSingleton_OnlyGM<Global>.instance.DieTime++;
-                    MonoSingleton_OnlyGM<AudioManager>.instance.PlayDie();
+                    SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.Die);
 
                     // The explosion sound is delayed 0.1 s so it follows the death sound.
                     Util.MonoSingleton<Scheduler>.Instance.RunOnce(() => SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.CarBoom), 0.1f);
@@ -231,7 +231,7 @@ public class PlayerCrash : CharacterCrash
                 _CharacterStatus.GetPartAttack();
            else
                 _CharacterStatus.GetPartHp();
-            MonoSingleton_OnlyGM<AudioManager>.instance.PlayEat();
+            SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.EatResources);
             _CharacterStatus.CollectLenght(2);
             MonoSingleton_OnlyGM<ItemManager>.instance.CollectPart(other.gameObject, false);
             MonoSingleton_OnlyGM<EffectManager>.instance.CreateEatPartEffect(other.transform.position, other.transform.rotation);
@@ -246,7 +246,7 @@ public class PlayerCrash : CharacterCrash
             }
             if (Singleton<GlobaldataManager>.Instance.isVibrate)
                 MoreMountains.NiceVibrations.MMVibrationManager.Vibrate();
-            MonoSingleton_OnlyGM<AudioManager>.instance.PlayEat();
+            SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.EatResources);
             _CharacterBuff.EffectBuff(other.GetComponent<Buff>());
             MonoSingleton_OnlyGM<EffectManager>.instance.CreateBuffEffect(other.transform.position, other.transform.rotation);
             MonoSingleton_OnlyGM<ItemManager>.instance.CollectBuff(other.gameObject);

@@ -32,7 +32,7 @@ public class ReBirthUI : MonoBehaviour {
 
     public void RebuidBtnClick()
     {
-        MonoSingleton_OnlyGM<AudioManager>.Instance.PlayBtnClick();
+        SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click);
         if (!MonoSingleton_OnlyGM<AdvertUI>.instance.CheckNet())
         {
             return;

@@ -33,7 +33,7 @@ public class ReBirthUINoLimit : MonoBehaviour
 
     public void RebuidBtnClick()
     {
-        MonoSingleton_OnlyGM<AudioManager>.Instance.PlayBtnClick();
+        SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click);
         if (!MonoSingleton_OnlyGM<AdvertUI>.instance.CheckNet())
         {
             return;

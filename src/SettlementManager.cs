@@ -52,7 +52,7 @@ public class SettlementManager : MonoBehaviour
     /// </summary>
     public void OnAdBtnClick()
     {
-        AudioManager.Instance.PlayBtnClick();
+        SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click);
         if (!CheckInternet.isConnetInternet())
         {
             noNetTips.ShowNoNetTips();
@@ -73,7 +73,7 @@ public class SettlementManager : MonoBehaviour
         // main scene.
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate (bool b, int i, string s)
         {
-            MonoSingleton_OnlyGM<AudioManager>.Instance.PlayBtnClick();
+            SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click);
             Singleton<GlobaldataManager>.Instance.AddCoin((ulong)_getCoin * (uint)_getStar * 2);
             Singleton<GlobaldataManager>.Instance.starNum += _getStar * 3;
             SceneManager.LoadScene("NewMain");
@@ -93,7 +93,7 @@ public class SettlementManager : MonoBehaviour
 
         MaiDian_Fight("win"); //活动量埋点：战斗信息
 
-        MonoSingleton_OnlyGM<AudioManager>.Instance.PlayBtnClick();
+        SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click);
 
         Singleton<GlobaldataManager>.Instance.AddCoin((ulong)_getCoin);
         Singleton<GlobaldataManager>.Instance.starNum += _getStar;

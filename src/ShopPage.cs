@@ -1,5 +1,3 @@
-using App;
-using Main;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -157,7 +155,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
     public void _OnCoinBtnClick()
     {
         // With no connection the ad is not requested at all and only a tip is shown.
-        if (!App.CheckInternet.isConnetInternet())
+        if (!CheckInternet.isConnetInternet())
         {
             ShowTips.Instance.Show("广告加载中...");
         }
@@ -252,7 +250,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
     /// </summary>
     public void _OnBoxBtnClick_0()
     {
-        if (!App.CheckInternet.isConnetInternet())
+        if (!CheckInternet.isConnetInternet())
         {
             ShowTips.Instance.Show("广告加载中...");
         }
@@ -420,7 +418,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
     /// </summary>
     public void _OnPropBtnClick()
     {
-        if (!App.CheckInternet.isConnetInternet())
+        if (!CheckInternet.isConnetInternet())
         {
             ShowTips.Instance.Show("广告加载中...");
         }
@@ -498,7 +496,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
     /// </summary>
     public void _OnDiamondBtnClick()
     {
-        if (!App.CheckInternet.isConnetInternet())
+        if (!CheckInternet.isConnetInternet())
         {
             ShowTips.Instance.Show("广告加载中...");
         }

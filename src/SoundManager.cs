@@ -44,7 +44,9 @@ public class SoundManager : MonoBehaviour
         RefitPageSound,
         CarBoom,
         EquipSound,
-        EatResources
+        EatResources,
+        Die,
+        GameEnd
     }
 
 

@@ -421,8 +421,11 @@ public class UIManager : MonoSingleton_OnlyGM<UIManager>
     public void ShowResult(bool win, int finalLen, int rank, int killNum, int getStartNum)
     {
         Result.SetActive(true);
-        MonoSingleton_OnlyGM<AudioManager>.instance.PlayGameEnd();
-        Result.GetComponent<GameResult>().ShowInfo(win, finalLen, rank, killNum, getStartNum);
+        SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.GameEnd);
+        if (win)
+            Result.GetComponent<SettlementManager>().ShowWin(finalLen, rank, killNum, getStartNum);
+        else
+            Result.GetComponent<SettlementManager>().ShowLose(finalLen, rank, killNum, getStartNum);
     }
 
     #endregion

@@ -6,7 +6,7 @@ namespace ActorBuffSystem
     public  class BuffData
     {
         public int ID;
-        public BuffOverlayType OverlayType;
+        public OverlayType OverlayType;
         public BuffContinueType ContinueType;
         public BuffFinishType FinishType;
         public float MaxDuration;

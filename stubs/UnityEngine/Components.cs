@@ -1,0 +1,141 @@
+// Stand-in for Unity's rendering, audio, animation and camera components (Unity engine, not
+// rebuilt; nothing is drawn or heard): they keep the state src/ sets and record what they are told
+// to play, so a test can read it back.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+        public Material material { get; set; } = new Material();
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get; set; } = new Material[0];
+        public int sortingOrder { get; set; }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Vector2 size { get; set; } = Vector2.one;
+    }
+    public class MeshFilter : Component
+    {
+        Mesh meshValue;
+        public Mesh mesh { get { return meshValue ?? (meshValue = new Mesh()); } set { meshValue = value; } }
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go != null ? go.GetComponent<Camera>() : Object.FindObjectOfType<Camera>();
+            }
+        }
+        public float fieldOfView { get; set; } = 60f;
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; }
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public float depth { get; set; }
+
+        /// <summary>Perspective projection onto a Screen.width x Screen.height screen.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 local = transform.InverseTransformPoint(position);
+            float h = Screen.height / 2f, w = Screen.width / 2f;
+            float z = Mathf.Abs(local.z) < 1e-5f ? 1e-5f : local.z;
+            float f = h / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector3(w + local.x * f / z, h + local.y * f / z, local.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float h = Screen.height / 2f, w = Screen.width / 2f;
+            float f = h / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return transform.TransformPoint(new Vector3((position.x - w) * position.z / f, (position.y - h) * position.z / f, position.z));
+        }
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            Vector3 p = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
+            return new Ray(transform.position, p - transform.position);
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float spatialBlend { get; set; }
+        public bool isPlaying { get; private set; }
+        /// <summary>Every clip this source played, in order.</summary>
+        public readonly List<AudioClip> Played = new List<AudioClip>();
+        public void Play() { isPlaying = clip != null; if (clip != null) Played.Add(clip); }
+        public void PlayOneShot(AudioClip c) { if (c != null) Played.Add(c); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = clip != null; }
+    }
+
+    /// <summary>Records the parameters and states it is given.</summary>
+    public class Animator : Behaviour
+    {
+        public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
+        public readonly List<string> Played = new List<string>();
+        public float speed { get; set; } = 1f;
+        public void SetBool(string name, bool value) { Parameters[name] = value; }
+        public bool GetBool(string name) { return Parameters.TryGetValue(name, out object v) && (bool)v; }
+        public void SetTrigger(string name) { Parameters[name] = true; Played.Add("trigger:" + name); }
+        public void ResetTrigger(string name) { Parameters.Remove(name); }
+        public void SetFloat(string name, float value) { Parameters[name] = value; }
+        public void SetInteger(string name, int value) { Parameters[name] = value; }
+        public void Play(string stateName) { Played.Add(stateName); }
+        public void Play(string stateName, int layer) { Played.Add(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Played.Add(stateName); }
+    }
+
+    /// <summary>Legacy animation component: records what it plays.</summary>
+    public class Animation : Behaviour
+    {
+        public readonly List<string> Played = new List<string>();
+        public bool Play() { Played.Add(""); return true; }
+        public bool Play(string animation) { Played.Add(animation); return true; }
+        public bool isPlaying { get { return false; } }
+        public void Stop() { }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour
+    {
+        public bool overrideSorting { get; set; }
+        public int sortingOrder { get; set; }
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class ColorUtility
+    {
+        /// <summary>Parses "#RRGGBB" or "#RRGGBBAA" (the leading '#' is required, as in Unity).</summary>
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = default(Color);
+            if (string.IsNullOrEmpty(htmlString) || htmlString[0] != '#' || (htmlString.Length != 7 && htmlString.Length != 9)) return false;
+            if (!uint.TryParse(htmlString.Substring(1), System.Globalization.NumberStyles.HexNumber, null, out uint v)) return false;
+            if (htmlString.Length == 7) v = (v << 8) | 0xFF;
+            color = new Color(((v >> 24) & 0xFF) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
+            return true;
+        }
+    }
+}

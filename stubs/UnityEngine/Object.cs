@@ -1,0 +1,315 @@
+// Stand-in for the Unity engine's object model (Unity engine, not rebuilt): Object with Unity's
+// null semantics for destroyed objects, GameObject, Component, Behaviour and the attributes src/ uses.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeFieldAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspectorAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+    [AttributeUsage(AttributeTargets.Method)]
+    public class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    {
+        public RuntimeInitializeOnLoadMethodAttribute() { }
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
+    }
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+
+    public class Object
+    {
+        static int nextId = 1;
+        readonly int id = nextId++;
+        internal bool destroyed;
+        string objectName;
+
+        public virtual string name { get { return objectName; } set { objectName = value; } }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() { return id; }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.IsDestroyed; }
+        internal virtual bool IsDestroyed { get { return destroyed; } }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+        public override bool Equals(object other)
+        {
+            if (other == null) return IsNull(this);
+            return other is Object o && this == o;
+        }
+        public override int GetHashCode() { return id; }
+        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null, false); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, null, false); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, null, null, worldPositionStays); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation, true); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, position, rotation, true); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null, false); }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj == null) return;
+            Engine.ScheduleDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+        }
+
+        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var result = new List<Object>();
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsAssignableFrom(typeof(GameObject))) { result.Add(go); continue; }
+                foreach (Component c in go.components)
+                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) result.Add(c);
+            }
+            return result.ToArray();
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+    }
+
+    /// <summary>A blank asset: what missing art (sprites, textures, clips, materials) stands as.</summary>
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" }; }
+    }
+    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } public Texture2D() { } }
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
+        public static Shader Find(string name)
+        {
+            if (!shaders.TryGetValue(name, out Shader s)) shaders[name] = s = new Shader { name = name };
+            return s;
+        }
+    }
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Material source) { if (source != null) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; } }
+        public Material(Shader shader) { this.shader = shader; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        public int renderQueue { get; set; } = 3000;
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public void SetColor(string prop, Color value) { props[prop] = value; }
+        public Color GetColor(string prop) { return props.TryGetValue(prop, out object v) ? (Color)v : Color.white; }
+        public void SetFloat(string prop, float value) { props[prop] = value; }
+        public float GetFloat(string prop) { return props.TryGetValue(prop, out object v) ? (float)v : 0f; }
+        public void SetTexture(string prop, Texture value) { props[prop] = value; }
+    }
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+    public class AudioClip : Object { public float length { get; set; } }
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data); }
+        public string text { get; }
+        public byte[] bytes { get; }
+    }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        internal bool keepOnLoad;
+        /// <summary>An asset (a prefab): never in the scene, no life cycle, not found by Find.</summary>
+        internal bool isAsset;
+        /// <summary>A blank stand-in for scene or prefab content the project does not ship.</summary>
+        internal bool isPlaceholder;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            isAsset = asset;
+            components.Add(new RectTransform()); // every object carries a RectTransform, so UI look-ups find one
+            components[0].gameObject = this;
+            if (!asset) Engine.Register(this);
+        }
+        public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool activeSelf { get { return activeSelfValue; } }
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (isAsset || destroyed) return false;
+                Transform p = transform.parent;
+                return activeSelfValue && (p == null || p.gameObject.activeInHierarchy);
+            }
+        }
+        public bool CompareTag(string t) { return tag == t; }
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(keepOnLoad ? "DontDestroyOnLoad" : Engine.CurrentScene); } }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfValue == value) return;
+            var before = Engine.SnapshotActive(this);
+            activeSelfValue = value;
+            Engine.ApplyActiveChange(before);
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type)) return transform;
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            if (c is MonoBehaviour mb) Engine.Attach(mb);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            if (isPlaceholder && Placeholders.IsEngineType(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
+            return null;
+        }
+        public Component GetComponent(string typeName)
+        {
+            foreach (Component c in components) if (c.GetType().Name == typeName && !c.destroyed) return c;
+            return null;
+        }
+        public bool TryGetComponent<T>(out T component) { component = (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed); return component != null; }
+        public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
+        public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in components.ToArray())
+                if (c is MonoBehaviour mb) Engine.CallByName(mb, methodName, value);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+                foreach (GameObject go in Engine.LiveObjects())
+                    if (go.transform.parent == null && go.activeInHierarchy && go.name == parts[0])
+                    {
+                        Transform t = go.transform.Find(parts[1]);
+                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    }
+                return null;
+            }
+            return Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray(); }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject { get { return go; } internal set { go = value; } }
+        public Transform transform { get { return go.transform; } }
+        public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public bool CompareTag(string t) { return go.CompareTag(t); }
+        internal override bool IsDestroyed { get { return destroyed || (go != null && go.destroyed); } }
+
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public Component GetComponent(string type) { return go.GetComponent(type); }
+        public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            T[] all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var result = new List<T>();
+            Collect(transform, includeInactive, result);
+            return result.ToArray();
+        }
+        static void Collect<T>(Transform t, bool includeInactive, List<T> result)
+        {
+            if (!includeInactive && !t.gameObject.activeInHierarchy && !t.gameObject.isAsset) return;
+            foreach (Component c in t.gameObject.components) if (c is T x && !c.destroyed) result.Add(x);
+            foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, result);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponents<T>().FirstOrDefault();
+                if (c != null) return c;
+            }
+            return default(T);
+        }
+        public T[] GetComponentsInParent<T>() { var r = new List<T>(); for (Transform t = transform; t != null; t = t.parent) r.AddRange(t.gameObject.GetComponents<T>()); return r.ToArray(); }
+        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
+
+        /// <summary>Copies the engine-held state of this component onto a clone (Instantiate).</summary>
+        internal protected virtual void CopyEngineState(Component clone, Func<object, object> map) { }
+    }
+
+    public class Behaviour : Component
+    {
+        bool enabledValue = true;
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value) return;
+                enabledValue = value;
+                if (this is MonoBehaviour mb) Engine.RefreshEnabled(mb);
+            }
+        }
+        internal void SetEnabledRaw(bool value) { enabledValue = value; }
+        public bool isActiveAndEnabled { get { return enabledValue && go != null && go.activeInHierarchy; } }
+    }
+}
