@@ -44,6 +44,7 @@ public class CDManager : Singleton<CDManager>
     /// </summary>
     public int GetCDStartTime(string cdName)
     {
+        _Init();
         bool isExist = false;
         for (int i = 0; i < cdNames.Count; ++i)
         {
@@ -57,6 +58,7 @@ public class CDManager : Singleton<CDManager>
         if (!isExist)
         {
             PlayerPrefs.SetString(cdName, System.DateTime.Now.ToString());
+            PlayerPrefs.SetString("cdStartTime_" + cdNameCount, cdName);
             cdNames.Add("cdStartTime_" + cdNameCount, cdName);
             cdNameCount++;
         }

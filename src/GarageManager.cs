@@ -24,10 +24,11 @@ public class GarageManager : UIModule
     public int cIndex;
     public int sIndex;
     public int carLevelIndex;
-    //选中车后显示的按钮组
+    //选中车后显示的按钮组（显示时关闭按钮隐藏）
     public GameObject chooseBtns;
-    //chooseBtns里：使用选中的车、取消选择
-    public Button useBtn;
+    //chooseBtns里按选中车的状态显示：0 未在使用，1 使用中
+    public GameObject[] selectBtnStates;
+    //chooseBtns里：取消选择，回到带关闭按钮的列表
     public Button cancelBtn;
     public Text coinText;
     public Text tipsText;
@@ -49,7 +50,6 @@ public class GarageManager : UIModule
     public override void Awake()
     {
         base.Awake();
-        useBtn.onClick.AddListener(_OnUseBtnClick);
         cancelBtn.onClick.AddListener(_OnCancelBtnClick);
     }
 
@@ -77,11 +77,14 @@ public class GarageManager : UIModule
     }
 
     /// <summary>
-    /// 0: the selected car can be put to use; 1: it is the car in use already.
+    /// 0: the selected car is not the one in use; 1: it is the car in use.
     /// </summary>
     public void SetSelectBtnState(int state)
     {
-        useBtn.gameObject.SetActive(state == 0);
+        for (int i = 0; i < selectBtnStates.Length; i++)
+        {
+            selectBtnStates[i].SetActive(i == state);
+        }
     }
 
     public void ClearSelectFrame()
@@ -160,28 +163,6 @@ public class GarageManager : UIModule
         foreach (Car car in MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carList)
         {
             car.anim.speed = speed;
-        }
-    }
-
-    /// <summary>
-    /// The selected car becomes the lobby car and is saved as the car in use.
-    /// </summary>
-    void _OnUseBtnClick()
-    {
-        Singleton<GlobaldataManager>.Instance.curCarIndex = cIndex;
-        Singleton<GlobaldataManager>.Instance.curSkinIndex = sIndex;
-        Singleton<GlobaldataManager>.Instance.carLevelIndex = carLevelIndex;
-        MonoSingleton_OnlyGM<MyGameManager>.Instance.ChangePlayerCar(cIndex, sIndex);
-        MonoSingleton_OnlyGM<MyGameManager>.Instance.mainMgr.ShowPlayer(false);
-        foreach (ShopItem item in GetComponentsInChildren<ShopItem>())
-        {
-            item.isUsing = item.carIndex == cIndex && item.skinIndex == sIndex;
-            item.SetIsUsing();
-        }
-        SetSelectBtnState(1);
-        if (Singleton<GlobaldataManager>.Instance.isPlaySound)
-        {
-            SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click, 1f);
         }
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Util;
 
@@ -6,7 +7,8 @@ using Util;
 /// The legacy lobby platform: 18 places for bought cars. Each car of carPrefabList has a pool at
 /// the same index of carPoolList (the index is the car's level). The cars standing on the platform
 /// are in carList; their places are saved in GlobaldataManager.userCarPosInfo as
-/// "used,carIndex,skinIndex" ("0,0,0" is a free place).
+/// "used,carIndex,skinIndex" ("0,0,0" is a free place). Their profits per second add up to the
+/// saved GlobaldataManager.curProfit that the part-time jobs pay by.
 /// </summary>
 public class PlatformManager : MonoBehaviour
 {
@@ -64,5 +66,6 @@ public class PlatformManager : MonoBehaviour
         car.transform.localEulerAngles = Vector3.zero;
         car.SetProfit();
         carList.Add(car);
+        Singleton<GlobaldataManager>.Instance.curProfit = carList.Sum(c => c.profit).ToString();
     }
 }

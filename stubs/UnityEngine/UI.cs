@@ -143,7 +143,8 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
         Graphic target;
-        public Graphic targetGraphic { get { return target ?? (target = GetComponent<Graphic>()); } set { target = value; } }
+        /// <summary>The scene sets it; by default the graphic on the same object (a blank scene button's is its Image).</summary>
+        public Graphic targetGraphic { get { return target ?? (target = GetComponents<Graphic>().FirstOrDefault() ?? GetComponent<Image>()); } set { target = value; } }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public virtual void Select() { EventSystem es = EventSystem.current; if (es != null) es.SetSelectedGameObject(gameObject); }
         public virtual void OnPointerDown(PointerEventData eventData) { }
