@@ -504,6 +504,7 @@ public class NewGameManager : MonoSingleton_OnlyGM<NewGameManager>
 
 					//起始恢复时间此时被记录	 
 					GlobaldataManager.Instance.resumeTiliStartTime = DateTime.Now.ToString();
+					_restTiliResumeTime = GetRestTime(GlobaldataManager.Instance.resumeTiliStartTime);
 					Scheduler.Instance.Run(ResumeTiliCountDown, 0, 1);
 				}
 				else

@@ -355,7 +355,7 @@ public class UnLockItem : MonoBehaviour, IComparable<UnLockItem>
 		// when coins fall short of the next cost.
 		if (PartPropertyInfo.CostCoin != -1 && long.Parse(Singleton<GlobaldataManager>.Instance.coinNum) >= PartPropertyInfo.GetCostCoin(itemInfo.StarNum))
 		{
-			SwordRoot.GetComponentInChildren<Button>().enabled = true;
+			SwordRoot.GetComponentInChildren<Button>(true).enabled = true;
 			_upArrow.SetActive(true);
 			_upgradeCoinNum.text = ExchangeNumber.GetCoinNum_RestOneSmallNum(PartPropertyInfo.GetCostCoin(itemInfo.StarNum).ToString());
 			_buttnImg.sprite = _normalSpr;
@@ -363,7 +363,7 @@ public class UnLockItem : MonoBehaviour, IComparable<UnLockItem>
 		}
 		else
 		{
-			SwordRoot.GetComponentInChildren<Button>().enabled = false;
+			SwordRoot.GetComponentInChildren<Button>(true).enabled = false;
 			_upArrow.SetActive(true);
 			_upgradeCoinNum.text = ExchangeNumber.GetCoinNum_RestOneSmallNum(PartPropertyInfo.GetCostCoin(itemInfo.StarNum).ToString());
 			_buttnImg.sprite = _graySpr;

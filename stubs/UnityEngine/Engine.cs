@@ -101,12 +101,13 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>Creates a blank prefab (an asset outside the scene) for Resources.Load to hand out under <paramref name="path"/>.</summary>
+        /// <summary>Creates a blank prefab (an asset outside the scene) for Resources.Load to hand out under <paramref name="path"/>;
+        /// its components' serialized engine-type fields get blank placeholders, as for scene objects.</summary>
         public static GameObject CreatePrefab(string path, params Type[] components)
         {
             var go = new GameObject(Path.GetFileName(path), true);
             go.isPlaceholder = true;
-            foreach (Type t in components) go.AddComponent(t);
+            foreach (Type t in components) Placeholders.Fill(go.AddComponent(t));
             Resources.Register(path, go);
             return go;
         }
