@@ -94,7 +94,9 @@ public class GMPopup : PopupManager
         {
             return;
         }
-        if (starNum < 300)
+        // The step is the one the level-up took to get here: 5 stars while the lower level is
+        // below 300 stars (so from 300 to 306, level 60, back to level 59), 7 above.
+        if (starNum - 7 < 300)
         {
             Singleton<GlobaldataManager>.Instance.starNum -= 5;
             Singleton<GlobaldataManager>.Instance.level--;

@@ -91,7 +91,7 @@ public class PropsCofig
     public int rarity;
 
     public static bool IsEqual(PropsCofig p1,PropsCofig p2) {
-        return false;
+        return p1.id == p2.id;
     }
 
     public static bool IsLegendProp(PropsCofig p1) {

@@ -131,6 +131,9 @@ public class LevelUpPopup : PopupManager
         var curLevelNum = curLevel % 10 + 1;
         var oldRank = oldLevel/ 10  ;
         var curRank = curLevel/ 10  ;
+        // Above the top rank both show its last step, as MainPage.SetRankInfo does.
+        if (oldRank > 7) { oldRank = 7; oldNum = 10; }
+        if (curRank > 7) { curRank = 7; curLevelNum = 10; }
         _SetLevelText(oldNum);
         _SetRankNameText(oldRank);
         _SetRankIcon(oldRank);
@@ -170,7 +173,7 @@ public class LevelUpPopup : PopupManager
 
     private void _SetRankNameText(int index)
     {
-        // index is level / 10, so rankNames needs an entry for every rank that can be reached.
+        // index is the rank, level / 10, which ShowLevelUp keeps within rankNames.
         levelNameText.text = MainPage.Instance.rankNames[index];
     }
     

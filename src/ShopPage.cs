@@ -352,6 +352,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
         // claim time drives _Init on the next visit.
         free_boxBtn_0.gameObject.SetActive(false);
         boxBtn_0.gameObject.SetActive(true);
+        boxBtn_0.enabled = true;
 
         Singleton<EverydayRefreshData>.Instance.FreeNormalBoxTime = DateTime.Now;
         // The countdown is reset to the full window rather than computed from the saved time,
@@ -377,6 +378,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
 
         free_boxBtn_1.gameObject.SetActive(false);
         boxBtn_1.gameObject.SetActive(true);
+        boxBtn_1.enabled = true;
 
         Singleton<EverydayRefreshData>.Instance.FreeHigherBoxTime = DateTime.Now;
         _countTime_1 = 48 * 60 * 60;
@@ -399,6 +401,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
 
         free_boxBtn_2.gameObject.SetActive(false);
         boxBtn_2.gameObject.SetActive(true);
+        boxBtn_2.enabled = true;
 
         Singleton<EverydayRefreshData>.Instance.FreeSuperBoxTime = DateTime.Now;
         _countTime_2 = 72 * 60 * 60;

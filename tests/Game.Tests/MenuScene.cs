@@ -24,7 +24,7 @@ namespace Game.Tests
         public List<BtnItem> Bar;
         /// <summary>The home page (rank, prize markers, map and Start buttons).</summary>
         public MainPage Main;
-        /// <summary>The shop page with its six cards (simList).</summary>
+        /// <summary>The shop page with its six cards (simList: diamond ad, part ad, chest ad, 60 and 120 diamond coins, coin ad), each card's btn the page's button; card red points start hidden.</summary>
         public ShopPage Shop;
         /// <summary>The garage page (three part lists, detail popup, preview car).</summary>
         public ChangePartUI Garage;
@@ -68,6 +68,8 @@ namespace Game.Tests
         public PlayerPopUp Player;
         /// <summary>The prize popup for diamonds or a part (hides itself in Awake).</summary>
         public GetPrizePopup GetPrize;
+        /// <summary>The developer panel (hides itself in Start); its buttons are bound in the inspector: call its On*Click methods.</summary>
+        public GMPopup GM;
 
         /// <summary>
         /// Loads "NewMain" (if it is not the current scene) and builds its objects; they wake now,
@@ -124,6 +126,7 @@ namespace Game.Tests
                 p.frameSprs = Sprites("frame", 4);
                 p.fillBarSprs = Sprites("fillBar", 4);
             });
+            s.GM = Obj<GMPopup>("GMPopup");
             s.OpenBox = Obj<OpenBoxEffect>("OpenBoxEffect", e =>
             {
                 e.skeletonGraphics = Parts<Spine.Unity.SkeletonGraphic>(e, "box", 4);
@@ -151,7 +154,15 @@ namespace Game.Tests
             s.Shop = Obj<ShopPage>("ShopPage", p =>
             {
                 var kinds = new[] { ShopCategory.Diamond, ShopCategory.Prop, ShopCategory.box, ShopCategory.Coin_1, ShopCategory.Coin_2, ShopCategory.Coin };
-                p.simList = kinds.Select((k, i) => Obj<ShopItemMgr>("ShopItem" + i, c => c.category = k, p.transform)).ToList();
+                // The ad cards' red points start hidden; the two diamond cards have none.
+                p.simList = kinds.Select((k, i) => Obj<ShopItemMgr>("ShopItem" + i, c =>
+                {
+                    c.category = k;
+                    if (i == 3 || i == 4) c.redPoint = null; else c.redPoint.SetActive(false);
+                }, p.transform)).ToList();
+                // Each card's button is the page's button of that kind.
+                p.diamondBtn = p.simList[0].btn; p.propBtn = p.simList[1].btn; p.boxBtn_0 = p.simList[2].btn;
+                p.coinBtn_1 = p.simList[3].btn; p.coinBtn_2 = p.simList[4].btn; p.coinBtn = p.simList[5].btn;
             });
             s.Garage = Obj<ChangePartUI>("ChangePartUI", g =>
             {
@@ -256,6 +267,8 @@ namespace Game.Tests
                 c.CostImageRes = Sprites("cost", 2);
                 c.PowerTips = Gos(c, "power", 4);
                 c.HeChengEffectList = Gos(c, "effect", 3);
+                // The merge animation: its clip events call ComposeAnimController.Show/ShowResult (call them).
+                c.HeChengAnimator = Obj<ComposeAnimController>("HeChengAnim", a => a.composeUI = c, c.transform).GetComponent<Animator>();
             });
         }
 
