@@ -852,12 +852,12 @@ public class CharacterStatus : MonoBehaviour
         MaxLength = DefaultMax;
         RoadLength = DefaultMax;
         KillNum = 0;
-        Hp = MaxHp;
         IsInKilling = false;
         KillingTime = 0;
         SaveKillNum = 0;
         Attack = DefaultAttack;
         MaxHp = DefaultMaxHp;
+        Hp = MaxHp;
         LostControllTime = 0;
         SpeedDownTime = 0;
         DuQiCeng = 0;
@@ -1249,7 +1249,7 @@ public class CharacterStatus : MonoBehaviour
 
         Scheduler.Instance.RunOnce(() =>
         {
-            ChBuff.BaotaiDebuff.SetActive(false);
+            ChBuff.BingshuangdanDebuff.SetActive(false);
             ChBuff.SpeedDownBuff.SetActive(false);
             ChMotor.SetSpeedRatio(1f);
         }, FreezeTime);

@@ -61,6 +61,30 @@ public class DuQuanManager : MonoSingleton_OnlyGM<DuQuanManager>
         // The play area is cut in six equal slices so each shrink step removes one slice.
         CutDownHeight = GameTerrainConfig.Height / 6f;
         CutDownLength = GameTerrainConfig.Width / 6f;
+        InvokeRepeating("HurtOutSide", 1, 1);
+    }
+
+    /// <summary>
+    /// Once a second every live car outside the ring loses a tenth of its MaxHp.
+    /// </summary>
+    void HurtOutSide()
+    {
+        Global global = MonoSingleton_OnlyGM<Global>.instance;
+        if (global.IsEnd)
+        {
+            return;
+        }
+        if (!global.Player.IsDie && CheckInDu(global.Player.transform.position))
+        {
+            global.Player.PlayerHurtDamge();
+        }
+        foreach (CharacterStatus enemy in MonoSingleton_OnlyGM<EnemyManager>.instance.AllEnemy.ToArray())
+        {
+            if (!enemy.IsDie && enemy.gameObject.activeInHierarchy && CheckInDu(enemy.transform.position))
+            {
+                enemy.EnemyHurtDamge();
+            }
+        }
     }
 
     /// <summary>
@@ -98,8 +122,8 @@ public class DuQuanManager : MonoSingleton_OnlyGM<DuQuanManager>
     public bool  CheckInDu(Vector3 point)
     {
         // Despite the summary, this returns true when the point lies in the cut-off margin, i.e.
-        // outside the current ring. It tests point.y, not z, against the height margin.
-        return (point.x < SuoDuWidth || point.x > GameTerrainConfig.Width - SuoDuWidth || point.y < SuoDuHeight || point.y > GameTerrainConfig.Height - SuoDuHeight);
+        // outside the current ring.
+        return (point.x < SuoDuWidth || point.x > GameTerrainConfig.Width - SuoDuWidth || point.z < SuoDuHeight || point.z > GameTerrainConfig.Height - SuoDuHeight);
     }
 
 

@@ -336,7 +336,8 @@ public class Global : MonoSingleton_OnlyGM<Global>{
         // The win argument is replaced: only rank 1 counts as a win.
         win = Player.Rank == 1;
         UIManager.instance.GameInfo.gameObject.SetActive(false);
-        UIManager.instance.ShowResult(win, Player.MaxLength, Player.Rank, Player.KillNum,0);
+        UIManager.instance.ShowResult(win, Player.MaxLength, Player.Rank, Player.KillNum,
+            StarConfig.GetStar(EnemyManager.instance.MaxEnemy + 1, Player.Rank));
     }
 
     #endregion

@@ -28,11 +28,22 @@ public static class StarConfig
 {
     static Dictionary<int, List<GetStarInfo>> StarDic = new Dictionary<int, List<GetStarInfo>>();
     /// <summary>
-    /// Tables for lobbies of 15, 20 and 25 cars; calling again does not add them twice.
+    /// Tables for lobbies of 10, 15, 20 and 25 cars; calling again does not add them twice.
     /// </summary>
     public static void LoadConfig()
     {
         List<GetStarInfo> starInfos = new List<GetStarInfo>();
+        starInfos.Add(new GetStarInfo(1, 1, 5));
+        starInfos.Add(new GetStarInfo(2, 5, 4));
+        starInfos.Add(new GetStarInfo(6, 8, 3));
+        starInfos.Add(new GetStarInfo(9, 9, 2));
+        starInfos.Add(new GetStarInfo(10, 999, 1));
+        if (!StarDic.ContainsKey(10))
+        {
+            StarDic.Add(10, starInfos);
+        }
+
+        starInfos = new List<GetStarInfo>();
         starInfos.Add(new GetStarInfo(1, 1, 5));
         starInfos.Add(new GetStarInfo(2, 7, 4));
         starInfos.Add(new GetStarInfo(8, 12, 3));
@@ -66,7 +77,7 @@ public static class StarConfig
         }
     }
     /// <summary>
-    /// MaxEnemy must be 15, 20 or 25 or the dictionary lookup throws; a rank outside every band
+    /// MaxEnemy must be 10, 15, 20 or 25 or the dictionary lookup throws; a rank outside every band
     /// gives 0.
     /// </summary>
     public static int GetStar(int MaxEnemy,int rank)

@@ -86,13 +86,39 @@ namespace UnityEngine
         public void UnPause() { isPlaying = clip != null; }
     }
 
-    /// <summary>Records the parameters and states it is given.</summary>
+    /// <summary>
+    /// Records the parameters and states it is given. Animation events, which the controller's clips
+    /// would carry, are set by the host in Events: a bool parameter turned on starts its clip, and the
+    /// clip's event method reaches the object's scripts that many seconds later (if still active).
+    /// </summary>
     public class Animator : Behaviour
     {
         public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
         public readonly List<string> Played = new List<string>();
+        /// <summary>Bool parameter → (seconds into its clip, event method name).</summary>
+        public readonly Dictionary<string, KeyValuePair<float, string>> Events = new Dictionary<string, KeyValuePair<float, string>>();
+        static readonly List<KeyValuePair<Animator, KeyValuePair<float, string>>> due = new List<KeyValuePair<Animator, KeyValuePair<float, string>>>();
+        static Animator()
+        {
+            Engine.OnUpdate += () =>
+            {
+                foreach (var d in due.ToArray())
+                    if (d.Value.Key <= Time.time + 1e-5f && due.Remove(d) && d.Key != null && d.Key.gameObject.activeInHierarchy)
+                        d.Key.gameObject.SendMessage(d.Value.Value);
+            };
+            Engine.ResetHooks += () => due.Clear();
+        }
         public float speed { get; set; } = 1f;
-        public void SetBool(string name, bool value) { Parameters[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            Parameters[name] = value;
+            if (value && Events.TryGetValue(name, out var e))
+                due.Add(new KeyValuePair<Animator, KeyValuePair<float, string>>(this, new KeyValuePair<float, string>(Time.time + e.Key, e.Value)));
+        }
+        internal protected override void CopyEngineState(Component clone, System.Func<object, object> map)
+        {
+            foreach (var e in Events) ((Animator)clone).Events[e.Key] = e.Value;
+        }
         public bool GetBool(string name) { return Parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetTrigger(string name) { Parameters[name] = true; Played.Add("trigger:" + name); }
         public void ResetTrigger(string name) { Parameters.Remove(name); }

@@ -8,6 +8,9 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
+        /// <summary>Every collider made, so a physics query need not walk all objects.</summary>
+        internal static readonly List<Collider> Made = new List<Collider>();
+        public Collider() { Made.Add(this); }
         bool enabledValue = true;
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public bool isTrigger { get; set; }
@@ -76,13 +79,8 @@ namespace UnityEngine
 
         static IEnumerable<Collider> All()
         {
-            return Engine.LiveObjects().SelectMany(go => go.components.OfType<Collider>()).Where(c => c.Live);
-        }
-
-        static bool Overlap(Collider a, Collider b)
-        {
-            Bounds x = a.bounds, y = b.bounds;
-            return x.Intersects(y);
+            Collider.Made.RemoveAll(c => c.IsDestroyed);
+            return Collider.Made.Where(c => c.Live).ToArray();
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, DefaultRaycastLayers); }
@@ -136,18 +134,23 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void ResetContacts() { contacts.Clear(); }
+        internal static void ResetContacts() { contacts.Clear(); Collider.Made.Clear(); }
 
         /// <summary>One physics step: trigger messages between overlapping colliders, one of them a trigger.</summary>
         internal static void Simulate()
         {
             Collider[] all = All().ToArray();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < all.Length; i++)
-                for (int j = i + 1; j < all.Length; j++)
+            // Sweep along x: boxes sorted by their left edge; a pair keeps the order of `all`.
+            Bounds[] box = all.Select(c => c.bounds).ToArray();
+            int[] order = Enumerable.Range(0, all.Length).OrderBy(k => box[k].min.x).ToArray();
+            for (int s = 0; s < order.Length; s++)
+                for (int t = s + 1; t < order.Length; t++)
                 {
+                    int i = System.Math.Min(order[s], order[t]), j = System.Math.Max(order[s], order[t]);
+                    if (box[order[t]].min.x > box[order[s]].max.x) break;
                     Collider a = all[i], b = all[j];
-                    if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger) || !Overlap(a, b)) continue;
+                    if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger) || !box[i].Intersects(box[j])) continue;
                     now.Add((a, b));
                 }
             foreach (var p in now)
