@@ -104,7 +104,8 @@ namespace UnityEngine
             {
                 foreach (var d in due.ToArray())
                     if (d.Value.Key <= Time.time + 1e-5f && due.Remove(d) && d.Key != null && d.Key.gameObject.activeInHierarchy)
-                        d.Key.gameObject.SendMessage(d.Value.Value);
+                        foreach (Component c in d.Key.gameObject.components.ToArray())
+                            if (c is MonoBehaviour mb) Engine.CallByName(mb, d.Value.Value, null);
             };
             Engine.ResetHooks += () => due.Clear();
         }
