@@ -378,6 +378,8 @@ public class CharacterCarBuilder : MonoBehaviour
         for (int i = 0; i < _Parts.Count; i++)
         {
             _Parts[i].GivenProperty(chStatus);
+            _Parts[i].PartSkill = _Parts[i].GivenSkill();
+            if (_Parts[i].PartSkill != null) chSkill.Skills.Add(_Parts[i].PartSkill);
         }
         chSkill.EquipSkill();
         chStatus.ReflashSword();

@@ -37,12 +37,13 @@ public class SkillUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The skill's Owner is the car it was equipped on; its CharacterSkill lists the skills in the
-    /// same order as the buttons.
+    /// The buttons act for the match's player, whose CharacterSkill lists the skills in the same
+    /// order as the buttons (a skill's Owner is not always set: BananaSkill skips the base
+    /// EquipSkill that sets it).
     /// </summary>
     private void UseSkill(int index)
     {
-        _Skills[index].Owner.GetComponent<CharacterSkill>().UseSkillAtIndex(index);
+        MonoSingleton_OnlyGM<Global>.instance.Player.GetComponent<CharacterSkill>().UseSkillAtIndex(index);
         ShowCoolDown();
     }
 

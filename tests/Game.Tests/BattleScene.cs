@@ -74,14 +74,25 @@ namespace Game.Tests
             if (Engine.CurrentScene != "Game") SceneManager.LoadScene("Game");
             RegisterModels();
             RegisterSceneItems(data.sceneLevel);
-            var s = new BattleScene { root = new GameObject("Game").transform };
+            return Open("Game", typeof(CharacterInputController), s => s.Loader = s.Obj<LoadGame>("LoadGame"));
+        }
+
+        /// <summary>
+        /// Builds the battle field's objects under a root named <paramref name="scene"/>, the player's car
+        /// with the given stick input, then <paramref name="start"/> adds the scene's own start; all wake
+        /// together (the tutorial scene reuses this, see FirstGameScene).
+        /// </summary>
+        internal static BattleScene Open(string scene, Type input, Action<BattleScene> start)
+        {
+            var s = new BattleScene { root = new GameObject(scene).transform };
             s.root.gameObject.SetActive(false); // everything is in place before anything wakes, as in Unity
-            s.Build();
+            s.Build(input);
+            start(s);
             s.root.gameObject.SetActive(true);
             return s;
         }
 
-        void Build()
+        void Build(Type input)
         {
             Camera = Obj<CameraFollow>("Main Camera", c =>
             {
@@ -182,7 +193,7 @@ namespace Game.Tests
             });
 
             GameObject enemy = Car("Enemy", "EnemyBody", typeof(EnemyCrash), typeof(BaseFSM));
-            Player = UnityEngine.Object.Instantiate(Car("Player", "PlayerBody", typeof(PlayerCrash), typeof(CharacterInputController), typeof(PlayerInit)), root).GetComponent<CharacterStatus>();
+            Player = UnityEngine.Object.Instantiate(Car("Player", "PlayerBody", typeof(PlayerCrash), input, typeof(PlayerInit)), root).GetComponent<CharacterStatus>();
             Player.name = "Player";
             Player.isPlayer = true;
             Player.transform.position = new Vector3(80, 0, 50);
@@ -202,7 +213,6 @@ namespace Game.Tests
                 m.PlayerTransForm = Player.transform;
                 m.EnemyPrefab = enemy;
             });
-            Loader = Obj<LoadGame>("LoadGame");
         }
 
         // ---- prefabs ------------------------------------------------------------------------------
@@ -280,7 +290,7 @@ namespace Game.Tests
         }
 
         /// <summary>The scene items SceneConfig.txt names for the level: Item, SceneResource, a trigger, tag "Item", layer 13.</summary>
-        static void RegisterSceneItems(int sceneLevel)
+        internal static void RegisterSceneItems(int sceneLevel)
         {
             string text = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, "assets", "SceneConfig.txt"));
             foreach (string name in ConfigLoader.BuildList(text)[sceneLevel])
@@ -325,7 +335,7 @@ namespace Game.Tests
 
         // ---- scene objects ------------------------------------------------------------------------
 
-        T Obj<T>(string name, Action<T> setup = null, Transform parent = null) where T : MonoBehaviour
+        internal T Obj<T>(string name, Action<T> setup = null, Transform parent = null) where T : MonoBehaviour
         {
             return Engine.CreateSceneObject(name, setup, parent ?? root);
         }
