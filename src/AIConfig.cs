@@ -116,6 +116,7 @@ public class GetAIConfig : Singleton<GetAIConfig>
     /// </summary>
     public float GetConfig(int level, string configname,float DefaultValue =0f)
     {
+        Init();
         level--;
         if (ConfigAics[level].ContainsKey(configname))
             return ConfigAics[level][configname];

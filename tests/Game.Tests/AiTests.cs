@@ -15,7 +15,8 @@ namespace Game.Tests
             return JsonDocument.Parse(Resources.Load<TextAsset>("Config/AIConfig" + level).text).RootElement.EnumerateArray().ToArray();
         }
 
-        static bool Tuned(BaseFSM fsm, int level)
+        /// <summary>True when every tuning field of the AI car holds its value in the level's table.</summary>
+        internal static bool Tuned(BaseFSM fsm, int level)
         {
             return Table(level).All(r => (float)typeof(BaseFSM).GetField(r.GetProperty("ConfigName").GetString()).GetValue(fsm) == r.GetProperty("ConfigValue").GetSingle());
         }

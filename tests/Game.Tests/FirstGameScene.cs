@@ -56,7 +56,7 @@ namespace Game.Tests
             Border(borders, "Top", w / 2, h + 1, new Vector3(w + 4, 10, 2));
             s.Player.transform.position = new Vector3(w / 2, 0, 12);
             Input = (CharacterFirstInput)s.Input;
-            s.Items.ItemMarginBorder = 15;
+            s.Items.ItemMarginBorder = 15; // this scene's value: the default 40 leaves no room on a 75-wide field
 
             Point = s.Obj<GuideToPointObj>("GuidePoint", p =>
             {

@@ -22,14 +22,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Where a player drives to fight the nearest AI car: to the buff it is going for (so as to take
-        /// it first or meet it there), else at its side a little ahead, never in its trail.
+        /// Where a player drives to fight the nearest AI car: low on HP, to the nearest HP buff; else to
+        /// the buff the AI car is going for (to take it first or meet it there); else at its side a
+        /// little ahead, never in its trail.
         /// </summary>
-        internal static Vector3 Fight(FirstGameScene t)
+        static Vector3 Fight(FirstGameScene t)
         {
-            Vector3 p = t.Field.Player.transform.position;
+            CharacterStatus me = t.Field.Player;
+            Vector3 p = me.transform.position;
             CharacterStatus e = t.Field.Enemies.AllEnemy.Where(c => !c.IsDie).OrderBy(c => (c.transform.position - p).sqrMagnitude).FirstOrDefault();
-            if (e == null) return p + t.Field.Player.transform.forward;
+            if (e == null) return p + me.transform.forward;
+            Buff heal = UnityEngine.Object.FindObjectsOfType<Buff>().Where(b => b.buffType == BuffType.HP).OrderBy(b => (b.transform.position - p).sqrMagnitude).FirstOrDefault();
+            if (me.Hp < me.MaxHp * 0.4f && heal != null) return heal.transform.position;
             Vector3 q = e.transform.position;
             float d = (q - p).magnitude;
             Transform food = e.Fsm.FocusTarget;
@@ -82,10 +86,11 @@ namespace Game.Tests
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<Item>(), i => i.CompareTag("Item") && row0.Contains(i.name));
             Assert.Equal(new[] { 2 }, ShownTips(t));
 
-            // A buff eaten: one AI car comes near the player.
+            // A buff eaten: one AI car of the easiest level comes near the player.
             Assert.True(Steer(t, () => g.Point.position, () => g.Step == 3, 20));
             CharacterStatus first = t.Field.Enemies.AllEnemy.Single();
             Assert.InRange((first.transform.position - p.transform.position).magnitude, 13, 21);
+            Assert.True(AiTests.Tuned(first.Fsm, 1));
             Assert.Equal(1, t.Field.Enemies.ToTalLeft);
             Assert.Equal(new[] { 3 }, ShownTips(t));
 
