@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get; set; } = new Material[0];
         public int sortingOrder { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
@@ -26,7 +25,6 @@ namespace UnityEngine
     {
         Mesh meshValue;
         public Mesh mesh { get { return meshValue ?? (meshValue = new Mesh()); } set { meshValue = value; } }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Camera : Behaviour
@@ -40,8 +38,6 @@ namespace UnityEngine
             }
         }
         public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float depth { get; set; }
 
@@ -121,10 +117,6 @@ namespace UnityEngine
             foreach (var e in Events) ((Animator)clone).Events[e.Key] = e.Value;
         }
         public bool GetBool(string name) { return Parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetTrigger(string name) { Parameters[name] = true; Played.Add("trigger:" + name); }
-        public void ResetTrigger(string name) { Parameters.Remove(name); }
-        public void SetFloat(string name, float value) { Parameters[name] = value; }
-        public void SetInteger(string name, int value) { Parameters[name] = value; }
         public void Play(string stateName) { Played.Add(stateName); }
         public void Play(string stateName, int layer) { Played.Add(stateName); }
         public void Play(string stateName, int layer, float normalizedTime) { Played.Add(stateName); }
@@ -140,13 +132,10 @@ namespace UnityEngine
         public void Stop() { }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public class Canvas : Behaviour
     {
         public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
     }
 }
 

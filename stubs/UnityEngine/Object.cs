@@ -112,12 +112,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public int renderQueue { get; set; } = 3000;
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public void SetColor(string prop, Color value) { props[prop] = value; }
-        public Color GetColor(string prop) { return props.TryGetValue(prop, out object v) ? (Color)v : Color.white; }
-        public void SetFloat(string prop, float value) { props[prop] = value; }
-        public float GetFloat(string prop) { return props.TryGetValue(prop, out object v) ? (float)v : 0f; }
-        public void SetTexture(string prop, Texture value) { props[prop] = value; }
     }
     public class Mesh : Object
     {
@@ -126,7 +120,6 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
         public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
     public class AudioClip : Object { public float length { get; set; } }
     public class TextAsset : Object

@@ -44,12 +44,6 @@ namespace UnityEngine
             base.CopyEngineState(clone, map); ((SphereCollider)clone).radius = radius;
         }
     }
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-    }
 
     public struct RaycastHit
     {

@@ -99,7 +99,6 @@ namespace UnityEngine.UI
         public void SetAllDirty() { }
         public void SetVerticesDirty() { }
         public void SetMaterialDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
         internal protected override void CopyEngineState(Component clone, Func<object, object> map)
         {
             var g = (Graphic)clone; g.color = color; g.material = material; g.raycastTarget = raycastTarget;
@@ -111,11 +110,9 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         float fill = 1f;
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
         public void SetNativeSize() { if (sprite != null && sprite.texture != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height); }
         internal protected override void CopyEngineState(Component clone, Func<object, object> map)
         {
@@ -127,15 +124,13 @@ namespace UnityEngine.UI
         public Texture texture { get; set; }
         public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public class Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
         internal protected override void CopyEngineState(Component clone, Func<object, object> map)
         {
-            base.CopyEngineState(clone, map); var t = (Text)clone; t.text = text; t.fontSize = fontSize; t.alignment = alignment;
+            base.CopyEngineState(clone, map); var t = (Text)clone; t.text = text; t.fontSize = fontSize;
         }
     }
 
@@ -174,16 +169,6 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
     }
 
-    public class Slider : Selectable
-    {
-        public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        float v;
-        public float value { get { return v; } set { float c = Mathf.Clamp(value, minValue, maxValue); if (c == v) return; v = c; onValueChanged.Invoke(c); } }
-    }
-
     public class Scrollbar : Selectable
     {
         public class ScrollEvent : UnityEvent<float> { }
@@ -205,7 +190,6 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition { get { return pos; } set { if (pos == value) return; pos = value; onValueChanged.Invoke(value); } }
         public float horizontalNormalizedPosition { get { return pos.x; } set { normalizedPosition = new Vector2(value, pos.y); } }
         public float verticalNormalizedPosition { get { return pos.y; } set { normalizedPosition = new Vector2(pos.x, value); } }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class InputField : Selectable
