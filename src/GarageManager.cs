@@ -28,6 +28,8 @@ public class GarageManager : UIModule
     public GameObject chooseBtns;
     //chooseBtns里按选中车的状态显示：0 未在使用，1 使用中
     public GameObject[] selectBtnStates;
+    //chooseBtns里状态0：使用选中的车
+    public Button useBtn;
     //chooseBtns里：取消选择，回到带关闭按钮的列表
     public Button cancelBtn;
     public Text coinText;
@@ -50,6 +52,7 @@ public class GarageManager : UIModule
     public override void Awake()
     {
         base.Awake();
+        useBtn.onClick.AddListener(_OnUseBtnClick);
         cancelBtn.onClick.AddListener(_OnCancelBtnClick);
     }
 
@@ -163,6 +166,27 @@ public class GarageManager : UIModule
         foreach (Car car in MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carList)
         {
             car.anim.speed = speed;
+        }
+    }
+
+    /// <summary>
+    /// Puts the selected car to use (saved): the lobby shows it, the list marks it in use.
+    /// </summary>
+    void _OnUseBtnClick()
+    {
+        Singleton<GlobaldataManager>.Instance.curCarIndex = cIndex;
+        Singleton<GlobaldataManager>.Instance.curSkinIndex = sIndex;
+        Singleton<GlobaldataManager>.Instance.carLevelIndex = carLevelIndex;
+        MonoSingleton_OnlyGM<MyGameManager>.Instance.ChangePlayerCar(cIndex, sIndex);
+        foreach (ShopItem item in GetComponentsInChildren<ShopItem>())
+        {
+            item.isUsing = item.isSelect;
+            item.SetIsUsing();
+        }
+        SetSelectBtnState(1);
+        if (Singleton<GlobaldataManager>.Instance.isPlaySound)
+        {
+            SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click, 1f);
         }
     }
 

@@ -73,6 +73,7 @@ namespace Game.Tests
             {
                 g.BgModel = s.platform.gameObject;
                 g.selectBtnStates = new[] { g.chooseBtns.transform.Find("notUsing").gameObject, g.chooseBtns.transform.Find("using").gameObject };
+                g.useBtn.transform.SetParent(g.selectBtnStates[0].transform, false);
                 foreach (int level in ShopLevels)
                     s.shop.Add(Engine.CreateSceneObject<ShopItem>("car" + level, i => { i.level = level; i.carIndex = level + 1; }, g.transform));
             });

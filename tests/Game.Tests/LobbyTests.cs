@@ -109,7 +109,7 @@ namespace Game.Tests
         [Fact]
         public void J24_garage_selects_a_car_and_buys_cars_at_a_growing_price_until_money_or_places_run_out()
         {
-            Host.NewDevice();
+            string dir = Host.NewDevice();
             Data.isNewPlayer = false;
             var places = Data.userCarPosInfo;
             for (int i = 0; i < 15; i++) places[i] = "1,1,0";
@@ -131,6 +131,15 @@ namespace Game.Tests
             Tap(s.garage.cancelBtn);
             Assert.False(s.garage.chooseBtns.activeSelf || inUse.selectFrame.activeSelf);
             Assert.True(s.garage.closeBtn.gameObject.activeSelf);
+
+            // The other car is put to use: the lobby shows it, the list marks it, the buttons are those of the car in use.
+            Tap(other.selectBtn_1);
+            Tap(s.garage.useBtn);
+            Assert.Equal((2, 0, 1), (Data.curCarIndex, Data.curSkinIndex, Data.carLevelIndex));
+            Assert.Equal(2, s.main.player.carIndex);
+            Assert.True(other.usingLabel.activeSelf && s.garage.selectBtnStates[1].activeSelf);
+            Assert.False(inUse.usingLabel.activeSelf || s.garage.selectBtnStates[0].activeSelf);
+            Tap(s.garage.cancelBtn);
 
             // 1000 coins: 361, then 361 × 1.1 = 397, then 436 is too dear.
             Button buy = dear.buyBtn.GetComponent<Button>();
@@ -156,6 +165,14 @@ namespace Game.Tests
             Assert.Equal("车位已满", s.garage.tipsText.text);
             Assert.Equal("142", Data.coinNum);
             Assert.Empty(Engine.Errors);
+
+            // After a restart the lobby shows the car put to use, and the garage marks it.
+            Host.Start(dir);
+            s = LobbyScene.Build();
+            Assert.Equal(2, s.main.player.carIndex);
+            Tap(s.main.garageBtn);
+            Assert.True(s.shop[1].usingLabel.activeSelf);
+            Assert.False(s.shop[0].usingLabel.activeSelf);
         }
 
         [Fact]
