@@ -46,9 +46,6 @@ public class PlayerCrash : CharacterCrash
                 realAttack = crashCh.Attack;
             }
 
-            // The tip shows damage after defence, e.g. attack 10 with Defence 0.2 shows "-8"; the
-            // real reduction is applied inside Damage.
-            MonoSingleton_OnlyGM<UIManager>.instance.CreateHurtTipsLabel("-" + (int)(realAttack * (1 - _CharacterStatus.Defence)), _CharacterStatus.GetTipsShowPoint(), doubleAttack);
             // Damage returns false while the player survives; survival grants a short
             // invincibility so the next physics step does not hit again.
             if (!_CharacterStatus.Damage(realAttack, doubleAttack,true))

@@ -154,6 +154,8 @@ public class Scheduler : Util.MonoSingleton<Scheduler>
 
         for (int i = _actions.Count - 1; i >= 0; --i)
         {
+            // A callback may have emptied or shortened the list.
+            if (i >= _actions.Count) continue;
             tmpInfo = _actions[i];
 
             if (tmpInfo.isActivity)

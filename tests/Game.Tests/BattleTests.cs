@@ -158,9 +158,23 @@ namespace Game.Tests
             Assert.True(p.Hp < playerHp);
             Assert.Contains(s.UI.TipsRoot.Cast<Transform>(), t => t.name == "CritHurtTips" && t.gameObject.activeSelf && t.GetComponent<Text>().text == "-" + damage);
 
-            // Hit again until 0 HP: the car dies, the kill is counted, announced and ranked.
             int left = s.Enemies.ToTalLeft;
             var others = s.Enemies.AllEnemy.Where(c => c != e && !c.IsDie).ToList(); // AI cars may also crash meanwhile
+
+            // Kept in contact past the player's 1 s shield: the player is hit again and sees one tip, the HP lost.
+            var shown = s.UI.TipsRoot.Cast<Transform>().ToHashSet();
+            playerHp = p.Hp;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (p.Hp < playerHp) return true;
+                playerHp = p.Hp; // HP regained meanwhile
+                e.transform.position = p.transform.position + p.transform.forward;
+                return false;
+            }, 2f));
+            var tips = s.UI.TipsRoot.Cast<Transform>().Where(t => !shown.Contains(t) && t.name.EndsWith("HurtTips") && (t.localPosition - p.GetTipsShowPoint()).magnitude < 1f);
+            Assert.Equal(new[] { "-" + (playerHp - p.Hp) }, tips.Select(t => t.GetComponent<Text>().text));
+
+            // Hit until 0 HP: the car dies, the kill is counted, announced and ranked.
             Assert.True(Engine.RunUntil(() =>
             {
                 if (!e.IsDie) e.transform.position = p.transform.position + p.transform.forward;

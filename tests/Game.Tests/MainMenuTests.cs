@@ -87,8 +87,8 @@ namespace Game.Tests
             Seconds(2);
             Assert.Equal("Game", Engine.CurrentScene);
             Assert.Equal(50, data.Tili);
-            // No Errors check: the tip's end clears the Scheduler from inside its own Update loop,
-            // which then indexes the emptied list (Scheduler.cs:157); Unity logs it and goes on.
+            // The tip's end clears the Scheduler from inside its own Update loop.
+            Assert.Empty(Engine.Errors);
         }
 
         [Fact]
