@@ -58,14 +58,12 @@ public class CarComponentManager : Singleton<CarComponentManager>
     }
 
     /// <summary>
-    /// Skill level of a part at this star level: one level per 20 stars, 1 to 5, the same as
-    /// CarComponent.GetSkillLevel. The skill tables are read at level - 1.
+    /// Skill level of a part at this star level, CarComponent.GetSkillLevel (1 to 5). The skill
+    /// tables are read at level - 1.
     /// </summary>
     public int CheckSkillLevel(int star)
     {
-        int skillLevel = star / 20;
-        skillLevel = skillLevel > 4 ? 4 : skillLevel;
-        return skillLevel + 1;
+        return new Body().GetSkillLevel(star);
     }
 
     /// <summary>
