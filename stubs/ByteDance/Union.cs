@@ -15,36 +15,19 @@ namespace ByteDance.Union
         }
     }
 
-    /// <summary>Told what the player did in an ad's dislike dialog.</summary>
+    /// <summary>What an ad's dislike dialog would tell of the player's choice; with no Java side, nothing is told.</summary>
     public interface IDislikeInteractionListener
     {
-        void OnSelected(int position, string value);
-        void OnCancel();
     }
 
     /// <summary>
-    /// The proxy handed to the Java side for a dislike dialog; the Java callbacks (by name) reach the listener.
+    /// The proxy handed to the Java side for a dislike dialog; there is no Java side, so nothing calls back.
     /// </summary>
     public sealed class DislikeInteractionCallback : AndroidJavaProxy
     {
-        private readonly IDislikeInteractionListener listener;
-
         public DislikeInteractionCallback(IDislikeInteractionListener listener)
             : base("com.bytedance.sdk.openadsdk.TTAdDislike$DislikeInteractionCallback")
         {
-            this.listener = listener;
-        }
-
-        public void onSelected(int position, string value)
-        {
-            Debug.Log("DislikeInteractionCallback.onSelected(" + position + ", " + value + ")");
-            if (listener != null) listener.OnSelected(position, value);
-        }
-
-        public void onCancel()
-        {
-            Debug.Log("DislikeInteractionCallback.onCancel()");
-            if (listener != null) listener.OnCancel();
         }
 
         public override string ToString() { return javaInterface; }
@@ -76,22 +59,6 @@ namespace ByteDance.Union
             listener.OnRewardVerify(true, rewardAmount, rewardName);
             Debug.Log("RewardVideoAd.OnAdClose(" + codeId + ")");
             listener.OnAdClose();
-        }
-
-        /// <summary>Callback form: <paramref name="onClosed"/> gets whether the reward was earned, once the ad closes.</summary>
-        public static void Show(string codeId, Action<bool> onClosed)
-        {
-            var listener = new CallbackListener();
-            Show(codeId, listener);
-            if (onClosed != null) onClosed(listener.Rewarded);
-        }
-
-        private sealed class CallbackListener : IRewardVideoAdListener
-        {
-            public bool Rewarded;
-            public void OnAdShow() { }
-            public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName) { Rewarded = rewardVerify; }
-            public void OnAdClose() { }
         }
     }
 }

@@ -16,13 +16,13 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     /// <summary>Unset means the default ease (OutQuad).</summary>
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Unset, Linear, OutQuad }
     public enum LoopType { Restart, Yoyo }
     /// <summary>Fast: the shortest way to the end rotation. FastBeyond360: the euler angles move as given, so more than a full turn is possible.</summary>
     public enum RotateMode { Fast, FastBeyond360 }
 
     /// <summary>
-    /// A running tween. It starts at the first frame step after it is made (after its delay):
+    /// A running tween. It starts at the first frame step after it is made:
     /// then it reads its start value, and each step applies the eased value for the time passed.
     /// When its loops are over it applies the end, runs onComplete and is dropped.
     /// </summary>
@@ -34,12 +34,10 @@ namespace DG.Tweening
         public object target { get; internal set; }
 
         internal float duration;
-        internal float delay;
         internal int loops = 1;              // -1: forever
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.Unset;
         internal bool active = true;         // false once killed or completed
-        internal bool playing = true;
         internal bool started;
         internal bool completed;
         float elapsed;
@@ -61,10 +59,7 @@ namespace DG.Tweening
             if (complete) Complete();
             active = false;
         }
-        public Tween Play() { playing = true; return this; }
-        public Tween Pause() { playing = false; return this; }
-        public bool IsPlaying() { return active && playing && !completed; }
-        public bool IsActive() { return active; }
+        public bool IsPlaying() { return active && !completed; }
 
         internal bool TargetGone { get { return target is UnityEngine.Object o && o == null; } }
 
@@ -78,9 +73,8 @@ namespace DG.Tweening
         internal void Advance(float dt)
         {
             elapsed += dt;
-            if (elapsed < delay) return;
             Start();
-            float run = elapsed - delay;
+            float run = elapsed;
             if (duration <= 0f)
             {
                 if (loops < 0) { ApplyAt(0, 1f); return; }
@@ -136,8 +130,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 default: return 1f - (1f - t) * (1f - t); // OutQuad, also the default
             }
         }
@@ -163,7 +155,6 @@ namespace DG.Tweening
             {
                 if (!t.active) continue;
                 if (t.TargetGone) { t.active = false; continue; }
-                if (!t.playing) continue;
                 t.Advance(dt);
             }
             tweens.RemoveAll(t => !t.active);
@@ -214,7 +205,7 @@ namespace DG.Tweening
             return TweenManager.Kill(t => ReferenceEquals(t.target, targetOrId) || Equals(t.id, targetOrId), complete);
         }
 
-        /// <summary>The tweens now playing (made, not paused, not over), oldest first.</summary>
+        /// <summary>The tweens now playing (made, not over), oldest first.</summary>
         public static List<Tween> PlayingTweens()
         {
             var list = new List<Tween>();
@@ -229,8 +220,6 @@ namespace DG.Tweening
         /// <summary>loops -1: forever; Yoyo plays every second loop backwards.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops < 0 ? -1 : Math.Max(1, loops); return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.SetLoops(loops); t.loopType = loopType; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 

@@ -11,7 +11,6 @@ namespace Excel
     {
         /// <summary>Every sheet as a DataTable named after it; columns Column0..ColumnN-1, no header row.</summary>
         DataSet AsDataSet();
-        void Close();
     }
 
     public static class ExcelReaderFactory
@@ -56,8 +55,6 @@ namespace Excel
                 } while (inner.NextResult());
                 return dataSet;
             }
-
-            public void Close() { inner.Close(); }
 
             public void Dispose() { inner.Dispose(); }
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace MoreMountains.NiceVibrations
 {
-    public enum HapticTypes { Selection, Success, Warning, Failure, LightImpact, MediumImpact, HeavyImpact }
+    public enum HapticTypes { Failure, LightImpact }
 
     public static class MMVibrationManager
     {

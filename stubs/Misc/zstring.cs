@@ -11,16 +11,11 @@ namespace GameFramework
         readonly string value;
         zstring(string value) { this.value = value ?? ""; }
 
-        static int depth;
-        /// <summary>Depth of the open Block() scopes.</summary>
-        public static int BlockDepth { get { return depth; } }
-
         sealed class Scope : IDisposable
         {
-            bool disposed;
-            public void Dispose() { if (disposed) return; disposed = true; depth--; }
+            public void Dispose() { }
         }
-        public static IDisposable Block() { depth++; return new Scope(); }
+        public static IDisposable Block() { return new Scope(); }
 
         public static zstring Format(string format, zstring arg0) { return new zstring(string.Format(format, arg0?.value)); }
         public static zstring Format(string format, zstring arg0, zstring arg1) { return new zstring(string.Format(format, arg0?.value, arg1?.value)); }

@@ -9,26 +9,22 @@ namespace Spine
     public class TrackEntry
     {
         public TrackEntry() { }
-        internal TrackEntry(int trackIndex, string animationName, bool loop, int startFrame)
+        internal TrackEntry(int trackIndex, bool loop, int startFrame)
         {
-            TrackIndex = trackIndex; AnimationName = animationName; Loop = loop; this.startFrame = startFrame;
+            TrackIndex = trackIndex; Loop = loop; this.startFrame = startFrame;
         }
         internal int startFrame;
         internal bool finished;
         public int TrackIndex { get; private set; }
-        /// <summary>The name of the animation this entry plays.</summary>
-        public string AnimationName { get; private set; } = "";
-        public bool Loop { get; set; }
+        public bool Loop { get; }
         /// <summary>Seconds played since the entry was set (the setter moves it).</summary>
         public float TrackTime { get; set; }
     }
 
-    /// <summary>The skeleton's pose: at the setup pose until an animation is applied to it.</summary>
+    /// <summary>The skeleton: nothing is drawn, so it keeps no pose.</summary>
     public class Skeleton
     {
-        public bool IsAtSetupPose { get; private set; } = true;
-        public void SetToSetupPose() { IsAtSetupPose = true; }
-        internal void Posed() { IsAtSetupPose = false; }
+        public void SetToSetupPose() { }
     }
 
     /// <summary>
@@ -47,7 +43,6 @@ namespace Spine
 
         readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
         readonly Behaviour owner;
-        readonly Skeleton skeleton;
 
         static readonly List<AnimationState> live = new List<AnimationState>();
         static AnimationState()
@@ -56,12 +51,11 @@ namespace Spine
             Engine.ResetHooks += () => live.Clear();
         }
 
-        public AnimationState() { }
-        internal AnimationState(Behaviour owner, Skeleton skeleton) { this.owner = owner; this.skeleton = skeleton; }
+        internal AnimationState(Behaviour owner) { this.owner = owner; }
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry(trackIndex, animationName, loop, Time.frameCount);
+            var entry = new TrackEntry(trackIndex, loop, Time.frameCount);
             tracks[trackIndex] = entry;
             Played.Add(animationName);
             if (!live.Contains(this)) live.Add(this);
@@ -93,7 +87,6 @@ namespace Spine
             {
                 if (GetCurrent(e.TrackIndex) != e) continue;
                 e.TrackTime += dt;
-                skeleton?.Posed();
                 if (e.Loop) e.startFrame = Time.frameCount; else e.finished = true;
                 try { Complete?.Invoke(e); }
                 catch (Exception ex) { Engine.ReportError(ex); }
@@ -113,7 +106,7 @@ namespace Spine.Unity
         public SkeletonGraphic()
         {
             skeleton = new Skeleton();
-            state = new Spine.AnimationState(this, skeleton);
+            state = new Spine.AnimationState(this);
         }
         public Skeleton Skeleton { get { return skeleton; } }
         public Spine.AnimationState AnimationState { get { return state; } }

@@ -1,7 +1,6 @@
 // Stands in for Mono.Data.Sqlite (Unity's SQLite ADO.NET provider), handing on to Microsoft.Data.Sqlite.
 using System;
 using System.Collections.Generic;
-using System.Data;
 
 namespace Mono.Data.Sqlite
 {
@@ -13,19 +12,11 @@ namespace Mono.Data.Sqlite
 
         internal readonly Microsoft.Data.Sqlite.SqliteConnection Inner;
 
-        public SqliteConnection() : this("") { }
-
         public SqliteConnection(string connectionString)
         {
             EnsureNative();
             Inner = new Microsoft.Data.Sqlite.SqliteConnection(Translate(connectionString));
-            ConnectionString = connectionString;
         }
-
-        /// <summary>The connection string as the caller gave it (Mono form).</summary>
-        public string ConnectionString { get; private set; }
-
-        public ConnectionState State { get { return Inner.State; } }
 
         public void Open() { Inner.Open(); }
 
@@ -47,8 +38,7 @@ namespace Mono.Data.Sqlite
 
         /// <summary>
         /// Turns a Mono connection string into a Microsoft.Data.Sqlite one: "URI=file:&lt;path&gt;" becomes
-        /// "Data Source=&lt;path&gt;"; "Data Source" is kept; keys Microsoft.Data.Sqlite does not know
-        /// (such as Mono's "Version=3") are dropped.
+        /// "Data Source=&lt;path&gt;"; other keys (such as Mono's "Version=3") are dropped.
         /// </summary>
         internal static string Translate(string connectionString)
         {
@@ -65,17 +55,6 @@ namespace Mono.Data.Sqlite
                     case "uri":
                         builder.DataSource = PathFromUri(value);
                         break;
-                    case "data source":
-                    case "datasource":
-                        builder.DataSource = value;
-                        break;
-                    case "password":
-                        builder.Password = value;
-                        break;
-                    case "read only":
-                        if (value.Equals("true", StringComparison.OrdinalIgnoreCase))
-                            builder.Mode = Microsoft.Data.Sqlite.SqliteOpenMode.ReadOnly;
-                        break;
                 }
             }
             return builder.ToString();
@@ -83,7 +62,6 @@ namespace Mono.Data.Sqlite
 
         private static string PathFromUri(string uri)
         {
-            if (uri.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return Uri.UnescapeDataString(uri.Substring(7));
             if (uri.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) return uri.Substring(5);
             return uri;
         }
@@ -92,10 +70,9 @@ namespace Mono.Data.Sqlite
     /// <summary>A parameter of a command.</summary>
     public class SqliteParameter
     {
-        public SqliteParameter() { }
         public SqliteParameter(string parameterName, object value) { ParameterName = parameterName; Value = value; }
-        public string ParameterName { get; set; }
-        public object Value { get; set; }
+        public string ParameterName { get; }
+        public object Value { get; }
     }
 
     /// <summary>The parameters of a command.</summary>
@@ -103,18 +80,12 @@ namespace Mono.Data.Sqlite
     {
         private readonly List<SqliteParameter> items = new List<SqliteParameter>();
 
-        public int Count { get { return items.Count; } }
-
-        public SqliteParameter this[int index] { get { return items[index]; } }
-
         public SqliteParameter Add(SqliteParameter parameter) { items.Add(parameter); return parameter; }
 
         public SqliteParameter AddWithValue(string parameterName, object value)
         {
             return Add(new SqliteParameter(parameterName, value));
         }
-
-        public void Clear() { items.Clear(); }
 
         internal void CopyTo(Microsoft.Data.Sqlite.SqliteCommand command)
         {
@@ -131,13 +102,10 @@ namespace Mono.Data.Sqlite
     {
         private readonly SqliteParameterCollection parameters = new SqliteParameterCollection();
 
-        public SqliteCommand() { }
-        public SqliteCommand(string commandText) { CommandText = commandText; }
-        public SqliteCommand(SqliteConnection connection) { Connection = connection; }
         public SqliteCommand(string commandText, SqliteConnection connection) { CommandText = commandText; Connection = connection; }
 
         public string CommandText { get; set; }
-        public SqliteConnection Connection { get; set; }
+        public SqliteConnection Connection { get; }
         public SqliteParameterCollection Parameters { get { return parameters; } }
 
         public SqliteDataReader ExecuteReader()
@@ -189,19 +157,10 @@ namespace Mono.Data.Sqlite
         }
 
         public bool Read() { return inner.Read(); }
-        public bool HasRows { get { return inner.HasRows; } }
-        public int FieldCount { get { return inner.FieldCount; } }
-        public bool IsClosed { get { return inner.IsClosed; } }
 
         public int GetOrdinal(string name) { return inner.GetOrdinal(name); }
-        public string GetName(int ordinal) { return inner.GetName(ordinal); }
         public int GetInt32(int ordinal) { return inner.GetInt32(ordinal); }
         public string GetString(int ordinal) { return inner.GetString(ordinal); }
-        public object GetValue(int ordinal) { return inner.GetValue(ordinal); }
-        public bool IsDBNull(int ordinal) { return inner.IsDBNull(ordinal); }
-
-        public object this[int ordinal] { get { return inner.GetValue(ordinal); } }
-        public object this[string name] { get { return inner.GetValue(inner.GetOrdinal(name)); } }
 
         public void Close()
         {

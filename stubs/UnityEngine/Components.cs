@@ -8,23 +8,18 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material();
-        public Material[] materials { get; set; } = new Material[0];
         public int sortingOrder { get; set; }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
         public Vector2 size { get; set; } = Vector2.one;
     }
     public class MeshFilter : Component
     {
         Mesh meshValue;
-        public Mesh mesh { get { return meshValue ?? (meshValue = new Mesh()); } set { meshValue = value; } }
+        public Mesh mesh { get { return meshValue ?? (meshValue = new Mesh()); } }
     }
 
     public class Camera : Behaviour
@@ -37,9 +32,8 @@ namespace UnityEngine
                 return go != null ? go.GetComponent<Camera>() : Object.FindObjectOfType<Camera>();
             }
         }
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public float depth { get; set; }
 
         /// <summary>Perspective projection onto a Screen.width x Screen.height screen.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -68,29 +62,24 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public bool isPlaying { get; private set; }
         /// <summary>Every clip this source played, in order.</summary>
         public readonly List<AudioClip> Played = new List<AudioClip>();
         public void Play() { isPlaying = clip != null; if (clip != null) Played.Add(clip); }
-        public void PlayOneShot(AudioClip c) { if (c != null) Played.Add(c); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
     }
 
     /// <summary>
-    /// Records the parameters and states it is given. Animation events, which the controller's clips
+    /// Records the parameters it is given. Animation events, which the controller's clips
     /// would carry, are set by the host in Events: a bool parameter turned on starts its clip, and the
     /// clip's event method reaches the object's scripts that many seconds later (if still active).
     /// </summary>
     public class Animator : Behaviour
     {
         public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
-        public readonly List<string> Played = new List<string>();
         /// <summary>Bool parameter → (seconds into its clip, event method name).</summary>
         public readonly Dictionary<string, KeyValuePair<float, string>> Events = new Dictionary<string, KeyValuePair<float, string>>();
         static readonly List<KeyValuePair<Animator, KeyValuePair<float, string>>> due = new List<KeyValuePair<Animator, KeyValuePair<float, string>>>();
@@ -101,7 +90,7 @@ namespace UnityEngine
                 foreach (var d in due.ToArray())
                     if (d.Value.Key <= Time.time + 1e-5f && due.Remove(d) && d.Key != null && d.Key.gameObject.activeInHierarchy)
                         foreach (Component c in d.Key.gameObject.components.ToArray())
-                            if (c is MonoBehaviour mb) Engine.CallByName(mb, d.Value.Value, null);
+                            if (c is MonoBehaviour mb) Engine.Call(mb, d.Value.Value, null);
             };
             Engine.ResetHooks += () => due.Clear();
         }
@@ -117,19 +106,13 @@ namespace UnityEngine
             foreach (var e in Events) ((Animator)clone).Events[e.Key] = e.Value;
         }
         public bool GetBool(string name) { return Parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void Play(string stateName) { Played.Add(stateName); }
-        public void Play(string stateName, int layer) { Played.Add(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Played.Add(stateName); }
+        public void Play(string stateName) { }
     }
 
-    /// <summary>Legacy animation component: records what it plays.</summary>
+    /// <summary>Legacy animation component: plays nothing.</summary>
     public class Animation : Behaviour
     {
-        public readonly List<string> Played = new List<string>();
-        public bool Play() { Played.Add(""); return true; }
-        public bool Play(string animation) { Played.Add(animation); return true; }
-        public bool isPlaying { get { return false; } }
-        public void Stop() { }
+        public bool Play(string animation) { return true; }
     }
 
     public class Canvas : Behaviour

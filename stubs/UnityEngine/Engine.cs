@@ -33,18 +33,15 @@ namespace UnityEngine
         public static readonly List<string> SceneHistory = new List<string>();
         /// <summary>What Debug.Log and the Android bridge wrote.</summary>
         public static IReadOnlyList<string> Log { get { return log; } }
-        public static bool EchoLog { get; set; }
         /// <summary>Runs once a frame after Update and coroutines: the tween engine hooks in here.</summary>
         public static event Action OnUpdate;
-        /// <summary>Raised when a scene load takes effect, with the scene's name.</summary>
-        public static event Action<string> SceneLoaded;
         /// <summary>Default length of one frame step, in seconds.</summary>
         public static float FrameTime { get; set; } = 1f / 30f;
 
         /// <summary>Exceptions thrown by game code during frames: logged and passed over, as Unity does.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         internal static void ReportError(Exception e) { Errors.Add(e); Write("Exception: " + e); }
-        internal static void Write(string line) { log.Add(line); if (EchoLog) Console.WriteLine(line); }
+        internal static void Write(string line) { log.Add(line); }
 
         /// <summary>
         /// Starts the device afresh: clears the scene and the clock, points the data paths at a
@@ -163,7 +160,7 @@ namespace UnityEngine
                 {
                     if (Time.time < e.at - 1e-5f || !mb.invokes.Contains(e)) continue;
                     if (e.repeat > 0) e.at += e.repeat; else mb.invokes.Remove(e);
-                    CallByName(mb, e.method, null);
+                    Call(mb, e.method, null);
                     if (mb.IsDestroyed) break;
                 }
             }
@@ -190,7 +187,6 @@ namespace UnityEngine
             pendingDestroy.RemoveAll(p => p.Key.IsDestroyed);
             CurrentScene = name;
             Time.LevelLoaded();
-            SceneLoaded?.Invoke(name);
         }
         static GameObject root(this GameObject go) { return go.transform.root.gameObject; }
 
@@ -324,6 +320,5 @@ namespace UnityEngine
                 return null;
             }
         }
-        internal static object CallByName(MonoBehaviour mb, string name, object arg) { return Call(mb, name, arg); }
     }
 }

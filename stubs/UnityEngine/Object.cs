@@ -11,12 +11,10 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SerializeFieldAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspectorAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
     [AttributeUsage(AttributeTargets.Method)]
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
         public RuntimeInitializeOnLoadMethodAttribute() { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
 
     public class Object
@@ -27,7 +25,6 @@ namespace UnityEngine
         string objectName;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.IsDestroyed; }
         internal virtual bool IsDestroyed { get { return destroyed; } }
@@ -39,7 +36,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other)
         {
             if (other == null) return IsNull(this);
@@ -51,7 +47,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, null, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, null, null, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation, true); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, position, rotation, true); }
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null, false); }
 
@@ -89,11 +84,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture != null ? texture.name : "" }; }
     }
-    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
-    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } public Texture2D() { } }
+    public class Texture : Object { public int width { get; } public int height { get; } }
+    public class Texture2D : Texture { public Texture2D() { } }
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
@@ -106,25 +100,19 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material() { }
-        public Material(Material source) { if (source != null) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; } }
         public Material(Shader shader) { this.shader = shader; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         public int renderQueue { get; set; } = 3000;
     }
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
         public void RecalculateNormals() { }
     }
     public class AudioClip : Object { public float length { get; set; } }
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data); }
         public string text { get; }
         public byte[] bytes { get; }
@@ -140,12 +128,7 @@ namespace UnityEngine
         /// <summary>A blank stand-in for scene or prefab content the project does not ship.</summary>
         internal bool isPlaceholder;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -169,7 +152,6 @@ namespace UnityEngine
             }
         }
         public bool CompareTag(string t) { return tag == t; }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(keepOnLoad ? "DontDestroyOnLoad" : Engine.CurrentScene); } }
 
         public void SetActive(bool value)
         {
@@ -197,17 +179,9 @@ namespace UnityEngine
             if (isPlaceholder && Placeholders.IsEngineType(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
             return null;
         }
-        public Component GetComponent(string typeName)
-        {
-            foreach (Component c in components) if (c.GetType().Name == typeName && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
         public static GameObject Find(string name)
         {
@@ -238,8 +212,6 @@ namespace UnityEngine
         internal override bool IsDestroyed { get { return destroyed || (go != null && go.destroyed); } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)

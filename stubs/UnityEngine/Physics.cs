@@ -11,28 +11,24 @@ namespace UnityEngine
         /// <summary>Every collider made, so a physics query need not walk all objects.</summary>
         internal static readonly List<Collider> Made = new List<Collider>();
         public Collider() { Made.Add(this); }
-        bool enabledValue = true;
-        public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public bool isTrigger { get; set; }
         public Bounds bounds { get { Vector3 e = Extents; return new Bounds(transform.position, e * 2); } }
         /// <summary>Half size in world units along each axis.</summary>
         internal virtual Vector3 Extents { get { return Vector3.Scale(transform.lossyScale, Vector3.one * 0.5f); } }
-        internal bool Live { get { return enabledValue && !IsDestroyed && gameObject.activeInHierarchy; } }
-        internal float Radius { get { Vector3 e = Extents; return Mathf.Max(e.x, Mathf.Max(e.y, e.z)); } }
+        internal bool Live { get { return !IsDestroyed && gameObject.activeInHierarchy; } }
 
         internal protected override void CopyEngineState(Component clone, System.Func<object, object> map)
         {
-            var c = (Collider)clone; c.enabledValue = enabledValue; c.isTrigger = isTrigger;
+            var c = (Collider)clone; c.isTrigger = isTrigger;
         }
     }
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
         internal override Vector3 Extents { get { return Vector3.Scale(transform.lossyScale, size * 0.5f); } }
         internal protected override void CopyEngineState(Component clone, System.Func<object, object> map)
         {
-            base.CopyEngineState(clone, map); ((BoxCollider)clone).size = size; ((BoxCollider)clone).center = center;
+            base.CopyEngineState(clone, map); ((BoxCollider)clone).size = size;
         }
     }
     public class SphereCollider : Collider
@@ -49,14 +45,12 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
     public struct Bounds
     {
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; }
+        public Vector3 center { get; }
+        public Vector3 size { get; }
         public Vector3 extents { get { return size * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
@@ -77,7 +71,6 @@ namespace UnityEngine
             return Collider.Made.Where(c => c.Live).ToArray();
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, DefaultRaycastLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return All().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0)
@@ -100,14 +93,12 @@ namespace UnityEngine
                 if (RayBox(origin, dir, c.bounds, out float d) && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
+                    hitInfo = new RaycastHit { collider = c, point = origin + dir * d };
                 }
             }
             return hitInfo.collider != null;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, float.MaxValue, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
 
         static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float dist)
         {
@@ -165,8 +156,8 @@ namespace UnityEngine
         }
     }
 
-    public struct RaycastHit2D { public Collider2D collider { get; internal set; } public static implicit operator bool(RaycastHit2D h) { return h.collider != null; } }
-    public struct Ray2D { public Vector2 origin { get; set; } public Vector2 direction { get; set; } public Ray2D(Vector2 origin, Vector2 direction) { this.origin = origin; this.direction = direction; } }
+    public struct RaycastHit2D { public Collider2D collider { get; } }
+    public struct Ray2D { public Vector2 origin { get; } public Vector2 direction { get; } public Ray2D(Vector2 origin, Vector2 direction) { this.origin = origin; this.direction = direction; } }
     public class Collider2D : Component { }
     public static class Physics2D
     {

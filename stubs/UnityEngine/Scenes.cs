@@ -16,25 +16,17 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { progress = 1f; isDone = true; completed?.Invoke(this); }
+        internal void Finish() { progress = 1f; isDone = true; }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-    public struct Scene
-    {
-        public Scene(string name) { this.name = name; }
-        public string name { get; }
-    }
-
     public static class SceneManager
     {
         static readonly List<(AsyncOperation op, string scene)> loading = new List<(AsyncOperation, string)>();
         /// <summary>How far an asynchronous load gets in one frame, up to the 0.9 where it waits for activation.</summary>
-        public static float AsyncLoadPerFrame { get; set; } = 0.3f;
+        public static float AsyncLoadPerFrame { get; } = 0.3f;
 
         static SceneManager()
         {
@@ -42,9 +34,7 @@ namespace UnityEngine.SceneManagement
             Engine.ResetHooks += () => loading.Clear();
         }
 
-        public static Scene GetActiveScene() { return new Scene(Engine.CurrentScene); }
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(sceneBuildIndex.ToString()); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
@@ -73,12 +63,8 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public byte[] data { get; internal set; }
-        public string text { get { return data == null ? null : System.Text.Encoding.UTF8.GetString(data); } }
     }
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -87,12 +73,8 @@ namespace UnityEngine.Networking
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
         public string url { get; }
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
-        public string error { get; private set; }
-        public long responseCode { get; private set; }
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isNetworkError { get; private set; }
-        public bool isHttpError { get; private set; }
-        public bool isDone { get; private set; }
 
         public UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
@@ -100,8 +82,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             Perform();
-            isDone = true;
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             op.Finish();
             return op;
         }
@@ -118,28 +99,25 @@ namespace UnityEngine.Networking
                     ReadFile(Path.Combine(rest.Substring(0, bang), rest.Substring(bang + 2)));
                 }
                 else if (url.StartsWith("file://")) ReadFile(url.Substring("file://".Length));
-                else if (Application.internetReachability == NetworkReachability.NotReachable) NetworkError("Cannot resolve destination host");
+                else if (Application.internetReachability == NetworkReachability.NotReachable) NetworkError();
                 else
                 {
                     var uri = new Uri(url);
                     if (HostOverrides.TryGetValue(uri.Host, out string local)) uri = new Uri(new Uri(local), uri.PathAndQuery);
                     HttpResponseMessage resp = http.GetAsync(uri).GetAwaiter().GetResult();
-                    responseCode = (long)resp.StatusCode;
                     downloadHandler.data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    if (!resp.IsSuccessStatusCode) { isHttpError = true; error = "HTTP/1.1 " + responseCode; }
                 }
             }
             catch (Exception e) when (e is HttpRequestException || e is System.Threading.Tasks.TaskCanceledException || e is UriFormatException)
             {
-                NetworkError(e.Message);
+                NetworkError();
             }
         }
         void ReadFile(string path)
         {
-            if (File.Exists(path)) { downloadHandler.data = File.ReadAllBytes(path); responseCode = 200; }
-            else { isHttpError = true; responseCode = 404; error = "HTTP/1.1 404 Not Found"; }
+            if (File.Exists(path)) downloadHandler.data = File.ReadAllBytes(path);
         }
-        void NetworkError(string message) { isNetworkError = true; error = message; }
+        void NetworkError() { isNetworkError = true; }
         public void Dispose() { }
     }
 }
@@ -153,7 +131,6 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { ClassName = className; Engine.Write("AndroidJavaObject " + className + Args(args)); }
         protected static string Args(object[] args) { return "(" + string.Join(", ", (args ?? new object[0]).Select(a => Convert.ToString(a))) + ")"; }
         public void Call(string methodName, params object[] args) { Engine.Write(ClassName + "." + methodName + Args(args)); }
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
         public void CallStatic(string methodName, params object[] args) { Engine.Write(ClassName + "." + methodName + Args(args)); }
         public T GetStatic<T>(string fieldName)
         {

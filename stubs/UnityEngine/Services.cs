@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
@@ -22,23 +21,19 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             timeSinceLevelLoad += deltaTime;
         }
         internal static void LevelLoaded() { timeSinceLevelLoad = 0; }
-        internal static void ResetClock() { time = unscaledTime = deltaTime = unscaledDeltaTime = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; }
+        internal static void ResetClock() { time = deltaTime = unscaledDeltaTime = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.Write(Convert.ToString(message)); }
-        public static void LogWarning(object message) { Engine.Write("Warning: " + message); }
         public static void LogError(object message) { Engine.Write("Error: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
@@ -76,7 +71,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         /// <summary>The folder that stands for Assets/Resources: copied next to the built program.</summary>
-        public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string Root { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         internal static void Register(string path, Object asset) { registered[path] = asset; }
         internal static void ClearCache() { cache.Clear(); registered.Clear(); }
@@ -111,25 +106,23 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     /// <summary>The device: an Android phone whose package folder and data folder are host settings.</summary>
     public static class Application
     {
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        public static RuntimePlatform platform { get; } = RuntimePlatform.Android;
         public static string dataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "package");
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "persistent");
         public static string streamingAssetsPath { get { return "jar:file://" + dataPath + "!/assets"; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying { get { return true; } }
-        public static void Quit() { Engine.Write("Application.Quit"); }
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
     public static class Handheld
@@ -138,20 +131,18 @@ namespace UnityEngine
         public static void Vibrate() { VibrateCount++; Engine.Write("Handheld.Vibrate"); }
     }
 
-    public enum KeyCode { None = 0, Space = 32, A = 97, C = 99, D = 100, G = 103, K = 107, L = 108, O = 111, P = 112, Q = 113, R = 114, T = 116, Y = 121 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Space = 32, A = 97, C = 99, D = 100, G = 103, K = 107, L = 108, O = 111, P = 112, Q = 113, R = 114, T = 116, Y = 121 }
+    public enum TouchPhase { Began }
     public struct Touch
     {
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
     }
 
     /// <summary>Input as the host feeds it: mouse or touch state for the coming frames.</summary>
     public static class Input
     {
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get; }
         public static readonly bool[] MouseHeld = new bool[3];
         public static readonly bool[] MouseDown = new bool[3];
         public static readonly bool[] MouseUp = new bool[3];
