@@ -5,6 +5,7 @@ using AI.FSM;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Game.Tests.Host;
 
 namespace Game.Tests
 {
@@ -104,13 +105,7 @@ namespace Game.Tests
             });
             Pool = Obj<GameObjectPool>("GameObjectPool");
             Obj<PoolManager>("PoolManager", p => p.bulletPrefabs = new List<Transform>());
-            Sound = Obj<SoundManager>("SoundManager", m =>
-            {
-                m.soundClips = Enum.GetValues(typeof(SoundManager.BGSound)).Cast<SoundManager.BGSound>()
-                    .Select(t => new SoundManager.BGSoundClip { name = t.ToString(), type = t, clip = new AudioClip { name = t.ToString() } }).ToArray();
-                m.otherSoundClips = Enum.GetValues(typeof(SoundManager.OtherSound)).Cast<SoundManager.OtherSound>()
-                    .Select(t => new SoundManager.OtherSoundClip { name = t.ToString(), type = t, clip = new AudioClip { name = t.ToString() } }).ToArray();
-            });
+            Sound = Host.Sound(root);
             Ads = Obj<AdvertManager>("AdvertManager", a => a.rewardCodeId = "reward");
             AdTips = Obj<AdvertUI>("AdvertUI");
             Obj<EffectManager>("EffectManager");
@@ -335,12 +330,11 @@ namespace Game.Tests
 
         // ---- scene objects ------------------------------------------------------------------------
 
+        /// <summary>Host.Obj, under this scene's root unless <paramref name="parent"/> is given.</summary>
         internal T Obj<T>(string name, Action<T> setup = null, Transform parent = null) where T : MonoBehaviour
         {
-            return Engine.CreateSceneObject(name, setup, parent ?? root);
+            return Host.Obj(name, setup, parent ?? root);
         }
-
-        static T Hidden<T>(T c) where T : Component { c.gameObject.SetActive(false); return c; }
 
         /// <summary>A box wall under <paramref name="owner"/> at (x, 0, z) on layer 12, as thin as the ring's walls start.</summary>
         static BoxCollider Wall(Component owner, string name, string tag, float x, float z)

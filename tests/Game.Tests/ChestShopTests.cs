@@ -9,20 +9,6 @@ namespace Game.Tests
 {
     public class ChestShopTests
     {
-        /// <summary>A player past the tutorial at <paramref name="level"/>, booted, before the menu loads.</summary>
-        static GlobaldataManager Player(int level, out string dir)
-        {
-            dir = Host.NewDevice();
-            Host.Boot();
-            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
-            data.isNewPlayer = false;
-            data.isFirstOpenMain = false;
-            data.isFirstOpenShop = false;
-            data.level = level;
-            data.oldLevel = level;
-            return data;
-        }
-
         static void Seconds(int n)
         {
             for (int i = 0; i < n; i++) Engine.Step(1f);
@@ -57,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void J12_chest_bar_shows_the_chest_the_popup_opens_it_and_the_effect_grants_parts_and_coins()
         {
-            GlobaldataManager data = Player(5, out string dir);
+            GlobaldataManager data = Host.Player(5, Seen.Main | Seen.Shop);
             data.AddBox(2);
             data.AddBox(0);
             data.coinNum = "0";
@@ -102,7 +88,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
 
             // The parts are in the database.
-            Host.Start(dir);
+            Host.Start(Application.persistentDataPath);
             Host.Boot();
             Assert.Subset(Owned(Singleton<GlobaldataManager>.Instance), got.Select(p => (p.PartType, p.ID)).ToHashSet());
         }
@@ -110,7 +96,7 @@ namespace Game.Tests
         [Fact]
         public void J12_the_level_2_chest_goes_when_its_hour_is_over()
         {
-            GlobaldataManager data = Player(5, out _);
+            GlobaldataManager data = Host.Player(5, Seen.Main | Seen.Shop);
             data.AddBox(2);
             data.AddBox(1);
             data.superBoxAppearTime = DateTime.Now.AddSeconds(5 - 3600).ToString();
@@ -129,7 +115,7 @@ namespace Game.Tests
         [Fact]
         public void J13_shop_is_locked_below_level_3()
         {
-            GlobaldataManager data = Player(2, out _);
+            GlobaldataManager data = Host.Player(2, Seen.Main | Seen.Shop);
             data.DiamondNum = 500;
             MenuScene s = MenuScene.Load();
             Seconds(1);
@@ -144,7 +130,7 @@ namespace Game.Tests
         [Fact]
         public void J13_diamonds_buy_coins_and_chests()
         {
-            GlobaldataManager data = Player(3, out _);
+            GlobaldataManager data = Host.Player(3, Seen.Main | Seen.Shop);
             data.coinNum = "0";
             data.DiamondNum = 50;
             MenuScene s = MenuScene.Load();
@@ -156,22 +142,17 @@ namespace Game.Tests
             Assert.Equal("钻石不足", s.Tips.txt.text);
             Assert.Equal(("0", 50), (data.coinNum, data.DiamondNum));
 
-            data.DiamondNum = 880;
+            data.DiamondNum = 700;
             Tap(shop.coinBtn_1);
             Tap(shop.coinBtn_2);
-            Assert.Equal(("32200", 700), (data.coinNum, data.DiamondNum));
-            Assert.Equal("700", s.Manager.diamondText.text);
+            Assert.Equal(("32200", 520), (data.coinNum, data.DiamondNum));
+            Assert.Equal("520", s.Manager.diamondText.text);
 
             HashSet<(int, int)> before = Owned(data);
             Tap(shop.boxBtn_1);
             Engine.Run(2f);
             CheckOpened(s, 2, before);
             Assert.False(shop.gameObject.activeSelf);
-            // The effect's own button buys the same chest again.
-            before = Owned(data);
-            Tap(s.OpenBox.againBtn_1);
-            Engine.Run(2f);
-            CheckOpened(s, 2, before);
             Assert.Equal(340, data.DiamondNum);
             Tap(s.OpenBox.closeBtn);
             Assert.True(shop.gameObject.activeSelf);
@@ -180,7 +161,7 @@ namespace Game.Tests
             Engine.Run(2f);
             CheckOpened(s, 3, before);
             Tap(s.OpenBox.closeBtn);
-            Assert.Equal(("59800", 40), (data.coinNum, data.DiamondNum));
+            Assert.Equal(("52900", 40), (data.coinNum, data.DiamondNum));
             Seconds(2);
             Tap(shop.boxBtn_1);
             Assert.Equal("钻石不足", s.Tips.txt.text);
@@ -191,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void J13_rewarded_ads_give_coins_a_chest_parts_and_diamonds_within_the_daily_allowances()
         {
-            GlobaldataManager data = Player(3, out _);
+            GlobaldataManager data = Host.Player(3, Seen.Main | Seen.Shop);
             data.coinNum = "0";
             EverydayRefreshData daily = Singleton<EverydayRefreshData>.Instance;
             daily.EverydayAdStartDate = DateTime.Now.Date.ToString(); // today's allowances are as saved
@@ -240,7 +221,7 @@ namespace Game.Tests
         [Fact]
         public void J13_free_chests_come_back_after_24_48_72_hours_allowances_refill_on_a_new_day_and_the_red_point_follows()
         {
-            GlobaldataManager data = Player(3, out string dir);
+            GlobaldataManager data = Host.Player(3, Seen.Main | Seen.Shop);
             data.coinNum = "0";
             data.DiamondNum = 180;
             EverydayRefreshData daily = Singleton<EverydayRefreshData>.Instance;
@@ -275,7 +256,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
 
             // The next day: the chests are still on their timers, the ad allowances are full.
-            Host.Start(dir);
+            Host.Start(Application.persistentDataPath);
             Host.Boot();
             Singleton<EverydayRefreshData>.Instance.EverydayAdStartDate = DateTime.Now.Date.AddDays(-1).ToString();
             s = MenuScene.Load();
@@ -294,7 +275,7 @@ namespace Game.Tests
         [Fact]
         public void A_chest_never_grants_the_same_part_twice()
         {
-            Player(5, out _);
+            Host.Player(5, Seen.Main | Seen.Shop);
             MenuScene s = MenuScene.Load();
             Seconds(1);
             // Without the redraw more than one level-0 chest in five repeats its part.

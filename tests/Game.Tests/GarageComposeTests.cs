@@ -1,6 +1,5 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,46 +8,16 @@ namespace Game.Tests
 {
     public class GarageComposeTests
     {
-        /// <summary>A player past the tutorial and the garage/compose guides, booted, before the menu loads.</summary>
-        static GlobaldataManager Player(int level, string coins)
-        {
-            Host.NewDevice();
-            Host.Boot();
-            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
-            data.isNewPlayer = false;
-            data.isFirstOpenMain = false;
-            data.isFirstOpenRefit = false;
-            data.isFirstOpenCompose = false;
-            data.level = level;
-            data.oldLevel = level;
-            data.coinNum = coins;
-            return data;
-        }
-
-        /// <summary>One number from the player's database.</summary>
-        static long Db(string sql)
-        {
-            using (var connection = new SqliteConnection(Singleton<OperatDB>.Instance.AppDBPath))
-            {
-                connection.Open();
-                SqliteCommand command = connection.CreateCommand();
-                command.CommandText = sql;
-                return Convert.ToInt64(command.ExecuteScalar());
-            }
-        }
-
-        /// <summary>Part rows in the three part tables matching <paramref name="where"/>.</summary>
-        static long Parts(string where)
-        {
-            return new[] { "T_BodyPart", "T_WeaponPart", "T_WheelPart" }.Sum(t => Db("SELECT COUNT(*) FROM " + t + " WHERE " + where));
-        }
+        /// <summary>The parts saved in the player's database, as the game reads them back.</summary>
+        static List<CarPartItem> Saved() { return Singleton<OperatDB>.Instance.LoadPartInfos().SelectMany(l => l).ToList(); }
 
         static void Tap(Component c) { c.GetComponentInChildren<Button>().OnPointerClick(null); }
 
         [Fact]
         public void J14_garage_lists_parts_shows_details_equips_and_levels_up_for_coins_or_by_ad()
         {
-            GlobaldataManager data = Player(5, "100000");
+            GlobaldataManager data = Host.Player(5, Seen.Main | Seen.Refit | Seen.Compose);
+            data.coinNum = "100000";
             data.GetParts(10002, 1, false, 49); // a rare body (row ID 2) one level below the gated level 50
             MenuScene s = MenuScene.Load();
             Engine.Steps(2); // the garage's Start fills the lists, then the cards' Start binds their taps
@@ -73,7 +42,8 @@ namespace Game.Tests
             // Equip (UseBtn, bound in the inspector): T_Player, the preview car, its stats and power score.
             d.UseBtnClick();
             Engine.Run(1.1f);
-            Assert.Equal(2, Db("SELECT BodyID FROM T_Player WHERE ID = 1"));
+            Singleton<OperatDB>.Instance.LoadPlayerEquipment(); // read back from T_Player
+            Assert.Equal(2, data.PlayerBodyConfig.ID);
             Assert.Equal(10002, car.BodyPartID);
             Assert.Equal("140", g.HpText.text);
             Assert.Equal("4.6K", g.SwordText.text);
@@ -87,13 +57,13 @@ namespace Game.Tests
             Assert.False(d.UseBtn.gameObject.activeSelf);
             d.LeveUpBtnClick();
             Assert.Equal("98013", data.coinNum);
-            Assert.Equal(50, Db("SELECT StarNum FROM T_BodyPart WHERE ID = 2"));
+            Assert.Equal(50, Saved().Single(p => p.PartType == 0 && p.ID == 2).StarNum);
             // Level 50 is gated for an hour: only the ad levels the part up, free.
             Assert.False(d.LevelUpBtn.gameObject.activeSelf);
             Assert.True(d.AdLevelUpBtn.gameObject.activeSelf);
             Assert.True(card.AdRoot.activeSelf);
             d.ADLevelUp();
-            Assert.Equal(51, Db("SELECT StarNum FROM T_BodyPart WHERE ID = 2"));
+            Assert.Equal(51, Saved().Single(p => p.PartType == 0 && p.ID == 2).StarNum);
             Assert.Equal("98013", data.coinNum);
             Assert.Equal("51级", card.LevelText.text);
             g.ShowPropertyBox();
@@ -110,7 +80,7 @@ namespace Game.Tests
             // With enough, the card's own upgrade (bound in the inspector) pays (200 + 50) / 2.
             data.coinNum = "1000";
             weapon.OnUpgradeBtnClick();
-            Assert.Equal(2, Db("SELECT StarNum FROM T_WeaponPart WHERE ID = 1"));
+            Assert.Equal(2, Saved().Single(p => p.PartType == 1 && p.ID == 1).StarNum);
             Assert.Equal("875", data.coinNum);
             Assert.Equal("2级", weapon.LevelText.text);
             Assert.Empty(Engine.Errors);
@@ -119,7 +89,8 @@ namespace Game.Tests
         [Fact]
         public void J15_compose_merges_five_parts_into_the_target_rarity_quick_or_picked_and_the_ad_refills_energy()
         {
-            GlobaldataManager data = Player(20, "10000");
+            GlobaldataManager data = Host.Player(20, Seen.Main | Seen.Refit | Seen.Compose);
+            data.coinNum = "10000";
             data.DiamondNum = 150;
             data.NComposePower = 1;
             // Six spare common parts (the weapon, level 7, the highest) and five spare legendary ones.
@@ -139,7 +110,7 @@ namespace Game.Tests
 
             c.Compose(true); // ComposeButton, bound in the inspector
             Assert.Equal("8000", data.coinNum);
-            Assert.Equal(4, Parts("Rarity = 0")); // the three equipped and the one not picked
+            Assert.Equal(4, Saved().Count(p => p.Rarity == 0)); // the three equipped and the one not picked
             Assert.Single(c.ComBoItemList);
             Assert.Equal("能量0/3", c.PowerText.text);
             Assert.True(c.AdButton.gameObject.activeSelf);
@@ -149,7 +120,7 @@ namespace Game.Tests
             Assert.True(c.ComposeResultUI.gameObject.activeSelf);
             Assert.Equal("钢钻头", c.ComposeResultUI.NameText.text);
             Assert.Equal("7级", c.ComposeResultUI.LevelText.text);
-            Assert.Equal(1, Db("SELECT COUNT(*) FROM T_WeaponPart WHERE PartID = 20002 AND Rarity = 1 AND StarNum = 7"));
+            Assert.Single(Saved(), p => p.PartID == 20002 && p.StarNum == 7);
             Assert.Contains(s.Garage.ChooseUIs[1].UnLockItems, u => u.PartID == 20002);
 
             c.AdClick();
@@ -169,9 +140,9 @@ namespace Game.Tests
             e.QuickCompose();
             Assert.Equal(50, data.DiamondNum);
             Assert.Equal("能量2/3", e.PowerText.text);
-            Assert.Equal(0, Parts("Rarity = 3"));
+            Assert.DoesNotContain(Saved(), p => p.Rarity == 3);
             e.HeChengAnimator.GetComponent<ComposeAnimController>().ShowResult();
-            Assert.Equal(1, Parts("Rarity = 4"));
+            Assert.Single(Saved(), p => p.Rarity == 4);
             Assert.Empty(Engine.Errors);
         }
     }

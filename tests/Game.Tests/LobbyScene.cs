@@ -37,11 +37,7 @@ namespace Game.Tests
         public static LobbyScene Build()
         {
             var s = new LobbyScene();
-            Engine.CreateSceneObject<SoundManager>("SoundManager", m =>
-            {
-                m.soundClips = new SoundManager.BGSoundClip[0];
-                m.otherSoundClips = new SoundManager.OtherSoundClip[0];
-            });
+            Host.Sound();
             Engine.CreateSceneObject<AdvertManager>();
             Transform canvas = new GameObject("Canvas").transform;
             s.platform = Page<PlatformManager>(null, p =>

@@ -8,28 +8,12 @@ namespace Game.Tests
 {
     public class LoginRankTests
     {
-        /// <summary>A player past the tutorial and the page guides at <paramref name="level"/>, booted, before the menu loads.</summary>
-        static GlobaldataManager Player(int level, int oldLevel)
-        {
-            Host.NewDevice();
-            Host.Boot();
-            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
-            data.isNewPlayer = false;
-            data.isFirstOpenMain = false;
-            data.isFirstOpenShop = false;
-            data.isFirstOpenRefit = false;
-            data.isFirstOpenCompose = false;
-            data.level = level;
-            data.oldLevel = oldLevel;
-            return data;
-        }
-
         static void Seconds(float n) { Engine.Run(n); }
 
         [Fact]
         public void J9_login_popup_grants_todays_prize_once_and_the_ad_doubles_it()
         {
-            GlobaldataManager data = Player(5, 5);
+            GlobaldataManager data = Host.Player(5, Seen.All);
             data.DiamondNum = 0;
             MenuScene s = MenuScene.Load();
             Seconds(1);
@@ -69,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void J10_offline_prize_pays_the_time_away_doubled_by_ad_then_shows_the_login_popup()
         {
-            GlobaldataManager data = Player(5, 5);
+            GlobaldataManager data = Host.Player(5, Seen.All);
             data.coinNum = "0";
             data.OffLineStartTime = DateTime.Now.AddMinutes(-30).ToString();
             MenuScene s = MenuScene.Load();
@@ -102,7 +86,7 @@ namespace Game.Tests
         [Fact]
         public void J11_rank_up_shows_the_new_rank_grants_its_prize_doubled_by_ad_and_the_unlock()
         {
-            GlobaldataManager data = Player(2, 1);
+            GlobaldataManager data = Host.Player(2, Seen.All, 1);
             data.DiamondNum = 0;
             MenuScene s = MenuScene.Load();
             Seconds(1);
@@ -134,7 +118,7 @@ namespace Game.Tests
         [InlineData(20, 4, "神器")]
         public void J11_unlock_popup_at_its_level_names_the_page_and_goes_there(int level, int page, string name)
         {
-            Player(level, level - 1);
+            Host.Player(level, Seen.All, level - 1);
             MenuScene s = MenuScene.Load();
             Seconds(1);
             s.LevelUp.getBtn.onClick.Invoke();
@@ -149,7 +133,7 @@ namespace Game.Tests
         [Fact]
         public void J11_rank_up_above_the_top_rank_shows_the_top_rank()
         {
-            GlobaldataManager data = Player(85, 84);
+            GlobaldataManager data = Host.Player(85, Seen.All, 84);
             MenuScene s = MenuScene.Load();
             Seconds(1);
             Assert.Empty(Engine.Errors);
@@ -162,7 +146,7 @@ namespace Game.Tests
         [Fact]
         public void J16_parts_got_and_levelled_update_the_handbook_in_the_database_and_the_red_points()
         {
-            GlobaldataManager data = Player(2, 2);
+            GlobaldataManager data = Host.Player(2, Seen.All);
             data.coinNum = "0";
             data.isFirstOpen = 0; // not the install's first open, which starts the calendar afresh
             data.loginDay = 6;

@@ -8,19 +8,6 @@ namespace Game.Tests
 {
     public class MainMenuTests
     {
-        /// <summary>A player past the tutorial at <paramref name="level"/>, booted, before the menu loads.</summary>
-        static GlobaldataManager Player(int level)
-        {
-            Host.NewDevice();
-            Host.Boot();
-            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
-            data.isNewPlayer = false;
-            data.isFirstOpenMain = false;
-            data.level = level;
-            data.oldLevel = level;
-            return data;
-        }
-
         /// <summary>Steps whole seconds of game time, one frame each.</summary>
         static void Seconds(int n)
         {
@@ -30,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void J6_main_page_shows_rank_prizes_and_map_and_start_refuses_or_spends_stamina()
         {
-            GlobaldataManager data = Player(33);
+            GlobaldataManager data = Host.Player(33, Seen.Main);
             data.starNum = 33 * 5 + 2;
             data.Tili = 4;
             MenuScene s = MenuScene.Load();
@@ -77,7 +64,7 @@ namespace Game.Tests
         [Fact]
         public void Start_below_silver_keeps_stamina_and_at_level_3_loads_after_the_tip()
         {
-            GlobaldataManager data = Player(3);
+            GlobaldataManager data = Host.Player(3, Seen.Main);
             data.Tili = 50;
             MenuScene s = MenuScene.Load();
             Seconds(1);
@@ -94,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void J7_page_bar_shows_the_pressed_page_ignores_the_current_one_and_red_points_follow_the_data()
         {
-            GlobaldataManager data = Player(5);
+            GlobaldataManager data = Host.Player(5, Seen.Main);
             data.coinNum = "0";
             for (int i = 0; i < 5; i++) data.GetParts(10001, 1, false);
             MenuScene s = MenuScene.Load();
@@ -135,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void J8_stamina_comes_back_on_the_timer_up_to_100()
         {
-            GlobaldataManager data = Player(12);
+            GlobaldataManager data = Host.Player(12, Seen.Main);
             // Away for two periods and 290 s of the third: two points at once, the next in 10 s.
             data.Tili = 97;
             data.resumeTiliStartTime = DateTime.Now.AddSeconds(-(600 + 290)).ToString();
@@ -155,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void J8_stamina_popup_buys_with_100_diamonds_or_10_ads_a_day()
         {
-            GlobaldataManager data = Player(12);
+            GlobaldataManager data = Host.Player(12, Seen.Main);
             data.Tili = 4;
             data.DiamondNum = 50;
             MenuScene s = MenuScene.Load();
@@ -191,7 +178,7 @@ namespace Game.Tests
         [Fact]
         public void Stamina_used_from_a_full_bar_comes_back_after_a_full_period()
         {
-            GlobaldataManager data = Player(12);
+            GlobaldataManager data = Host.Player(12, Seen.Main);
             MenuScene s = MenuScene.Load();
             Seconds(1);
             Assert.Equal(100, data.Tili);

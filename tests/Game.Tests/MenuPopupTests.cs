@@ -8,21 +8,6 @@ namespace Game.Tests
 {
     public class MenuPopupTests
     {
-        static string device;
-
-        /// <summary>A player past the tutorial at <paramref name="level"/>, booted, before the menu loads.</summary>
-        static GlobaldataManager Player(int level, bool firstVisit = false)
-        {
-            device = Host.NewDevice();
-            Host.Boot();
-            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
-            data.isNewPlayer = false;
-            data.isFirstOpenMain = firstVisit;
-            data.level = level;
-            data.oldLevel = level;
-            return data;
-        }
-
         /// <summary>Steps <paramref name="n"/> seconds of game time in quarter-second frames.</summary>
         static void Seconds(float n)
         {
@@ -48,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void J17_map_popup_lists_the_maps_with_their_lock_state_and_the_highest_unlocked_is_the_scene_level()
         {
-            GlobaldataManager data = Player(15);
+            GlobaldataManager data = Host.Player(15, Seen.Main);
             MenuScene s = MenuScene.Load();
             Seconds(1f);
             Assert.Equal(1, data.sceneLevel);
@@ -71,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void J18_settings_toggles_are_saved_over_a_restart_and_the_gm_buttons_change_what_they_name()
         {
-            GlobaldataManager data = Player(5);
+            GlobaldataManager data = Host.Player(5, Seen.Main);
             MenuScene s = MenuScene.Load();
             Seconds(1f);
             Assert.True(s.Sound.bgAS.isPlaying);
@@ -87,7 +72,7 @@ namespace Game.Tests
             Assert.False(s.Sound.bgAS.isPlaying);
 
             // A restart keeps all three off: the menu starts silent and the popup shows them off.
-            Host.Start(device);
+            Host.Start(Application.persistentDataPath);
             Host.Boot();
             data = Singleton<GlobaldataManager>.Instance;
             Assert.False(data.isVibrate || data.isPlayBGM || data.isPlaySound);
@@ -139,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void J20_first_visit_guide_steps_through_main_refit_compose_and_shop_and_gives_its_parts()
         {
-            GlobaldataManager data = Player(0, firstVisit: true);
+            GlobaldataManager data = Host.Player(0, Seen.None);
             data.AddBox(0); // the tutorial's chest
             MenuScene s = MenuScene.Load();
             GuideManager guide = s.Guide;
@@ -196,11 +181,11 @@ namespace Game.Tests
             Assert.False(guide.gameObject.activeSelf);
             Assert.False(data.isFirstOpenCompose);
 
-            // Level 3 opens the shop; the first chest there ends the guide.
+            // Level 3 opens the shop; its first chest, the free one on show, ends the guide.
             s = Visit(s, 3);
             guide = s.Guide;
             at(Step.shopStep, 3, "guide 4");
-            s.Shop.boxBtn_0.onClick.Invoke();
+            s.Shop.free_boxBtn_0.OnPointerClick(null); // a tap: it clicks only if shown
             Assert.False(guide.gameObject.activeSelf);
             Assert.False(data.isFirstOpenShop);
             Assert.Empty(Engine.Errors);
@@ -209,7 +194,7 @@ namespace Game.Tests
         [Fact]
         public void J21_prize_popup_shows_the_part_granted_and_the_fly_ins_show_the_diamonds_and_coins()
         {
-            GlobaldataManager data = Player(5);
+            GlobaldataManager data = Host.Player(5, Seen.Main);
             data.DiamondNum = 0;
             MenuScene s = MenuScene.Load();
             Seconds(1f);

@@ -1,9 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Game.Tests.Host;
 
 namespace Game.Tests
 {
@@ -83,17 +83,12 @@ namespace Game.Tests
 
             s.Ads = Obj<AdvertManager>("AdvertManager");
             s.Pool = Obj<GameObjectPool>("GameObjectPool");
-            s.Sound = Obj<SoundManager>("SoundManager", m =>
-            {
-                m.soundClips = Enum.GetValues(typeof(SoundManager.BGSound)).Cast<SoundManager.BGSound>()
-                    .Select(t => new SoundManager.BGSoundClip { name = t.ToString(), type = t, clip = new AudioClip { name = t.ToString() } }).ToArray();
-                m.otherSoundClips = Enum.GetValues(typeof(SoundManager.OtherSound)).Cast<SoundManager.OtherSound>()
-                    .Select(t => new SoundManager.OtherSoundClip { name = t.ToString(), type = t, clip = new AudioClip { name = t.ToString() } }).ToArray();
-            });
+            s.Sound = Host.Sound();
             s.Tips = Obj<ShowTips>("ShowTips");
             s.Compose = Obj<ComposeManager>("ComposeManager");
 
-            s.Bar = Enumerable.Range(0, 5).Select(i => Obj<BtnItem>("BtnItem" + i, b => b.index = i)).ToList();
+            // The red points of the bar and the home page start hidden: the game lights those that apply.
+            s.Bar = Enumerable.Range(0, 5).Select(i => Obj<BtnItem>("BtnItem" + i, b => { b.index = i; b.redPoint.SetActive(false); })).ToList();
             s.BoxBar = Obj<BoxItem>("BoxItem");
 
             // Popups: those that hide themselves start active, the others are hidden in the scene.
@@ -148,6 +143,7 @@ namespace Game.Tests
                 m.dPopup = s.Ditu;
                 m.btPopup = s.BuyTili;
                 m.redPoints = Gos(m, "redPoint", 3);
+                foreach (GameObject r in m.redPoints) r.SetActive(false);
                 Part<Text>(m.dituBtn, "Text");
                 InPanel(m.superBoxBtn, m, "superBoxPanel");
             });
@@ -310,11 +306,6 @@ namespace Game.Tests
 
         // ---- scene-building helpers -------------------------------------------------------------
 
-        static T Obj<T>(string name, Action<T> setup = null, Transform parent = null) where T : MonoBehaviour
-        {
-            return Engine.CreateSceneObject(name, setup, parent);
-        }
-        static T Hidden<T>(T c) where T : Component { c.gameObject.SetActive(false); return c; }
         /// <summary>Moves <paramref name="c"/> into a panel of <paramref name="owner"/>, for code that shows or hides c's parent.</summary>
         static void InPanel(Component c, Component owner, string panel) { c.transform.SetParent(owner.transform.Find(panel), false); }
         /// <summary>A child of <paramref name="owner"/> holding engine component T (a blank placeholder).</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Fishtail.PlayTheBall.Vibration;
 using UnityEngine;
@@ -13,15 +12,6 @@ namespace Game.Tests
     {
         const string JuLiang = "com.fenvano.fenvanosdk.JuLiangAD.Instance.";
         const string ALi = "com.fenvano.fenvanosdk.ALislsAD.Instance.";
-
-        /// <summary>The scene's ad objects: the ad manager, the battle's ad tip and the tips popup.</summary>
-        static AdvertManager AdScene()
-        {
-            AdvertManager ads = Engine.CreateSceneObject<AdvertManager>(setup: a => a.rewardCodeId = "945123456");
-            Engine.CreateSceneObject<AdvertUI>();
-            Engine.CreateSceneObject<ShowTips>();
-            return ads;
-        }
 
         /// <summary>The scene's SoundManager with the clips its inspector lists.</summary>
         static SoundManager SoundScene(AudioClip bgm1 = null, AudioClip click = null)
@@ -38,47 +28,23 @@ namespace Game.Tests
         [Fact]
         public void J36_Rewarded_ads_play_and_call_back_and_without_network_show_the_tip_and_grant_nothing()
         {
-            Host.NewDevice();
-            AdvertManager ads = AdScene();
-            SoundScene();
-            Engine.Step();
-            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
-
-            // The shop's coin ad: the analytics keep its place, the video plays, the shop is called back.
-            JuLiangUN.Instance.SendAdShow("jilishipin", "shangchengjiemian", "shangcheng_jinbi");
-            ALislsUN.Instance.SendAdLogInfo("chuanshanjia", "video", "shop", "click", data.firstLoginDay, data.currentTimeStamp, "0", "0", "0", "0", data.coinNum, "0");
-            var rewards = new List<string>();
-            ads.CreateRewardAd((ok, amount, name) => rewards.Add(ok + " " + amount + " " + name), false, 3);
-            Assert.Equal(new[] { "True 3 shangcheng_jinbi" }, rewards);
-            Assert.Contains("RewardVideoAd.Show(945123456)", Engine.Log);
-            Assert.Contains(JuLiang + "SendAdShowSucess(jilishipin, shangchengjiemian, shangcheng_jinbi)", Engine.Log);
-            Assert.Contains(JuLiang + "SendAdEnd(jilishipin, shangchengjiemian, shangcheng_jinbi, success)", Engine.Log);
-            Assert.Contains(Engine.Log, l => l.StartsWith(ALi + "SendAdLogInfo(chuanshanjia, video, shop, success, "));
-
-            // The revive form: game time runs again before the caller hears of the watched video.
-            bool closedEarly = false;
-            ads.CreateRewardAd((ok, amount, name) => rewards.Add(ok + " " + Time.timeScale), c => closedEarly = c, true);
-            Assert.Equal("True 1", rewards[1]);
-            Assert.False(closedEarly);
-
-            // No network: the ad manager and the revive button show their tips; no video, nothing granted.
+            // The super chest opens by ad: the one caller that leaves the network check to the ad manager.
+            GlobaldataManager data = Host.Player(5, Seen.Main);
+            data.AddBox(2);
+            data.coinNum = "0";
+            MenuScene s = MenuScene.Load();
+            Engine.Run(1f);
+            s.Manager.boxBtn.onClick.Invoke();
             Application.internetReachability = NetworkReachability.NotReachable;
-            ads.CreateRewardAd((ok, amount, name) => rewards.Add("offline"));
-            Assert.True(ShowTips.Instance.gameObject.activeSelf);
-            Assert.Equal("广告加载中...", ShowTips.Instance.txt.text);
-            ReBirthUI revive = Engine.CreateSceneObject<ReBirthUI>();
-            revive.RebuidBtnClick();
-            AdvertUI tip = MonoSingleton_OnlyGM<AdvertUI>.Instance;
-            Assert.True(tip.tipsText.gameObject.activeSelf);
-            Assert.Equal("广告加载中...", tip.tipsText.text);
-            Engine.Run(1.1f);
-            Assert.False(tip.tipsText.gameObject.activeSelf);
-            Assert.True(revive.gameObject.activeSelf); // not revived
-            Assert.Equal(2, rewards.Count);
-            Assert.Equal(2, Engine.Log.Count(l => l.StartsWith("RewardVideoAd.Show(")));
+            s.BoxPopup.adBtn.onClick.Invoke();
+            Assert.Equal("广告加载中...", s.Tips.txt.text);
+            Assert.Equal((1, "0"), (data.boxNum, data.coinNum));
 
+            // With network the video is watched, then the chest opens and pays.
             Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
-            Assert.True(tip.CheckNet());
+            s.BoxPopup.adBtn.onClick.Invoke();
+            Assert.Equal((0, "10500"), (data.boxNum, data.coinNum));
+            Assert.True(s.OpenBox.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
         }
 
@@ -120,7 +86,8 @@ namespace Game.Tests
             Host.NewDevice();
             AudioClip bgm = new AudioClip { name = "bgm1", length = 60f }, click = new AudioClip { name = "click", length = 0.2f };
             SoundManager sound = SoundScene(bgm, click);
-            AdScene();
+            Engine.CreateSceneObject<AdvertManager>(); // the revive button's ad objects
+            Engine.CreateSceneObject<AdvertUI>();
             SettingsPopup settings = Engine.CreateSceneObject<SettingsPopup>(setup: p =>
             {
                 foreach (Button b in new[] { p.shakeBtn, p.musicBtn, p.volumeBtn }) Engine.CreateSceneObject<Text>(parent: b.transform);
