@@ -127,11 +127,6 @@ namespace Mono.Data.Sqlite
             using (Microsoft.Data.Sqlite.SqliteCommand inner = Build()) return inner.ExecuteNonQuery();
         }
 
-        public object ExecuteScalar()
-        {
-            using (Microsoft.Data.Sqlite.SqliteCommand inner = Build()) return inner.ExecuteScalar();
-        }
-
         public void Dispose() { }
 
         private Microsoft.Data.Sqlite.SqliteCommand Build()

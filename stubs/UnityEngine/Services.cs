@@ -1,6 +1,7 @@
 // Stand-in for Unity's runtime services (Unity engine, not rebuilt): Time, Debug, PlayerPrefs saved
 // under persistentDataPath, Resources read from Assets/Resources (blank placeholders for missing art),
-// Application as an Android phone, Screen, Input and Handheld, all set by the host.
+// Application as an Android phone (its paths and network set by the host), a 1080×1920 Screen, Input
+// (mouse buttons and touches as the host feeds them) and Handheld.
 using System;
 using System.Collections.Generic;
 using System.IO;
