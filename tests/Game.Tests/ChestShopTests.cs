@@ -4,18 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Host;
 
 namespace Game.Tests
 {
     public class ChestShopTests
     {
-        static void Seconds(int n)
-        {
-            for (int i = 0; i < n; i++) Engine.Step(1f);
-        }
-
-        static void Tap(Button b) { b.OnPointerClick(null); }
-
         /// <summary>The part rows held, as (type, row id): each part type has its own table.</summary>
         static HashSet<(int, int)> Owned(GlobaldataManager data) { return data.ParsInfos.SelectMany(l => l).Select(p => (p.PartType, p.ID)).ToHashSet(); }
 

@@ -67,6 +67,15 @@ namespace Game.Tests
             return data;
         }
 
+        /// <summary>Steps whole seconds of game time, one frame each.</summary>
+        public static void Seconds(int n)
+        {
+            for (int i = 0; i < n; i++) Engine.Step(1f);
+        }
+
+        /// <summary>A tap on <paramref name="b"/>: it clicks only if it is shown and enabled.</summary>
+        public static void Tap(UnityEngine.UI.Button b) { b.OnPointerClick(null); }
+
         // ---- scene-building helpers -------------------------------------------------------------
 
         /// <summary>A scene object with component T: its engine-type fields blank, <paramref name="setup"/> sets the rest; it wakes now.</summary>

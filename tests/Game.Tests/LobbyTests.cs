@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Host;
 
 namespace Game.Tests
 {
@@ -9,8 +10,6 @@ namespace Game.Tests
     public class LobbyTests
     {
         static GlobaldataManager Data { get { return Singleton<GlobaldataManager>.Instance; } }
-
-        static void Tap(Button b) { b.OnPointerClick(null); }
 
         [Fact]
         public void J22_lobby_shows_the_player_renames_opens_its_pages_and_starts_the_tutorial_or_a_match()

@@ -3,17 +3,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Host;
 
 namespace Game.Tests
 {
     public class MainMenuTests
     {
-        /// <summary>Steps whole seconds of game time, one frame each.</summary>
-        static void Seconds(int n)
-        {
-            for (int i = 0; i < n; i++) Engine.Step(1f);
-        }
-
         [Fact]
         public void J6_main_page_shows_rank_prizes_and_map_and_start_refuses_or_spends_stamina()
         {

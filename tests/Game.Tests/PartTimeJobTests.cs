@@ -4,6 +4,7 @@ using PartTimeJob;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Host;
 
 namespace Game.Tests
 {
@@ -24,8 +25,6 @@ namespace Game.Tests
             Engine.Step();
             return page;
         }
-
-        static void Tap(Button b) { b.OnPointerClick(null); }
 
         /// <summary>Minutes pass on the page, in one-second frames.</summary>
         static bool WaitUntil(Func<bool> condition, float maxSeconds)
