@@ -288,8 +288,8 @@ public class FirstGameGuid : MonoSingleton_OnlyGM<FirstGameGuid>
     public void ShowToPoint(Vector3 position)
     {
         Vector3 target = MainCamera.WorldToScreenPoint(position);
-        target *= MonoSingleton_OnlyGM<Global>.instance.ScreenScalex;
-        target *= MonoSingleton_OnlyGM<Global>.instance.ScreenScaley;
+        target.x *= MonoSingleton_OnlyGM<Global>.instance.ScreenScalex;
+        target.y *= MonoSingleton_OnlyGM<Global>.instance.ScreenScaley;
 
         MonoSingleton_OnlyGM<FirstGameUI>.instance.GetTartGuidPoint().transform.localPosition = target;
     }

@@ -59,7 +59,13 @@ namespace Game.Tests
             FirstGameScene t = FirstGameScene.Load();
             FirstGameGuid g = t.Guide;
             CharacterStatus p = t.Field.Player;
+            ((RectTransform)t.Field.Global.CanvasTrans).sizeDelta = new Vector2(720, 1440); // a canvas unlike the screen
             Engine.Step();
+
+            // The screen marker goes where the point shows on the canvas, each axis by its own scale.
+            g.ShowToPoint(g.Point.position);
+            Vector3 screen = Camera.main.WorldToScreenPoint(g.Point.position);
+            Assert.Equal(new Vector3(screen.x * (720f / 1080), screen.y * (1440f / 1920), screen.z), t.UI.GetTartGuidPoint().localPosition);
 
             // Tip 0 and the guide road from the car to the marker, a quarter of the gap long.
             Assert.True(t.Field.Global.IsFirstGame);
