@@ -10,11 +10,11 @@ public class FirstGuidTips : MonoBehaviour {
     private bool CanClick;
     public GameObject ContinueImg;
     /// <summary>
-    /// Clicks are allowed again whenever the panel is re-enabled.
+    /// Clicks wait, each time the panel is enabled, until its text and prompt have typed in.
     /// </summary>
     private void OnEnable()
     {
-        CanClick = true;
+        CanClick = false;
     }
     public void SetInfo(string guidtext, CloseCallBack callback) {
         GuidText.text = "";

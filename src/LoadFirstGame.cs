@@ -40,6 +40,7 @@ public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
 
         yield return www.SendWebRequest();
         ScenePrefabNames = ConfigLoader.BuildList(Encoding.UTF8.GetString(www.downloadHandler.data));
+        www.Dispose();
     }
 
     public void StartGame() {

@@ -28,13 +28,13 @@ namespace AI.FSM
         void GetTargetRotation(BaseFSM fsm)
         {
 			Vector3 tarDir = fsm.FocusTarget.position - fsm.transform.position;
+			tarDir.y = 0f;
 			// LookRotation needs a non-zero direction, so the current heading is kept when
-			// standing on the target.
+			// the target is straight above, below or on the spot.
 			if (tarDir == Vector3.zero)
 			{
 				tarDir = fsm.transform.forward;
 			}
-			tarDir.y = 0f;
             this._TargetQt = Quaternion.LookRotation(tarDir, new Vector3(0, 1, 0));
         }
 
