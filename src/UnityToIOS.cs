@@ -37,6 +37,7 @@ public class UnityToIOS : MonoBehaviour {
                 }
                 count++;
             }
+            _eventV3(eventName, paramsStr);
         }
     }
 
