@@ -21,16 +21,16 @@ public class ExchangeNumber
             return tDoubleCoin.ToString();
         else
         {
-            while (tDoubleCoin >= tStander)
+            while (Math.Round(tDoubleCoin, 1) >= tStander)
             {
                 tDoubleCoin /= tStander;
                 tCount++;
             }
-            if (Math.Floor(tDoubleCoin) < 10)
+            if (Math.Round(tDoubleCoin, 3) < 10)
             {
                 return tDoubleCoin.ToString("0.000") + tString[tCount];
             }
-            else if (Math.Floor(tDoubleCoin) < 100)
+            else if (Math.Round(tDoubleCoin, 2) < 100)
             {
                 return tDoubleCoin.ToString("0.00") + tString[tCount];
             }

@@ -34,7 +34,7 @@ public class JuLiangUN : MonoBehaviour
 
     public void SendGetInfo()
     {
-        JavaPurchase.CallStatic("TestFun");
+        JavaPurchase?.CallStatic("TestFun");
     }
 
     /// <summary>

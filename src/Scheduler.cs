@@ -20,7 +20,7 @@ public class Scheduler : Util.MonoSingleton<Scheduler>
     private List<SchedulerInfo> _actions = new List<SchedulerInfo>();
 
     /// <summary>
-    /// 循环调用, rate为每次间隔, time为总持续时长
+    /// 循环调用, time为首次调用前的延迟, rate为之后每次间隔, 直到Unschedule
     /// </summary>
     public void Run(Action action, float time, float rate, bool isIgnoreTimeScale = false)
     {
@@ -152,11 +152,12 @@ public class Scheduler : Util.MonoSingleton<Scheduler>
             return;
         }
 
-        for (int i = _actions.Count - 1; i >= 0; --i)
+        SchedulerInfo[] actions = _actions.ToArray();
+        for (int i = actions.Length - 1; i >= 0; --i)
         {
-            // A callback may have emptied or shortened the list.
-            if (i >= _actions.Count) continue;
-            tmpInfo = _actions[i];
+            // A callback may have unscheduled entries not reached yet.
+            if (!_actions.Contains(actions[i])) continue;
+            tmpInfo = actions[i];
 
             if (tmpInfo.isActivity)
             {
