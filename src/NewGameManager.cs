@@ -448,6 +448,7 @@ public class NewGameManager : MonoSingleton_OnlyGM<NewGameManager>
 
 				SetTiliResumeTimeText("00:00");
 				GlobaldataManager.Instance.resumeTiliStartTime = DateTime.Now.ToString();
+				Scheduler.Instance.Unschedule(ResumeTiliCountDown);
 			}
 			else
 			{

@@ -135,6 +135,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J8_stamina_filled_while_away_stops_the_countdown()
+        {
+            GlobaldataManager data = Host.Player(12, Seen.Main);
+            data.Tili = 97;
+            MenuScene s = MenuScene.Load();
+            Seconds(2);
+            // Away from the phone for 20 minutes while the countdown ran: back at 100.
+            Engine.SendFocus(false);
+            data.resumeTiliStartTime = DateTime.Now.AddMinutes(-20).ToString();
+            Engine.SendFocus(true);
+            Seconds(3);
+            Assert.Equal("100/100", s.Manager.tiliText.text);
+            Assert.Equal("00:00", s.Manager.resumeTiliTimeText.text);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void J8_stamina_popup_buys_with_100_diamonds_or_10_ads_a_day()
         {
             GlobaldataManager data = Host.Player(12, Seen.Main);
