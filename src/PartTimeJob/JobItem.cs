@@ -175,11 +175,12 @@ namespace PartTimeJob
                      _beishu = isDoubleGet ? 2 : 1;
                     if (index == 0)
                     {
-                        OnGetBtnClick();
                         // Slot 0 pays without a popup: profit × 120 (its 2-minute duration) ×
-                        // multiplier. Example: profit 5, doubled, gives 1200.
+                        // multiplier. Example: profit 5, doubled, gives 1200. It pays before the
+                        // restart, which takes the current profit.
                         Singleton<GlobaldataManager>.Instance.AddCoin(_profit*30u*4u*(uint)_beishu);
                         MonoSingleton_OnlyGM<partTimeJobManager>.Instance.SetCoin();
+                        OnGetBtnClick();
                     }
                     else if(index==1)
                     {
@@ -215,7 +216,7 @@ namespace PartTimeJob
                                     // Over the slot limit, the brick count becomes the limit times
                                     // the multiplier, and coins derive from the brick count.
                                     brickNum = MonoSingleton_OnlyGM<partTimeJobManager>.Instance.jobBrickGetNum[index]*_beishu;
-                                    coinNum = _profit / 6 * 3600 * (uint) brickNum*(uint)_beishu;
+                                    coinNum = _profit / 6 * 3600 * (uint) brickNum;
                                 }
                                 else
                                 {
@@ -228,13 +229,10 @@ namespace PartTimeJob
 
                         MonoSingleton_OnlyGM<partTimeJobManager>.Instance.popup.
                             ShowGetPopup(ExchangeNumber.GetCoinNum_RestThreeNum(coinNum.ToString()),brickNum.ToString());
-                        // Payout uses the brickNum captured above. Coins are profit/6*3600 per
-                        // brick; the integer division comes first, so a profit of 12 pays 7200 per
-                        // brick and a profit below 6 pays none.
+                        // Payout is the coinNum and brickNum shown, times the popup's multiplier.
                         MonoSingleton_OnlyGM<partTimeJobManager>.Instance.popup.getPrizeCallBack =delegate(int beishu)
                                                                                                   {
-	                                                                                                  Singleton<GlobaldataManager>.Instance.AddCoin(_profit
-		                                                                                                  / 6 * 3600 * (uint) brickNum*(uint)beishu);
+	                                                                                                  Singleton<GlobaldataManager>.Instance.AddCoin(coinNum*(uint)beishu);
 	                                                                                                  Singleton<GlobaldataManager>.Instance.BrickNum +=brickNum*beishu;
 	                                                                                                  MonoSingleton_OnlyGM<partTimeJobManager>.Instance.SetCoin();
 	                                                                                                  MonoSingleton_OnlyGM<partTimeJobManager>.Instance.SetBrick();

@@ -38,8 +38,9 @@ namespace PartTimeJob
         }
 
         /// <summary>
-        /// Order matters. ShowJobItem sets jobNum, which SetRestAdTime uses as its cap. ResetAdTime
-        /// clears previous-day flags before counting. SetDoubleAdTime displays the resulting count.
+        /// Order matters. ShowJobItem sets jobNum, the count of shown slots SetRestAdTime picks from.
+        /// ResetAdTime clears previous-day flags before counting. SetDoubleAdTime displays the
+        /// resulting count.
         /// </summary>
         void Start()
         {
@@ -67,8 +68,8 @@ namespace PartTimeJob
         }
 
         /// <summary>
-        /// Collects slots neither used today nor active as doubling candidates, and stops counting
-        /// when the count reaches jobNum.
+        /// Collects the shown slots (index below jobNum) neither used today nor active as doubling
+        /// candidates.
         /// </summary>
         public void SetRestAdTime()
         {
@@ -76,7 +77,7 @@ namespace PartTimeJob
             foreach (var kv in _doubleGetDic)
             {
                 var key = kv.Value.Split(',');
-                if (key[0] == "0" && key[1] == "0")
+                if (kv.Key < jobNum && key[0] == "0" && key[1] == "0")
                 {
                     _jItemIndexList.Add(kv.Key);
                     restAdNum ++;

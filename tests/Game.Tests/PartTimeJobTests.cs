@@ -100,5 +100,46 @@ namespace Game.Tests
             Assert.Equal(JobItemBtnState.waiting, page.jList[0].btnState);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void J19_only_shown_jobs_can_be_doubled_and_a_collect_pays_the_profit_the_job_began_with_and_the_coins_shown()
+        {
+            string dir = Host.NewDevice();
+            GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
+            data.isNewPlayer = false;
+            data.level = 7;
+            Assert.Equal("剩余0次", BuildPage().restAdTimeText.text);
+
+            // Level 8 shows three jobs; the first was doubled earlier today. It began 3 minutes ago at
+            // 5 coins a second, the third (a brick job) half an hour ago; the platform now earns 10.
+            data.level = 8;
+            data.coinNum = "0";
+            data.curProfit = "10";
+            PlayerPrefs.SetString("doubleGet_0", "1,0," + DateTime.Now);
+            foreach (var (slot, minutes) in new[] { (0, 3), (2, 30) })
+            {
+                PlayerPrefs.SetString("JobStartTime_" + slot, DateTime.Now.AddMinutes(-minutes).ToString());
+                PlayerPrefs.SetString("JobProfit_" + slot, "5");
+            }
+            Host.Start(dir);
+            data = Singleton<GlobaldataManager>.Instance;
+            partTimeJobManager page = BuildPage();
+            Engine.Step();
+            Assert.Equal("剩余2次", page.restAdTimeText.text);
+
+            Tap(page.jList[0].getBtn);
+            Assert.Equal("600", data.coinNum);
+
+            // Collected early, the brick job pays the coins of its seconds so far and no brick.
+            Tap(page.jList[2].getBtn);
+            Assert.Equal("x0", page.popup.brickText.text);
+            string shown = page.popup.coinText.text;
+            Tap(page.popup.getBtn);
+            ulong paid = ulong.Parse(data.coinNum) - 600;
+            Assert.InRange(paid, 5UL * 1800, 5UL * 1830);
+            Assert.Equal("x" + ExchangeNumber.GetCoinNum_RestThreeNum(paid.ToString()), shown);
+            Assert.Equal(0, data.BrickNum);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
