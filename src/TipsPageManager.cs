@@ -104,8 +104,10 @@ public class TipsPageManager : MonoBehaviour
         if (level + 1 >= 8)
         {
             MaiDian(1);
-            // The scale loop has infinite loops and is never killed in this class, so each call
-            // adds another tween on the same transform.
+            // The scale loop has infinite loops: the last call's loop is killed and the scale reset
+            // first, so only one runs on the transform.
+            getDoubleBtn.transform.DOKill();
+            getDoubleBtn.transform.localScale = Vector3.one;
             getDoubleBtn.transform.DOScale(Vector3.one * 1.1f, 0.3f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
             _curLevel = level;
             base.gameObject.SetActive(value: true);
@@ -262,8 +264,9 @@ public class TipsPageManager : MonoBehaviour
         JuLiangUN.Instance.SendGetCoins("coin", "hechengxinche_shuangbei", num.ToString());
         JuLiangUN.Instance.SendAdShow("jilishipin", "hechengxinche");
         MaiDian_Click(1);
-        // The 10-second auto-prize is not unscheduled here, so if the ad runs past it the single
-        // prize is paid and the car despawned by the timer first.
+        // The 10-second auto-prize is unscheduled before the ad, so it cannot pay the single prize
+        // and despawn the car while the video runs or after the doubled prize.
+        Scheduler.Instance.Unschedule(_AutoGetPrize);
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate
         {
             Singleton<GlobaldataManager>.Instance.AddCoin((ulong)num);
