@@ -185,10 +185,12 @@ public class LevelUpPopup : PopupManager
     private void _SetPrize()
     {
         
-        // Above level 80 the fields are left as they were, so _GetPrize grants the previous prize
-        // again.
+        // Above level 80 there is no prize (MainPage.ShowPrize shows none either): nothing is
+        // shown, and _GetPrize grants nothing.
         if (Singleton<GlobaldataManager>.Instance.level > 80)
         {
+            prizeRoot.SetActive(false);
+            adBtn.gameObject.SetActive(false);
             return;
         }
             
@@ -287,6 +289,10 @@ public class LevelUpPopup : PopupManager
     /// </summary>
     private void _GetPrize()
     {
+        if (Singleton<GlobaldataManager>.Instance.level > 80)
+        {
+            return;
+        }
         if (_prize == -1)
         {
             Singleton<GlobaldataManager>.Instance.AddCoin(ShopPage.Instance.GetCoin(60) *doubleGet);

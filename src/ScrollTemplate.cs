@@ -67,16 +67,20 @@ public class ScrollTemplate : MonoBehaviour
     public void Init()
     {
         mContentTransform = transform.Find("ScrollRect/ScorllView/Content");
-        mScrollbar = transform.Find("Scrollbar").GetComponent<Scrollbar>();
-
-        mScrollbar.onValueChanged.AddListener((float f) =>
+        // The listener is added on the first Init only; later calls re-read the items.
+        if (mScrollbar == null)
         {
-            _OnValueChange();
-        });
+            mScrollbar = transform.Find("Scrollbar").GetComponent<Scrollbar>();
+
+            mScrollbar.onValueChanged.AddListener((float f) =>
+            {
+                _OnValueChange();
+            });
+        }
 
         _lastX = mScrollbar.value;
         _itemNum = mContentTransform.childCount;
-        _perItemLength = 1f / (_itemNum - 1);
+        _perItemLength = _itemNum > 1 ? 1f / (_itemNum - 1) : 0f;
         _itemPos = new float[_itemNum];
 
         for (int i = 0; i < _itemNum; i++)
