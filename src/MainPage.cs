@@ -180,6 +180,9 @@ public class MainPage : MonoSingleton_OnlyGM<MainPage>
 			return;
 		}
 		if (Singleton<GlobaldataManager>.Instance.level > 9) {
+			// Spending from full starts the refill clock, as NewGameManager.ConsumeTili does.
+			if (Singleton<GlobaldataManager>.Instance.Tili == 100)
+				Singleton<GlobaldataManager>.Instance.resumeTiliStartTime = DateTime.Now.ToString ();
 			Singleton<GlobaldataManager>.Instance.Tili -= 5;
 			MonoSingleton_OnlyGM<NewGameManager>.Instance.SetTiliText ();
 		}

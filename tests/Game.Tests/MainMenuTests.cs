@@ -202,6 +202,16 @@ namespace Game.Tests
             Assert.Equal(95, data.Tili);
             Assert.Matches("^04:5[5-9]$", s.Manager.resumeTiliTimeText.text);
             Assert.Empty(Engine.Errors);
+
+            // Start from a bar full for an hour: back from the match, the 5 spent have not come back.
+            data.Tili = 100;
+            data.resumeTiliStartTime = DateTime.Now.AddHours(-1).ToString();
+            s.Main.startBtn.onClick.Invoke();
+            Engine.Step();
+            Assert.Equal("Game", Engine.CurrentScene);
+            MenuScene.Load();
+            Seconds(1);
+            Assert.Equal(95, data.Tili);
         }
     }
 }
