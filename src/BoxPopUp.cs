@@ -201,6 +201,9 @@ public class BoxPopUp : PopupManager
                         GlobaldataManager.Instance.boxNumDic = boxNumDic;
                         UnLockNewBox(boxNumDic);
                         GlobaldataManager.Instance.unlockBoxStartTime = DateTime.Now.ToString();
+                        // Resets the appear time before Show, so the next level-2 chest's exit
+                        // countdown runs a fresh one-hour window.
+                        GlobaldataManager.Instance.superBoxAppearTime = DateTime.Now.ToString();
                         Show(GlobaldataManager.Instance.curBoxLevel);
                         MainPage.Instance.redPoints[2].SetActive(false);
                         NewGameManager.Instance.bItem.SetNumText(GlobaldataManager.Instance.boxNum);
@@ -208,9 +211,6 @@ public class BoxPopUp : PopupManager
 
                         OpenBoxHide();
                         NewGameManager.Instance.bItem.ShowCountDown();
-                        // Resets the appear time so the next level-2 chest gets a fresh one-hour
-                        // window.
-                        GlobaldataManager.Instance.superBoxAppearTime = DateTime.Now.ToString();
                     });
                     // Returns before the shared ShowCountDown below, since the ad callback makes
                     // that call itself.
@@ -276,7 +276,7 @@ public class BoxPopUp : PopupManager
         GetRestTime();
         SetTimeText(ExchangeNumber.ChangeTimeFormat(_restTime));
         // Levels 0 and 1 have no wait, so the timer row is hidden and the button is centred; level
-        // 2 shows the exit countdown with the ad icon.
+        // 2 shows the exit countdown with the ad icon, level 3 its unlock countdown.
         if (index < 2)
         {
             btnText.text = "立即领取";
@@ -293,6 +293,13 @@ public class BoxPopUp : PopupManager
             timeText.transform.parent.gameObject.SetActive(true);
             btnText.text = "立即领取";
             btnText.transform.DOLocalMoveX(30.5f, 0);
+            if (index == 3)
+            {
+                Scheduler.Instance.Unschedule(SuperBoxExitCountDown);
+                Scheduler.Instance.Unschedule(CountDown);
+                SubTimeCallBack();
+                return;
+            }
 
             GetSuperBoxExitTime();
             // If the appear time is stale or already past, a fresh hour starts now instead of
@@ -504,7 +511,7 @@ public class BoxPopUp : PopupManager
     {
         if (_restTime <= 0)
         {
-            if (boxLevel < 2)
+            if (boxLevel != 2)
             {
                 btnText.text = "立即领取";
                 adIcon.SetActive(false);

@@ -107,6 +107,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J12_after_a_level_2_chest_is_opened_the_next_one_has_a_fresh_hour()
+        {
+            GlobaldataManager data = Host.Player(5, Seen.Main | Seen.Shop);
+            data.AddBox(2);
+            data.AddBox(2);
+            data.superBoxAppearTime = DateTime.Now.AddSeconds(5 - 3600).ToString();
+            MenuScene s = MenuScene.Load();
+            Seconds(1);
+            Tap(s.Manager.boxBtn);
+            Engine.Step();
+            Tap(s.BoxPopup.adBtn);
+            Engine.Run(2f);
+            Tap(s.OpenBox.closeBtn);
+            Seconds(8);
+            Assert.Equal((1, 2), (data.boxNumDic[2], data.curBoxLevel));
+            Tap(s.Manager.boxBtn);
+            Engine.Step();
+            Assert.Matches("^00:59:[45][0-9]后消失$", s.BoxPopup.timeText.text);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void J13_shop_is_locked_below_level_3()
         {
             GlobaldataManager data = Host.Player(2, Seen.Main | Seen.Shop);
