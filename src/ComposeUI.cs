@@ -200,6 +200,7 @@ public class ComposeUI : MonoBehaviour {
         for(int i = 0; i < SelectedObject.Length; i++) {
             SelectedObject[i].gameObject.SetActive(false);
         }
+        SetButton();
     }
     /// <summary>
     /// Lists unused parts of rarity 0 straight from carPartList and returns the created items.
@@ -307,6 +308,10 @@ public class ComposeUI : MonoBehaviour {
             }
         } else {
             ShowTips.Instance.Show("卡片不足");
+            return;
+        }
+        if((IsNormal ? Singleton<GlobaldataManager>.Instance.NComposePower : Singleton<GlobaldataManager>.Instance.EComposePower) <= 0) {
+            ShowTips.Instance.Show("能量不足");
             return;
         }
         if(Composing)
@@ -604,6 +609,9 @@ public class ComposeUI : MonoBehaviour {
         }
         //选中相应数量的零件并合成
         if(ComBoItemList.Count >= 5) {
+            CleanSelected();
+            foreach(ComBoItem item in ComBoItemList)
+                item.SetSelected(false);
             for(int i = 0; i < 5; i++) {
                 ComBoItemList[i].BeClick();
             }

@@ -134,9 +134,15 @@ namespace Game.Tests
             Assert.Equal("50", c.CostText.text);
             Assert.Same(c.CostImageRes[1], c.CostImage.sprite);
 
-            // Elite station, quick compose: picks the five legendary parts itself and pays 100 diamonds.
+            // Elite station: no merge without energy; after the ad refill, quick compose picks the
+            // five legendary parts itself, whatever is picked already, and pays 100 diamonds.
             ComposeUI e = s.EliteCompose;
             Assert.Equal(5, e.ComBoItemList.Count);
+            data.EComposePower = 0;
+            e.QuickCompose();
+            Assert.Equal("能量不足", s.Tips.txt.text);
+            Assert.Equal(150, data.DiamondNum);
+            e.AdClick();
             e.QuickCompose();
             Assert.Equal(50, data.DiamondNum);
             Assert.Equal("能量2/3", e.PowerText.text);
