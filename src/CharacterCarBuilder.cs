@@ -40,7 +40,7 @@ public class CharacterCarBuilder : MonoBehaviour
             s += (int)((_Weapon.Property.Crit + _Weapon.Property.CritUp * _Weapon.PartStar) * 100) * 25;
 
             //防御
-            s += (int)(_Body.Property.Defence + _Body.Property.Defence * _Body.PartStar) * 4;
+            s += (int)(_Body.Property.Defence + _Body.Property.DefenceUp * _Body.PartStar) * 4;
 
             //回血
             s += (int)(_Wheel.Property.HpResumeNum + _Wheel.PartStar * _Wheel.Property.HpResumeNumUp) * 25;
