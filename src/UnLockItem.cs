@@ -291,6 +291,8 @@ public class UnLockItem : MonoBehaviour, IComparable<UnLockItem>
 			// The reward callback ignores its arguments and grants the level on any callback.
 			itemInfo.StarNum++;
 			Singleton<OperatDB>.Instance.UpDataPart(itemInfo.PartType, itemInfo.ID, itemInfo.StarNum, itemInfo.Num);
+			Singleton<OperatDB>.Instance.LoadPlayerEquipment();
+			MonoSingleton_OnlyGM<ChangePartUI>.Instance.GetComponentInChildren<CharacterCarBuilder>().SetCarProperty();
 			GetComponentInParent<PartChooseUI>().ReLoadItem(itemInfo.ID);
 			_OnLevelupEnd();
 			ShowUpgareEffect();
