@@ -80,15 +80,16 @@ public class GetAIConfig : Singleton<GetAIConfig>
             UnityWebRequest www = UnityWebRequest.Get(
                 "https://configs.example/json/AIConfig"+(i+1)+".json");
             yield return www.SendWebRequest();
-            // A failed request leaves that table as it was and only clears allSucess; the other
-            // files still load.
-            if (www.isNetworkError)
+            // A failed request or an empty body leaves that table as it was and only clears
+            // allSucess; the other files still load.
+            var date = www.isNetworkError || www.isHttpError ? null : SerializationUtil.FromJson<AIConfig[]>(www.downloadHandler.data);
+            www.Dispose();
+            if (date == null)
             {
                 allSucess = false;
             }
             else
             {
-                var date = SerializationUtil.FromJson<AIConfig[]>(www.downloadHandler.data);
                 foreach (var item in date)
                 {
                     // Remote values overwrite bundled ones with the same name; new names are

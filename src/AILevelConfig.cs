@@ -64,13 +64,13 @@ public class GetAILevelConfig : Singleton<GetAILevelConfig>
         UnityWebRequest www = UnityWebRequest.Get(
             "https://configs.example/json/AILeveLConfig.json");
         yield return www.SendWebRequest();
-        if (!www.isNetworkError)
+        if (!www.isNetworkError && !www.isHttpError)
         {
             var data = SerializationUtil.FromJson<AiLeveLConfig[]>(www.downloadHandler.data);
             {
                 // Only a non-empty remote table replaces the current one and marks the net load
                 // done.
-                if (data.Length > 0)
+                if (data != null && data.Length > 0)
                 {
                     _AiLevelDatas = data;
                     _hasNetInit = true;
@@ -78,6 +78,7 @@ public class GetAILevelConfig : Singleton<GetAILevelConfig>
 
             }
         }
+        www.Dispose();
     }
 
     /// <summary>

@@ -76,17 +76,17 @@ public class GetAINameCfg : Singleton<GetAINameCfg>
             usedNums.Add(j);
         }
 
-        // A draw equal to the player name is not removed, so it can be drawn again; the loop only
-        // advances on a kept name.
-        while (i < number)
+        // Every draw leaves the pool; a draw equal to the player name is not kept, so asking for
+        // every name returns one fewer when the player bears one of them.
+        while (i < number && usedNums.Count > 0)
         {
             int randInt = UnityEngine.Random.Range(0, usedNums.Count);
             if (GetName(usedNums[randInt]) != Singleton<GlobaldataManager>.Instance.playerName)
             {
                 NameList.Add(GetName(usedNums[randInt]));
-                usedNums.RemoveAt(randInt);
                 i++;
             }
+            usedNums.RemoveAt(randInt);
         }
         return NameList;
     }

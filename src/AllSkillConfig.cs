@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -71,12 +72,12 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
         {
             string[] arryDelta = config.DeltaNum.Split(',');
             string[] arryInit = config.initNum.Split(',');
-            return string.Format(config.SkillDescription, (double.Parse(arryInit[0]) + double.Parse(arryDelta[0]) * level) ,
-                (double.Parse(arryInit[1]) + double.Parse(arryDelta[1]) * level));
+            return string.Format(config.SkillDescription, (double.Parse(arryInit[0], CultureInfo.InvariantCulture) + double.Parse(arryDelta[0], CultureInfo.InvariantCulture) * level) ,
+                (double.Parse(arryInit[1], CultureInfo.InvariantCulture) + double.Parse(arryDelta[1], CultureInfo.InvariantCulture) * level));
         }
         else
             return string.Format(config.SkillDescription,
-                (double.Parse(config.initNum) + double.Parse(config.DeltaNum) * level));
+                (double.Parse(config.initNum, CultureInfo.InvariantCulture) + double.Parse(config.DeltaNum, CultureInfo.InvariantCulture) * level));
     }
     //单指As比率的技能
     public float GetAddition(int id, int level)

@@ -14,6 +14,10 @@ public class GameMain : DevelopEngine.MonoSingleton<GameMain>
     IEnumerator Start()
     {
         yield return StartCoroutine(CreateDataBase());
+        // Without the database nothing below can run; opening it would leave an empty file that
+        // stops the next start from copying it again.
+        if (!File.Exists(appDBPath))
+            yield break;
 
         Singleton<GlobaldataManager>.Instance.ParsInfos = Singleton<OperatDB>.Instance.LoadPartInfos();
 
@@ -44,11 +48,18 @@ public class GameMain : DevelopEngine.MonoSingleton<GameMain>
     {
         string filepath = string.Empty;
         // Android packs bundled files inside the APK, so the database is read through a jar URL
-        // and a web request rather than File IO.
+        // and a web request rather than File IO. Elsewhere StreamingAssets is a plain folder.
         filepath = "jar:file://" + UnityEngine.Application.dataPath + "!/assets/" + "DiggerDB.db";
+        if (UnityEngine.Application.platform != RuntimePlatform.Android)
+            filepath = "file://" + UnityEngine.Application.streamingAssetsPath + "/" + "DiggerDB.db";
         UnityWebRequest www = UnityWebRequest.Get(filepath);
         yield return www.SendWebRequest();
-        File.WriteAllBytes(appDBPath, www.downloadHandler.data);
+        // Only a successful copy is written, so a failed one is tried again on the next start.
+        if (www.isNetworkError || www.isHttpError)
+            Debug.LogError("DiggerDB.db could not be copied from " + filepath);
+        else
+            File.WriteAllBytes(appDBPath, www.downloadHandler.data);
+        www.Dispose();
 
     }
 }

@@ -55,10 +55,10 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
         public List<PropsCofig> GetProps(int number,int min,int max)
     {
         Init();
-        // number is checked against the whole table length, while picks come only from the
-        // half-open index range [min, max).
+        // Picks come only from the half-open index range [min, max), so number is checked
+        // against that range as well as the table.
         int total = _composeCarPrizeCfg.Length;
-        if (number > total)
+        if (number > total || number > max - min)
         {
             Debug.LogError("Number out of range!");
             return null;

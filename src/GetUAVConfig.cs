@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 /// <summary>
 /// 无人机配置．
@@ -63,26 +64,26 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
 
     public float GetCrits(int id, int level) {
         UAVConfig newUav = GetUAVCfg(id);
-        // Fractional stats are stored as strings and parsed with double.Parse under the current
+        // Fractional stats are stored as strings with a decimal point, parsed the same under any
         // culture. Example: "0.05" + "0.01" * 2 gives 0.07.
-        return (float)(double.Parse(newUav.initCrits) + double.Parse(newUav.deltaCrits) * level);
+        return (float)(double.Parse(newUav.initCrits, CultureInfo.InvariantCulture) + double.Parse(newUav.deltaCrits, CultureInfo.InvariantCulture) * level);
     }
     public float GetSpeed(int id, int level) {
         UAVConfig newUav = GetUAVCfg(id);
-        return (float)(double.Parse(newUav.initSpeed) + double.Parse(newUav.deltaSpeed) * level);
+        return (float)(double.Parse(newUav.initSpeed, CultureInfo.InvariantCulture) + double.Parse(newUav.deltaSpeed, CultureInfo.InvariantCulture) * level);
     }
     public float GetDuration(int id, int level) {
         UAVConfig newUav = GetUAVCfg(id);
         // The initial value is an int here, and only the per-level delta is parsed from text.
-        return (float)(newUav.initDuration + double.Parse(newUav.deltaDuration) * level);
+        return (float)(newUav.initDuration + double.Parse(newUav.deltaDuration, CultureInfo.InvariantCulture) * level);
     }
     public float GetCDTime(int id, int level) {
         UAVConfig newUav = GetUAVCfg(id);
-        return (float)(newUav.initCD + double.Parse(newUav.deltaCD) * level);
+        return (float)(newUav.initCD + double.Parse(newUav.deltaCD, CultureInfo.InvariantCulture) * level);
     }
     public float GetAttackRadius(int id, int level) {
         UAVConfig newUav = GetUAVCfg(id);
-        return (float)(newUav.initRadius + double.Parse(newUav.deltaRadius) * level);
+        return (float)(newUav.initRadius + double.Parse(newUav.deltaRadius, CultureInfo.InvariantCulture) * level);
     }
 }
 /// <summary>

@@ -878,10 +878,9 @@ public class GlobaldataManager : Singleton<GlobaldataManager>
     /// <param name="addNum">add number.</param>
     public void AddCoin(int addNum)
     {
-        int oldCoin;
-        // A stored balance above int.MaxValue, or text that fails to parse, gives 0 here. The int
-        // addition also wraps when it overflows.
-        int.TryParse(this.coinNum, out oldCoin);
+        long oldCoin;
+        // Read as long, as SubCoin does, so a balance above int.MaxValue is kept.
+        long.TryParse(this.coinNum, out oldCoin);
         oldCoin += addNum;
         this.coinNum = oldCoin.ToString();
 

@@ -26,6 +26,10 @@ public class LoadingPage : MonoBehaviour
         // Everything below reads the database, so the copy must finish first.
         yield return StartCoroutine(CreateDataBase());
 
+        // Without the database nothing below can run; opening it would leave an empty file that
+        // stops the next start from copying it again.
+        if (!System.IO.File.Exists(appDBPath))
+            yield break;
 
         //初始化部件信息
         Singleton<GlobaldataManager>.Instance.ParsInfos = Singleton<OperatDB>.Instance.LoadPartInfos();
@@ -84,15 +88,20 @@ public class LoadingPage : MonoBehaviour
         string filePath = string.Empty;
             
         // Android path inside the APK. File.ReadAllBytes cannot read it, so it is fetched with
-        // UnityWebRequest.
+        // UnityWebRequest. Elsewhere StreamingAssets is a plain folder.
         filePath = "jar:file://" + Application.dataPath + "!/assets/DiggerDB.db";
-        
+        if (Application.platform != RuntimePlatform.Android)
+            filePath = "file://" + Application.streamingAssetsPath + "/DiggerDB.db";
 
      UnityWebRequest www = UnityWebRequest.Get(filePath);
      
      yield return www.SendWebRequest();
 
-        // The result is written without checking whether the request succeeded.
-        System.IO.File.WriteAllBytes(appDBPath,www.downloadHandler.data);
+        // Only a successful copy is written, so a failed one is tried again on the next start.
+        if (www.isNetworkError || www.isHttpError)
+            Debug.LogError("DiggerDB.db could not be copied from " + filePath);
+        else
+            System.IO.File.WriteAllBytes(appDBPath,www.downloadHandler.data);
+        www.Dispose();
     }
 }

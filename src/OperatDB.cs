@@ -87,6 +87,7 @@ public class OperatDB : Singleton<OperatDB>
         {
             sequences.Add(reader.GetString(reader.GetOrdinal("name")), reader.GetInt32(reader.GetOrdinal("seq")));
         }
+        reader.Close();
 
         reader = db.Select(table, "ID", sequences[table].ToString());
         // If no row matches, the item is returned with its fields left unset.
@@ -100,6 +101,7 @@ public class OperatDB : Singleton<OperatDB>
             item.Num = reader.GetInt32(reader.GetOrdinal("PartNum"));
             item.PartType = reader.GetInt32(reader.GetOrdinal("PartType"));
         }
+        reader.Close();
         // Unlocks the catalogue entry by PartID, so inserting the same part again leaves it
         // unlocked.
         db.UpdateInto("T_PartHandBook", new string[] { "UnLock" }, new string[] { "1" }, "PartID", partID.ToString());

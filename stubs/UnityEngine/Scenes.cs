@@ -75,6 +75,8 @@ namespace UnityEngine.Networking
         public string url { get; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isNetworkError { get; private set; }
+        /// <summary>The server answered with an HTTP error status (400 or more).</summary>
+        public bool isHttpError { get; private set; }
 
         public UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
@@ -105,6 +107,7 @@ namespace UnityEngine.Networking
                     var uri = new Uri(url);
                     if (HostOverrides.TryGetValue(uri.Host, out string local)) uri = new Uri(new Uri(local), uri.PathAndQuery);
                     HttpResponseMessage resp = http.GetAsync(uri).GetAwaiter().GetResult();
+                    isHttpError = (int)resp.StatusCode >= 400;
                     downloadHandler.data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                 }
             }
@@ -116,6 +119,7 @@ namespace UnityEngine.Networking
         void ReadFile(string path)
         {
             if (File.Exists(path)) downloadHandler.data = File.ReadAllBytes(path);
+            else NetworkError(); // as Unity: a missing local file cannot be connected to
         }
         void NetworkError() { isNetworkError = true; }
         public void Dispose() { }

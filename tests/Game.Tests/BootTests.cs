@@ -48,6 +48,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_failed_copy_leaves_no_database_so_the_next_start_copies_it()
+        {
+            string dir = Host.NewDevice();
+            string db = Path.Combine(dir, "DiggerDB.db");
+            Application.dataPath = Path.Combine(dir, "unreadable-package"); // the bundled file cannot be read
+            Engine.CreateSceneObject<LoadingPage>();
+            Engine.Steps(10);
+            Assert.False(File.Exists(db));
+
+            Host.Start(dir);
+            Application.dataPath = Path.Combine(dir, "unreadable-package");
+            Assert.NotNull(GameMain.Instance);
+            Engine.Steps(10);
+            Assert.False(File.Exists(db));
+
+            Host.Start(dir);
+            Host.Boot();
+            Assert.Equal("GameFirst", Engine.CurrentScene);
+            Assert.Equal(3, Singleton<GlobaldataManager>.Instance.ParsInfos.Count);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void Async_loader_follows_the_progress_then_activates_the_main_scene()
         {
             Host.NewDevice();

@@ -25,6 +25,12 @@ namespace Game.Tests
             Singleton<GlobaldataManager>.Instance.starNum = 400; // the open top row
             Assert.Equal(5, Singleton<GetAILevelConfig>.Instance.GetAILevelPack().HighLv);
             Assert.Equal(16, Singleton<GetAINameCfg>.Instance.GetNames(16).Distinct().Count());
+            GetAINameCfg names = Singleton<GetAINameCfg>.Instance;
+            Singleton<GlobaldataManager>.Instance.playerName = names.GetName(3); // the player took a bot's name
+            System.Collections.Generic.List<string> all = null;
+            Assert.True(System.Threading.Tasks.Task.Run(() => all = names.GetNames(names.GetAllNameNumber())).Wait(5000), "GetNames never returned");
+            Assert.Equal(names.GetAllNameNumber() - 1, all.Distinct().Count());
+            Assert.DoesNotContain(names.GetName(3), all);
 
             Assert.Equal("防御力提升20%", Singleton<GetAllSkillCfg>.Instance.GetDescription(10004, 2));
             Assert.Equal("受到攻击时每秒回复7%生命，持续3秒，冷却26秒", Singleton<GetAllSkillCfg>.Instance.GetDescription(10006, 2));
@@ -54,6 +60,13 @@ namespace Game.Tests
             Assert.All(Singleton<GetPropsCfg>.Instance.GetProps(3, 6, 9), p => Assert.Equal(2, p.rarity));
             Assert.Equal(700, Singleton<GetUAVConfig>.Instance.GetCostCoin(40001, 2));
             Assert.Equal(0.07f, Singleton<GetUAVConfig>.Instance.GetCrits(40001, 2), 4);
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a phone set to German
+            try
+            {
+                Assert.Equal(0.07f, Singleton<GetUAVConfig>.Instance.GetCrits(40001, 2), 4);
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
             // Level 0 AI parts: 8 in 10 common, 2 rare, levels 1..3 for a common one.
             Assert.Contains(Singleton<GetAIComponentConfig>.Instance.GetConfigPartID(0), new[] { 10001, 10002 });
@@ -98,7 +111,8 @@ namespace Game.Tests
                 {
                     HttpListenerContext ctx;
                     try { ctx = server.GetContext(); } catch (Exception) { return; }
-                    byte[] body = Encoding.UTF8.GetBytes(served[ctx.Request.Url.AbsolutePath]);
+                    if (!served.TryGetValue(ctx.Request.Url.AbsolutePath, out string text)) { ctx.Response.StatusCode = 404; text = "Not Found"; }
+                    byte[] body = Encoding.UTF8.GetBytes(text);
                     ctx.Response.ContentType = "application/json";
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
@@ -117,6 +131,20 @@ namespace Game.Tests
                 Assert.Equal(0.5f, ai.GetConfig(3, "AttackInterval"));
                 AILevelPack pack = Singleton<GetAILevelConfig>.Instance.GetAILevelPack();
                 Assert.Equal((2, 2, 6), (pack.LowLv, pack.MidLv, pack.HighLv));
+
+                // Next start, two files are gone from the server and one is empty: those keep the bundled values.
+                served.Remove("/json/AIConfig1.json");
+                served.Remove("/json/AILeveLConfig.json");
+                served["/json/AIConfig2.json"] = "";
+                Host.Start(dir);
+                LoadAiConfigs();
+
+                Assert.Equal(10f, Singleton<GetAIConfig>.Instance.GetConfig(1, "RoundInner"));
+                Assert.Equal(12f, Singleton<GetAIConfig>.Instance.GetConfig(2, "RoundInner"));
+                Assert.Equal(0.5f, Singleton<GetAIConfig>.Instance.GetConfig(3, "AttackInterval"));
+                pack = Singleton<GetAILevelConfig>.Instance.GetAILevelPack();
+                Assert.Equal((8, 2, 0), (pack.LowLv, pack.MidLv, pack.HighLv));
+                Assert.Empty(Engine.Errors);
 
                 // Next start, the server is gone: the requests fail as network errors.
                 server.Stop();
@@ -145,6 +173,8 @@ namespace Game.Tests
             string firstDay = data.firstLoginDay;
             data.AddCoin(500);
             data.SubCoin(200);
+            data.AddCoin(3000000000UL); // a balance past int's range
+            data.AddCoin(500);
             data.DiamondNum += 150;
             data.Tili -= 5;
             data.level = 7;
@@ -157,7 +187,7 @@ namespace Game.Tests
             data = Singleton<GlobaldataManager>.Instance;
             data.Init();
 
-            Assert.Equal("1300", data.coinNum);
+            Assert.Equal("3000001800", data.coinNum);
             Assert.Equal(150, data.DiamondNum);
             Assert.Equal(95, data.Tili);
             Assert.Equal(7, data.level);
