@@ -541,6 +541,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
         {
             free_boxText_0.text = "距离下次免费：00:00:00";
             free_boxBtn_0.gameObject.SetActive(true);
+            MonoSingleton_OnlyGM<NewGameManager>.Instance.ShowRedPoint(0, true);
             // Only the paid button component is disabled here; its GameObject stays active, unlike
             // the swap done in _Init.
             boxBtn_0.enabled = false;
@@ -561,6 +562,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
         {
             free_boxText_1.text = "距离下次免费：00:00:00";
             free_boxBtn_1.gameObject.SetActive(true);
+            MonoSingleton_OnlyGM<NewGameManager>.Instance.ShowRedPoint(0, true);
             boxBtn_1.enabled = false;
             Util.MonoSingleton<Scheduler>.Instance.Unschedule(_CountDown_1);
         }
@@ -577,6 +579,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
         {
             free_boxText_2.text = "距离下次免费：00:00:00";
             free_boxBtn_2.gameObject.SetActive(true);
+            MonoSingleton_OnlyGM<NewGameManager>.Instance.ShowRedPoint(0, true);
             boxBtn_2.enabled = false;
             Util.MonoSingleton<Scheduler>.Instance.Unschedule(_CountDown_2);
         }

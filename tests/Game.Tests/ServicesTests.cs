@@ -138,6 +138,7 @@ namespace Game.Tests
         public void J39_Timers_count_and_numbers_and_times_are_formatted_as_the_UI_shows_them()
         {
             string dir = Host.NewDevice();
+            Host.Boot();
             GlobaldataManager data = Singleton<GlobaldataManager>.Instance;
             data.level = 3;
             EverydayRefreshData refresh = Singleton<EverydayRefreshData>.Instance;
@@ -146,7 +147,7 @@ namespace Game.Tests
             refresh.FreeSuperBoxTime = DateTime.Now.AddHours(-2);
 
             // The shop's free chests count down each second on the Scheduler and stop at zero.
-            ShopPage shop = Engine.CreateSceneObject<ShopPage>();
+            ShopPage shop = MenuScene.Load().Shop;
             Engine.Run(0.5f);
             Assert.Matches("^距离下次免费：46:59:5[89]$", shop.free_boxText_1.text);
             Assert.Matches("^距离下次免费：69:59:5[89]$", shop.free_boxText_2.text);
