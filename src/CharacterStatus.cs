@@ -476,7 +476,7 @@ public class CharacterStatus : MonoBehaviour
     /// </summary>
     public void CheckHpResume()
     {
-        HpResumeTime = 5f;
+        HpResumeDurTime = 5f;
     }
     /// <summary>
     /// 受伤变红时的显示
@@ -565,6 +565,7 @@ public class CharacterStatus : MonoBehaviour
             {
                 KillingNum = 0;
                 IsInKilling = false;
+                KillingTime = 0;
             }
         }
 
@@ -651,8 +652,8 @@ public class CharacterStatus : MonoBehaviour
 
     private Transform _bananaTagert;
     /// <summary>
-    /// Each kill grows the car by 0.05 in scale and restarts the streak timer. The attack label is
-    /// animated from the same value, so it only pops.
+    /// Each kill grows the car by 0.05 in scale and starts the streak timer if none runs. The
+    /// attack label is animated from the same value, so it only pops.
     /// </summary>
     public void CheckKilling(int num)
     {

@@ -551,6 +551,8 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
                 {
                     if (enemySt.ChBuff.IsInBodyGod) return;
                     chStatus = crashTarget.GetComponent<CharacterStatus>();
+                    // A wreck no longer hits, as for the player.
+                    if (chStatus.IsDie) return;
                 }
                 else
                 {

@@ -118,8 +118,8 @@ public class GameInfoManager : MonoBehaviour
             }
             else if (info.ContinueKill > 1)
             {
-                // A streak with total of 5 or more uses the last streak sprite.
-                if (info.TotalKillNum >= 5)
+                // A streak of 5 or more uses the last streak sprite.
+                if (info.ContinueKill >= 5)
                 {
                     KillImageTips.sprite = ContinueKill[ContinueKill.Length - 1];
                 }

@@ -200,5 +200,72 @@ namespace Game.Tests
 
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void J28_a_hit_holds_healing_off_and_kill_streaks_are_announced_and_run_out()
+        {
+            BattleScene s = Match();
+            CharacterStatus p = s.Player;
+            Assert.True(Engine.RunUntil(() => s.Enemies.AllEnemy.Count == 9, 4f));
+            // The car circles where it is; the AI cars stop and park out of the way, all trails but one car's cleared off the field.
+            Vector3 home = p.transform.position;
+            var shown = new System.Collections.Generic.List<Sprite>(); // the kill tips' images, as they change
+            Action<CharacterStatus> frame = target =>
+            {
+                if (target != null && !target.IsDie) target.transform.position = p.transform.position + p.transform.forward;
+                Vector3 to = (home - p.transform.position).normalized;
+                s.Input.Move(new Vector2(to.x, to.z));
+                Engine.Step();
+                if (s.Info.killTipsObj.activeSelf && shown.LastOrDefault() != s.Info.KillImageTips.sprite) shown.Add(s.Info.KillImageTips.sprite);
+            };
+            s.Input.MoveBegin();
+            for (int i = 0; i < 9; i++)
+            {
+                s.Enemies.AllEnemy[i].StopFSM();
+                s.Enemies.AllEnemy[i].transform.position = new Vector3(20 + 15 * i, 0, 90);
+            }
+            Transform piece = UnityEngine.Object.FindObjectsOfType<PathPoint>().First(t => t.CompareTag("Enemy") && t.gameObject.activeSelf).transform;
+            CharacterStatus owner = piece.GetComponent<PathPoint>().Owner.GetComponent<CharacterStatus>();
+            s.Enemies.AllEnemy.Where(c => c != owner).ToList().ForEach(c => c.GetComponent<CharacterDrawPath>().ClearPoints());
+
+            // Run onto an AI car's trail: hurt, the car heals HpResumNum 5 s later, then every 8 s unless hurt again.
+            for (int hit = 0; hit < 2; hit++)
+            {
+                int hp = p.Hp;
+                piece.position = p.transform.position + p.transform.forward;
+                frame(null);
+                piece.position = owner.transform.position;
+                Assert.True(p.Hp < hp);
+                float at = Time.time;
+                hp = p.Hp;
+                while (p.Hp == hp && Time.time < at + 9) frame(null);
+                Assert.Equal(hp + (int)p.HpResumNum, p.Hp);
+                Assert.Equal(5f, Time.time - at, 0.1);
+                while (Time.time < at + 12) frame(null); // the next hit comes 7 s after this heal
+            }
+            owner.GetComponent<CharacterDrawPath>().ClearPoints();
+
+            // Eight cars rammed to wrecks beside the last (double crit; the god skill keeps the player unhurt): six within 15 s, the streak
+            // runs out, two more. Tips: first blood, streaks of 2 to 5 and more, totals of 3 to 6 and more, a new streak of 2.
+            p.ChBuff.EnterDoubleCrit(60);
+            p.IsInSkillGod = true;
+            var cars = s.Enemies.AllEnemy.OrderBy(c => c.chBuilder.BodyPartID >= 10006 || c.chBuilder.WheelPartID == 30004).ThenBy(c => c.MaxHp).ToList();
+            float first = 0;
+            for (int i = 0; i < 8; i++)
+            {
+                while (i == 6 && Time.time < first + 15.5f) frame(null);
+                CharacterStatus e = cars[i];
+                for (float end = Time.time + 4; !e.IsDie && Time.time < end; ) frame(e);
+                Assert.Equal(i + 1, p.KillNum);
+                if (i == 0) first = Time.time;
+                frame(null);
+            }
+            Assert.Equal(2, p.KillingNum);
+            while (s.Info.killTipsObj.activeSelf && Time.time < first + 40) frame(null);
+            Sprite[] streak = s.Info.ContinueKill, total = s.Info.TotalKilll;
+            Assert.Equal(new[] { s.Info.FirstKill, streak[0], streak[1], total[0], streak[2], total[1], streak[3], total[2], streak[3], total[3],
+                total[4], streak[0], total[4] }, shown);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
