@@ -318,6 +318,8 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
 
     public void CleanEnemy()
     {
+        // Pending delayed collections would pool these cars a second time.
+        StopAllCoroutines();
         foreach (CharacterStatus chs in AllEnemy)
         {
             chs.Die();

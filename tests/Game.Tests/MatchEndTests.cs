@@ -183,6 +183,20 @@ namespace Game.Tests
             ulong coins = ulong.Parse(data.coinNum);
             int stars = data.starNum, games = data.playerGameCount;
 
+            // An AI car (the AI stopped) is rammed to a wreck under double crit; its death clip ends and it waits 3.5 s to leave the field.
+            Assert.True(Engine.RunUntil(() => s.Enemies.AllEnemy.Count == 9, 4f));
+            s.Enemies.AllEnemy.ForEach(c => c.StopFSM());
+            p.ChBuff.EnterDoubleCrit(10);
+            CharacterStatus e = s.Enemies.AllEnemy.OrderBy(c => c.MaxHp).First();
+            for (float wrecked = 0; wrecked == 0 || Time.time < wrecked + 1.2f; )
+            {
+                Vector3 d = (new Vector3(80, 0, 50) - p.transform.position).normalized;
+                s.Input.Move(new Vector2(d.x, d.z));
+                if (!e.IsDie) e.transform.position = p.transform.position + p.transform.forward;
+                Engine.Step();
+                if (wrecked == 0 && e.IsDie) wrecked = Time.time;
+            }
+
             // The player quits: the match ends at once, ranked by power score, the HUD gives way to the result page.
             s.UI.BackClick();
             s.Quit.ConfirmBtnClick();
@@ -190,6 +204,9 @@ namespace Game.Tests
             Assert.True(s.Global.IsEnd && s.Settlement.gameObject.activeSelf);
             Assert.Equal(s.Global.AllCarSt.Count(c => c.Sword > p.Sword) + 1, p.Rank);
             Assert.Empty(s.Enemies.AllEnemy);
+            // The wreck is cleared with the others, once: the count of AI cars on the field stays at 0.
+            Engine.Run(4);
+            Assert.Equal(0, s.Enemies.EnemyTotalNum);
 
             // Won only at rank 1; the page shows rank, kills, length, the stars of the rank among 10 cars,
             // the coins (500 at garage level 1, times 0.2 + 0.2 a star) and the ad offer.
