@@ -153,8 +153,9 @@ public class CharacterBuff : MonoBehaviour
     public void EnterOneKill(int Time, bool showTips = false)
     {
         // OneKill and DoubleCrit share one timer; entering either resets the remaining time and
-        // cancels the other, and a coroutine starts only if this mode was not already active.
+        // cancels the other, and a coroutine starts only if neither mode was already active.
         ShareLeftTime = Time;
+        bool shareRunning = IsInOneKill || IsInDoubleCrit;
         IsInDoubleCrit = false;
         if (showTips)
         {
@@ -163,13 +164,15 @@ public class CharacterBuff : MonoBehaviour
         if (!IsInOneKill)
         {
             IsInOneKill = true;
-            StartCoroutine(CheckShareEnd());
+            if (!shareRunning)
+                StartCoroutine(CheckShareEnd());
         }
     }
 
     public void EnterDoubleCrit(int Time, bool showTips = false)
     {
         ShareLeftTime = Time;
+        bool shareRunning = IsInOneKill || IsInDoubleCrit;
         IsInOneKill = false;
         if (showTips)
         {
@@ -178,7 +181,8 @@ public class CharacterBuff : MonoBehaviour
         if (!IsInDoubleCrit)
         {
             IsInDoubleCrit = true;
-            StartCoroutine(CheckShareEnd());
+            if (!shareRunning)
+                StartCoroutine(CheckShareEnd());
         }
     }
 

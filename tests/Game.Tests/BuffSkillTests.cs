@@ -143,6 +143,14 @@ namespace Game.Tests
             Assert.False(buff.IsInDoubleCrit || buff.IsInOneKill);
             Assert.False(crit.gameObject.activeSelf);
             Assert.Null(buff.BuffCutDownIcon);
+            // Switching modes keeps the one countdown: one-kill for 3 s entered 0.5 s into double crit ends on its whole seconds, 2.5 s later.
+            buff.EnterDoubleCrit(3);
+            Drive(s, 0.5f);
+            buff.EnterOneKill(3);
+            Drive(s, 2.3f);
+            Assert.True(buff.IsInOneKill && !buff.IsInDoubleCrit);
+            Drive(s, 0.4f);
+            Assert.False(buff.IsInOneKill);
             buff.EnterOneKill(1, true);
             Assert.True(buff.IsInOneKill);
             Assert.Equal(ResourceManager.instance.GetBuffCutDownIcon("OneKill"), buff.BuffCutDownIcon.GetComponent<BuffCutDown>().IconImage.sprite);
