@@ -40,7 +40,7 @@ public class CameraFollow : MonoBehaviour
         else
         {
            
-		   transform.position = Vector3.Lerp(transform.position, FollowTarget.position + _dir * (1+(FollowTarget.localScale.x-1)) , MoveSpeed * Time.deltaTime);
+		   transform.position = Vector3.Lerp(transform.position, FollowTarget.position + _dir * (1+(FollowTarget.localScale.x-1) / 2.5f) , MoveSpeed * Time.deltaTime);
 	   }
 
     }

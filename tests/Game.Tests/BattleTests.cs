@@ -115,6 +115,14 @@ namespace Game.Tests
             Assert.All(trail, t => Assert.True(t.gameObject.activeSelf && t.Owner == p.transform && t.CompareTag("Player")));
             Assert.All(trail, t => Assert.True(t.nowDistance <= p.RoadLength * p.LengthScale));
             Assert.All(trail, t => Assert.True((t.transform.position - p.transform.position).magnitude < p.RoadLength * p.LengthScale + 3));
+
+            // A longer car is followed from further back as the start placed the camera: 1 + (scale - 1) / 2.5 times the offset.
+            Item item = UnityEngine.Object.FindObjectsOfType<Item>().First(i => i.CompareTag("Item"));
+            item.GivenLength = 150;
+            item.transform.position = p.transform.position;
+            DriveToCentre(s, 1.5f);
+            Assert.True(p.transform.localScale.x > 1.2f);
+            Assert.Equal(30 * (1 + (p.transform.localScale.x - 1) / 2.5f), s.Camera.transform.position.y - p.transform.position.y, 1);
             Assert.Empty(Engine.Errors);
         }
 
