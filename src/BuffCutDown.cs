@@ -66,7 +66,7 @@ public class BuffCutDown : MonoBehaviour {
             if (TimesUpEvent != null)
                 TimesUpEvent(transform,MyType);
         }
-        else
+        else if (LeftTime > 0)
         {
             // Fill is the remaining fraction, e.g. 3 s left of 10 s gives 0.3.
             RemainImage.fillAmount = LeftTime / TotalTime;

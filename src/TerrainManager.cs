@@ -31,9 +31,9 @@ public class TerrainManager : MonoBehaviour
         maxz = (int)((digpoint.position.z + DigRange + OffsetRange) / 0.25f + 1);
         minz = (int)((digpoint.position.z - DigRange - OffsetRange) / 0.25f);
 
-        maxx = maxx > 1 ? 1 : maxx;
+        maxx = maxx > 2 ? 2 : maxx;
         minx = minx < 0 ? 0 : minx;
-        maxz = maxz > 1 ? 1 : maxz;
+        maxz = maxz > 2 ? 2 : maxz;
         minz = minz < 0 ? 0 : minz;
 
         Vector3[] newvertics = _EffectedMesh.vertices;
@@ -66,9 +66,9 @@ public class TerrainManager : MonoBehaviour
         maxz = (int)((digpoint.position.z + DigRange + OffsetRange) / 0.25f + 1);
         minz = (int)((digpoint.position.z - DigRange - OffsetRange) / 0.25f);
 
-        maxx = maxx > 1 ? 1 : maxx;
+        maxx = maxx > 2 ? 2 : maxx;
         minx = minx < 0 ? 0 : minx;
-        maxz = maxz > 1 ? 1 : maxz;
+        maxz = maxz > 2 ? 2 : maxz;
         minz = minz < 0 ? 0 : minz;
 
         Vector3[] newvertics = _EffectedMesh.vertices;
