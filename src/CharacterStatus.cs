@@ -975,9 +975,9 @@ public class CharacterStatus : MonoBehaviour
             MonoSingleton_OnlyGM<Global>.instance.SetCarNum();
             StopFSM();
             ShowMyUIPoint(false);
-            // AI cars that die on screen are returned to the pool without a wreck effect. Only
-            // cars that die off screen get the wreck and the sound.
-            if (!MonoSingleton_OnlyGM<Global>.instance.IsOutSideWithWorldPosition(transform.position))
+            // AI cars that die off screen are returned to the pool without a wreck effect. Only
+            // cars that die on screen get the wreck and the sound.
+            if (MonoSingleton_OnlyGM<Global>.instance.IsOutSideWithWorldPosition(transform.position))
             {
                 MonoSingleton_OnlyGM<EnemyManager>.instance.CollectEnemy(gameObject);
                 return;

@@ -71,6 +71,7 @@ public class LoadGame : MonoSingleton_OnlyGM<LoadGame> {
         UnityWebRequest www = UnityWebRequest.Get(path);
         yield return www.SendWebRequest();
         string str = Encoding.UTF8.GetString(www.downloadHandler.data);
+        www.Dispose();
         ScenePrefabNames = ConfigLoader.BuildList(str);
     }
 
