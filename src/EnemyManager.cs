@@ -318,6 +318,8 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
 
     public void CleanEnemy()
     {
+        // Pending delayed collections would pool these cars a second time.
+        StopAllCoroutines();
         foreach (CharacterStatus chs in AllEnemy)
         {
             chs.Die();
@@ -551,6 +553,8 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
                 {
                     if (enemySt.ChBuff.IsInBodyGod) return;
                     chStatus = crashTarget.GetComponent<CharacterStatus>();
+                    // A wreck no longer hits, as for the player.
+                    if (chStatus.IsDie) return;
                 }
                 else
                 {
