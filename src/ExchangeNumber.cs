@@ -59,16 +59,16 @@ public class ExchangeNumber
             return tDoubleCoin.ToString();
         else
         {
-            while (tDoubleCoin >= tStander)
+            while (Math.Round(tDoubleCoin) >= tStander)
             {
                 tDoubleCoin /= tStander;
                 tCount++;
             }
-            if (Math.Floor(tDoubleCoin) < 10)
+            if (Math.Round(tDoubleCoin, 2) < 10)
             {
                 return tDoubleCoin.ToString("0.00") + tString[tCount];
             }
-            else if (Math.Floor(tDoubleCoin) < 100)
+            else if (Math.Round(tDoubleCoin, 1) < 100)
             {
                 return tDoubleCoin.ToString("0.0") + tString[tCount];
             }
