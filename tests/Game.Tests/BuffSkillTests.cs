@@ -246,9 +246,10 @@ namespace Game.Tests
             Dici spike = UnityEngine.Object.FindObjectsOfType<Dici>().Single();
             Assert.Equal(p, spike.Owner);
             Assert.Equal((int)(p.Attack * 1.5f), spike.Attack);
-            spike.transform.position = new Vector3(120, 0, 20); // off the spot where the AI cars are about to spawn
+            spike.transform.position = new Vector3(120, 0, -50); // off the field while the AI cars spawn and drive
             CharacterStatus e = Target(s);
             Assert.True(spike.gameObject.activeSelf);
+            spike.transform.position = new Vector3(120, 0, 20);
             // A first-level AI car (50 HP, no defence) does not survive it: the kill goes to the thrower.
             Assert.True(spike.Attack >= e.Hp);
             e.transform.position = spike.transform.position;

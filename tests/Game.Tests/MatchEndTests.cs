@@ -50,6 +50,12 @@ namespace Game.Tests
             Assert.True(s.Ring.CheckInDu(new Vector3(155, 0, 50)));
 
             // The player drives along the left margin: it loses a tenth of its MaxHp once a second.
+            // The AI cars are stopped and parked in the centre, so only the ring hurts it.
+            for (int i = 0; i < s.Enemies.AllEnemy.Count; i++)
+            {
+                s.Enemies.AllEnemy[i].StopFSM();
+                s.Enemies.AllEnemy[i].transform.position = new Vector3(50 + 8 * i, 0, 50);
+            }
             CharacterStatus p = s.Player;
             p.transform.position = new Vector3(6, 0, 20);
             p.transform.rotation = Quaternion.identity;
@@ -157,7 +163,7 @@ namespace Game.Tests
             s.ReBirthNoLimit.CloseBtnClick();
             Assert.True(Engine.RunUntil(() => s.Settlement.gameObject.activeSelf, 0.5f));
             Assert.False(s.ReBirthNoLimit.gameObject.activeSelf);
-            Assert.Equal(s.Global.AllCarSt.Count(c => c.Sword > p.Sword) + 1, p.Rank);
+            RankedByPower(s, p);
             Assert.Empty(Engine.Errors);
 
             // The timed revive page (UIManager.ShowReBirth opens it) counts down from 5 and, left
@@ -167,10 +173,15 @@ namespace Game.Tests
             Assert.Equal("5", s.ReBirth.TimeCutDown.text);
             Engine.Run(1.1f);
             Assert.Equal("4", s.ReBirth.TimeCutDown.text);
-            while (!s.Settlement.gameObject.activeSelf && Time.time < 8) Engine.Step(0.25f);
+            int left = 0; // the cars left when the revive time runs out
+            while (!s.Settlement.gameObject.activeSelf && Time.time < 8)
+            {
+                if (s.ReBirth.gameObject.activeSelf) left = s.Enemies.ToTalLeft;
+                Engine.Step(0.25f);
+            }
             Assert.False(s.ReBirth.gameObject.activeSelf);
             Assert.True(s.Settlement.gameObject.activeSelf);
-            Assert.Equal(s.Enemies.ToTalLeft + 1, s.Player.Rank);
+            Assert.Equal(left + 1, s.Player.Rank);
             Assert.Empty(Engine.Errors);
         }
 
@@ -200,9 +211,10 @@ namespace Game.Tests
             // The player quits: the match ends at once, ranked by power score, the HUD gives way to the result page.
             s.UI.BackClick();
             s.Quit.ConfirmBtnClick();
+            int length = p.MaxLength; // the car drives on behind the result page
             Assert.False(s.Quit.gameObject.activeSelf || s.Info.gameObject.activeSelf);
             Assert.True(s.Global.IsEnd && s.Settlement.gameObject.activeSelf);
-            Assert.Equal(s.Global.AllCarSt.Count(c => c.Sword > p.Sword) + 1, p.Rank);
+            RankedByPower(s, p);
             Assert.Empty(s.Enemies.AllEnemy);
             // The wreck is cleared with the others, once: the count of AI cars on the field stays at 0.
             Engine.Run(4);
@@ -217,13 +229,13 @@ namespace Game.Tests
             Assert.Equal(!won, r.lose.activeSelf);
             Assert.Equal("排名：" + p.Rank, (won ? r.winRankTxt : r.loseRankTxt).text);
             Assert.Equal("击杀：" + p.KillNum, (won ? r.winKillNumTxt : r.loseKillNumTxt).text);
-            Assert.Equal(p.MaxLength + "米", (won ? r.winLenTxt : r.loseLenTxt).text);
+            Assert.Equal(length + "米", (won ? r.winLenTxt : r.loseLenTxt).text);
             Assert.Equal(Coins(star).ToString(), (won ? r.winCoinNumTxt : r.loseCoinNumTxt).text);
             Assert.Equal("合成库1级", (won ? r.winGarageLevelTxt : r.loseGarageLevelTxt).text);
             Transform page = (won ? r.win : r.lose).transform;
             Assert.Equal("获取" + star * 3 + "颗星\n和" + star * 2 + "倍金币", page.Find("Button02").GetComponentInChildren<Text>().text);
             Assert.Equal(games + 1, data.playerGameCount);
-            Assert.Equal(p.MaxLength, data.maxLength); // a first match sets the best length
+            Assert.Equal(length, data.maxLength); // a first match sets the best length
 
             // Collect: the coins and stars shown are saved and the main menu loads.
             page.Find("Button01").GetComponent<Button>().onClick.Invoke();
@@ -263,6 +275,12 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
     
+        /// <summary>The player's rank follows the power score; cars with the same score may stand in either order.</summary>
+        static void RankedByPower(BattleScene s, CharacterStatus p)
+        {
+            int above = s.Global.AllCarSt.Count(c => c != p && c.Sword > p.Sword), tied = s.Global.AllCarSt.Count(c => c != p && c.Sword == p.Sword);
+            Assert.InRange(p.Rank, above + 1, above + 1 + tied);
+        }
         static int Stars(int rank) { return rank == 1 ? 5 : rank <= 5 ? 4 : rank <= 8 ? 3 : rank == 9 ? 2 : 1; }
         static long Coins(int stars) { return (long)(500 * (0.2f + 0.2f * stars)); }
     }
