@@ -147,7 +147,7 @@ public class WeaponProperty : PartProperty
     /// </summary>
     public static WeaponProperty CloneProperty(WeaponProperty weapon)
     {
-        WeaponProperty newWeapon = new WeaponProperty(weapon.Rarity,
+        return new WeaponProperty(weapon.Rarity,
                        weapon.StarNum,
                        weapon.Attack,
                        weapon.AttackUp,
@@ -159,7 +159,6 @@ public class WeaponProperty : PartProperty
                        weapon.CostChip,
                        weapon.BaseCostCoin,
                        weapon.CostCoin);
-        return newWeapon;
     }
 
 }
