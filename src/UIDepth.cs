@@ -27,8 +27,8 @@ public class UIDepth : MonoBehaviour
         {
             // Covers inactive-excluded child renderers found at Start only; renderers added later
             // keep their own order.
-            Renderer[] gameObjects = GetComponentsInChildren<Renderer>();
-            foreach (Renderer r in gameObjects)
+            Renderer[] renderers = GetComponentsInChildren<Renderer>();
+            foreach (Renderer r in renderers)
             {
                 r.sortingOrder = order;
             }
