@@ -20,7 +20,7 @@ public class UIImageFitter : MonoBehaviour // UI用来适应屏幕分辨率的�
     {
         // The rect's own ratio is kept, so the image is scaled without distortion.
         float screenRatio = (float)Screen.width / Screen.height;
-        float rectRatio = (float)_Rect.rect.width / _Rect.rect.height;
+        float rectRatio = _Rect.rect.width / _Rect.rect.height;
         // When the screen is wider than the rect, width fills the canvas and height follows the
         // rect's ratio; ratio 2 on a 1920-wide canvas gives 1920x960.
         if (screenRatio > rectRatio) // 图片的宽高比大于UI显示窗口的宽高比，说明UI显示窗口比较窄, 这个时候应当拉长图片宽度
