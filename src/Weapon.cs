@@ -19,8 +19,8 @@ public class Weapon : CarComponent
         {
             // Part 20004 scales attack by its skill addition, truncated, e.g. attack 200 with 0.1
             // adds 20.
-            float AttackAddtition = GetAllSkillCfg.Instance.GetAddition(20004, GetSkillLevel(PartStar) - 1);
-            int AttackEx = (int)(chStatus.Attack * AttackAddtition);
+            float AttackAddition = GetAllSkillCfg.Instance.GetAddition(20004, GetSkillLevel(PartStar) - 1);
+            int AttackEx = (int)(chStatus.Attack * AttackAddition);
             chStatus.Attack += AttackEx;
             chStatus.DefaultAttack = chStatus.Attack;
         }
