@@ -12,9 +12,9 @@ public class testAD : MonoBehaviour
     /// <summary>
     /// Shows the given text after a 调用: prefix.
     /// </summary>
-    public void ShowText(string ssss)
+    public void ShowText(string message)
     {
-        Info.text="调用:"+ ssss;
+        Info.text="调用:"+ message;
     }
 
 }
