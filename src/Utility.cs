@@ -10,8 +10,8 @@ public static class Utility
         double doubleNum = num;
         int unit = 1000;
         int i = 0;
-        // Runs at most once. Values under 1000, negatives included, are returned unscaled.
-        while (doubleNum < unit)
+        // Values under 1000, negatives included, are returned unscaled.
+        if (doubleNum < unit)
         {
             return string.Format(doubleNum.ToString());
         }
