@@ -29,7 +29,7 @@ public class UIModule : MonoBehaviour
 
     public virtual void Show()
     {
-        base.gameObject.SetActive(value: true);
+        gameObject.SetActive(true);
     }
 
     public virtual void Hide()
@@ -37,6 +37,6 @@ public class UIModule : MonoBehaviour
         MonoSingleton_OnlyGM<MyGameManager>.Instance.mainMgr.Show();
         MonoSingleton_OnlyGM<MyGameManager>.Instance.mainMgr.ShowPlayer();
         MonoSingleton_OnlyGM<MyGameManager>.Instance.mainMgr.SetCoinTxt();
-        base.gameObject.SetActive(value: false);
+        gameObject.SetActive(false);
     }
 }
