@@ -57,8 +57,8 @@ public class BtnItem : MonoBehaviour
 
         // The tweens are not stored or killed, so a rapid second selection can overlap these
         // animations.
-        Tween t1 = rect.DOSizeDelta(_bigRect, _speed);
-        Tween t2 = icon.DOScale(_bigIconSize, _speed).OnComplete(() =>
+        rect.DOSizeDelta(_bigRect, _speed);
+        icon.DOScale(_bigIconSize, _speed).OnComplete(() =>
         {
             // The new selection is recorded only when the animation ends; all buttons are disabled
             // until then so no second click can race it.
@@ -100,7 +100,7 @@ public class BtnItem : MonoBehaviour
         btnText.color = _disSelectColor;
 
         // 反选中
-        Tween t1 = rect.DOSizeDelta(_normalRect, _speed);
-        Tween t2 = icon.DOScale(Vector2.one, _speed);
+        rect.DOSizeDelta(_normalRect, _speed);
+        icon.DOScale(Vector2.one, _speed);
     }
 }
