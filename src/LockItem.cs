@@ -10,10 +10,9 @@ public class LockItem : MonoBehaviour {
 
     public GameObject[] StarsObj;
     private void Start() {
-        var self = this;
         this.GetComponent<Button>().onClick.AddListener(() => {
             if(ChooseItem != null) {
-                ChooseItem(itemInfo, PartPropertyInfo, self);
+                ChooseItem(itemInfo, PartPropertyInfo, this);
             }
         });
     }
