@@ -131,11 +131,10 @@ public class LoginPopup : PopupManager
             // The part prize comes from GetProp(6, 9), not from the code. The code only sets the
             // quantity.
             var partsData = ShopPage.Instance.GetProp(6, 9);
-            var num = prizeNum;
             var showRepoint = Singleton<GlobaldataManager>.Instance.CheckIsNew(partsData.id);
-            Singleton<GlobaldataManager>.Instance.GetParts(partsData.id, num, showRepoint, 1);
+            Singleton<GlobaldataManager>.Instance.GetParts(partsData.id, prizeNum, showRepoint, 1);
             ChangePartUI.Instance.GetParts(partsData.id, showRepoint);
-            GetPrizePopup.Instance.ShowPrize(2, num, partsData.id);
+            GetPrizePopup.Instance.ShowPrize(2, prizeNum, partsData.id);
             
             Singleton<GlobaldataManager>.Instance.ReflashRedPointHandBook();
             ChangePartUI.Instance.ReflashRePoint();
