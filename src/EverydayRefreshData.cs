@@ -217,8 +217,7 @@ public class EverydayRefreshData : Singleton<EverydayRefreshData>
                 UnityEngine.PlayerPrefs.SetString("FreeNormalBoxTime", "2020/5/20 18:15:29");
             }
 
-            DateTime result = Convert.ToDateTime(UnityEngine.PlayerPrefs.GetString("FreeNormalBoxTime"));
-            return result;
+            return Convert.ToDateTime(UnityEngine.PlayerPrefs.GetString("FreeNormalBoxTime"));
         }
         set
         {
