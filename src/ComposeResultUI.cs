@@ -34,7 +34,7 @@ public class ComposeResultUI : PopupManager
         // and throw.
         CarImage.sprite = Car[info.Rarity>3?2:( info.Rarity - 1)];
         NameText.text = info.Name;
-        NameText.color = PartRarity.GetRarityColor((int)info.Rarity);
+        NameText.color = PartRarity.GetRarityColor(info.Rarity);
         // Here rarity 3 and above share index 2.
         Kuang.sprite = FangKuang[info.Rarity >=3?2:(info.Rarity-1)];
 
