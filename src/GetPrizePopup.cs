@@ -179,7 +179,7 @@ public class GetPrizePopup : MonoBehaviour
             propFillBar.sprite = fillBarSprs[1];
         }else
         {
-            propFillBar.fillAmount = (float)curNum/(float)needNum;
+            propFillBar.fillAmount = (float)curNum/needNum;
             propFillBar.sprite = fillBarSprs[0];
         }
     }
