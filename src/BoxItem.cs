@@ -40,31 +40,31 @@ public class BoxItem : MonoBehaviour {
                 hasBox.SetActive(false);
                 noBox.SetActive(true);
                 // The empty slot reuses sprite 3, so boxSpriteList needs at least 4 entries.
-                boxImg.sprite = (MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[3]);
+                boxImg.sprite = MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[3];
                 break;
             case 0:
                 hasBox.SetActive(true);
                 noBox.SetActive(false);
                 boxNameText.text = "普通宝箱";
-                boxImg.sprite = (MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index]);
+                boxImg.sprite = MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index];
                 break;
             case 1:
                 hasBox.SetActive(true);
                 noBox.SetActive(false);
                 boxNameText.text = "高级宝箱";
-                boxImg.sprite = (MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index]);
+                boxImg.sprite = MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index];
                 break;
             case 2:
                 hasBox.SetActive(true);
                 noBox.SetActive(false);
                 boxNameText.text = "超级宝箱";
-                boxImg.sprite = (MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index]);
+                boxImg.sprite = MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index];
                 break;
             case 3:
                 hasBox.SetActive(true);
                 noBox.SetActive(false);
                 boxNameText.text = "传奇宝箱";
-                boxImg.sprite = (MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index]);
+                boxImg.sprite = MonoSingleton_OnlyGM<NewGameManager>.Instance.boxSpriteList[index];
                 break;
         }
     }
