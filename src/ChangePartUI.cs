@@ -73,16 +73,16 @@ public class ChangePartUI : MonoSingleton_OnlyGM<ChangePartUI>
         LockRoot.SetActive(Singleton<GlobaldataManager>.Instance.level <= 0);
 
     }
-    public void RemoveObjects(CarPartItem[] partiems)
+    public void RemoveObjects(CarPartItem[] partItems)
     {
 
-        for (int i = 0; i < partiems.Length; i++)
+        for (int i = 0; i < partItems.Length; i++)
         {
             for (int j = 0; j < ChooseUIs.Length; j++)
             {
                 // RemoveItem returning true means the item was found in that list, so the
                 // remaining lists are skipped.
-                if (ChooseUIs[j].RemoveItem(partiems[i]))
+                if (ChooseUIs[j].RemoveItem(partItems[i]))
                 {
                     break;
                 }
@@ -236,10 +236,10 @@ public class ChangePartUI : MonoSingleton_OnlyGM<ChangePartUI>
         {
             if (CurSword != Builder.Sword)
             {
-                int curSword = Builder.Sword;
+                int toSword = Builder.Sword;
 
-                int From = CurSword;
-                DOTween.To(() => From, (value) => { SwordText.text = Utility.GetNumString(value); }, curSword, 1);
+                int fromSword = CurSword;
+                DOTween.To(() => fromSword, (value) => { SwordText.text = Utility.GetNumString(value); }, toSword, 1);
                 _SwordShower.ShowSwordChange(CurSword,Builder.Sword);
             }
             CurSword = Builder.Sword;
@@ -410,7 +410,7 @@ public class ChangePartUI : MonoSingleton_OnlyGM<ChangePartUI>
     }
     public List<CarPartHandBook> GetHandBookWithTypeIndex(int type)
     {
-        List<CarPartHandBook> Reuslt = new List<CarPartHandBook>();
+        List<CarPartHandBook> result = new List<CarPartHandBook>();
         CarPartHandBook temp;
         // Keeps parts of the given type whose UnLock is 0, shown as locked entries.
         foreach (var item in Singleton<GlobaldataManager>.Instance.ParsHandBook.Keys)
@@ -418,10 +418,10 @@ public class ChangePartUI : MonoSingleton_OnlyGM<ChangePartUI>
             temp = Singleton<GlobaldataManager>.Instance.ParsHandBook[item];
             if (temp.PartType == type && temp.UnLock == 0)
             {
-                Reuslt.Add(temp);
+                result.Add(temp);
             }
         }
-        return Reuslt;
+        return result;
     }
     /// <summary>
     /// 初始化UI按钮
