@@ -223,24 +223,24 @@ public class MainPage : MonoSingleton_OnlyGM<MainPage>
 
 	public void SetStarsItem ()
 	{
-		int num = Singleton<GlobaldataManager>.Instance.starNum;
-		int num1, num2;
+		int starNum = Singleton<GlobaldataManager>.Instance.starNum;
+		int levelStars, starsPerLevel;
 		// Levels below 60 cost 5 stars each and later ones 7, so level 62 with 316 stars gives 316
 		// - 300 - 14 = 2 lit stars out of 7.
 		if (Singleton<GlobaldataManager>.Instance.level < 60) {
-			num2 = 5;
-			num1 = num - Singleton<GlobaldataManager>.Instance.level * 5;
+			starsPerLevel = 5;
+			levelStars = starNum - Singleton<GlobaldataManager>.Instance.level * 5;
 		} else {
-			num2 = 7;
-			num1 = num - 300 - (Singleton<GlobaldataManager>.Instance.level - 60) * 7;
+			starsPerLevel = 7;
+			levelStars = starNum - 300 - (Singleton<GlobaldataManager>.Instance.level - 60) * 7;
 		}
 		for (int i = 0; i < starList.Count; i++) {
-			if (i < num2) {
+			if (i < starsPerLevel) {
 				starList [i].gameObject.SetActive (true);
 			} else {
 				starList [i].gameObject.SetActive (false);
 			}
-			if (i < num1) {
+			if (i < levelStars) {
 				starList [i].material = null;
 			} else {
 				starList [i].material = greyMat;
@@ -284,14 +284,14 @@ public class MainPage : MonoSingleton_OnlyGM<MainPage>
 	}
 	public void ShowPrize ()
 	{
-		int curScore = Singleton<GlobaldataManager>.Instance.level;
-		int allScore = Singleton<GlobaldataManager>.Instance.oldLevel;
+		int curLevel = Singleton<GlobaldataManager>.Instance.level;
+		int oldLevel = Singleton<GlobaldataManager>.Instance.oldLevel;
 
 		// preIndex is the first level of the current tier, e.g. 37 gives 30; rewards sit at steps
 		// 2, 5 and 9 of it and hide once oldLevel has reached them.
-		int preIndex = curScore / 10 * 10;
+		int preIndex = curLevel / 10 * 10;
 
-		if (curScore > 80) {
+		if (curLevel > 80) {
 			prize_0.gameObject.SetActive (false);
 			prize_1.gameObject.SetActive (false);
 			prize_2.gameObject.SetActive (false);
@@ -300,13 +300,13 @@ public class MainPage : MonoSingleton_OnlyGM<MainPage>
 		prize_0.InitPrize (Singleton<GetRankCfg>.Instance.GetPrize (preIndex + 2));
 		prize_1.InitPrize (Singleton<GetRankCfg>.Instance.GetPrize (preIndex + 5));
 		prize_2.InitPrize (Singleton<GetRankCfg>.Instance.GetPrize (preIndex + 9));
-		if (allScore >= preIndex + 2) {
+		if (oldLevel >= preIndex + 2) {
 			prize_0.gameObject.SetActive (false);
 		}
-		if (allScore >= preIndex + 5) {
+		if (oldLevel >= preIndex + 5) {
 			prize_1.gameObject.SetActive (false);
 		}
-		if (allScore >= preIndex + 9) {
+		if (oldLevel >= preIndex + 9) {
 			prize_2.gameObject.SetActive (false);
 		}
 	}
