@@ -62,28 +62,28 @@ public class GMPopup : PopupManager
         Singleton<GlobaldataManager>.Instance.level = Singleton<GlobaldataManager>.Instance.level>=80 ? 79 : Singleton<GlobaldataManager>.Instance.level;
         Singleton<GlobaldataManager>.Instance.starNum = Singleton<GlobaldataManager>.Instance.starNum>440 ? 440 : Singleton<GlobaldataManager>.Instance.starNum;
         starNum = Singleton<GlobaldataManager>.Instance.starNum;
-        int level;
+        int levelStars;
         if (Singleton<GlobaldataManager>.Instance.level < 60)
         {
             // Stars left over inside the current level, e.g. 212 stars at level 42 gives 212 - 210
             // = 2.
-            level = starNum - Singleton<GlobaldataManager>.Instance.level * 5;
+            levelStars = starNum - Singleton<GlobaldataManager>.Instance.level * 5;
         }
         else
         {
-            level = starNum - 300 - (Singleton<GlobaldataManager>.Instance.level-60)*7;
+            levelStars = starNum - 300 - (Singleton<GlobaldataManager>.Instance.level-60)*7;
         }
 
         // Ten levels per rank name; level 79 reads as rank name 7, tier 10.
-        int p = Singleton<GlobaldataManager>.Instance.level / 10;
-        int q = Singleton<GlobaldataManager>.Instance.level % 10;
-        if (p > 7)
+        int rank = Singleton<GlobaldataManager>.Instance.level / 10;
+        int step = Singleton<GlobaldataManager>.Instance.level % 10;
+        if (rank > 7)
         {
-            p = 7;
-            q = 9;
+            rank = 7;
+            step = 9;
         }
-        levelText.text = MonoSingleton_OnlyGM<MainPage>.instance.rankNames[p] + (q+1);
-        starText.text = level + "星";
+        levelText.text = MonoSingleton_OnlyGM<MainPage>.instance.rankNames[rank] + (step+1);
+        starText.text = levelStars + "星";
     }
 
     public void OnSubtractLevelBtnClick()
@@ -109,25 +109,25 @@ public class GMPopup : PopupManager
         Singleton<GlobaldataManager>.Instance.level = Singleton<GlobaldataManager>.Instance.level >= 80 ? 79 : Singleton<GlobaldataManager>.Instance.level;
         Singleton<GlobaldataManager>.Instance.starNum = Singleton<GlobaldataManager>.Instance.starNum > 440 ? 440 : Singleton<GlobaldataManager>.Instance.starNum;
         starNum = Singleton<GlobaldataManager>.Instance.starNum;
-        int level;
+        int levelStars;
         if (Singleton<GlobaldataManager>.Instance.level < 60)
         {
-            level = starNum - Singleton<GlobaldataManager>.Instance.level * 5;
+            levelStars = starNum - Singleton<GlobaldataManager>.Instance.level * 5;
         }
         else
         {
-            level = starNum - 300 - (Singleton<GlobaldataManager>.Instance.level - 60) * 7;
+            levelStars = starNum - 300 - (Singleton<GlobaldataManager>.Instance.level - 60) * 7;
         }
 
-        int p = Singleton<GlobaldataManager>.Instance.level / 10;
-        int q = Singleton<GlobaldataManager>.Instance.level % 10;
-        if (p > 7)
+        int rank = Singleton<GlobaldataManager>.Instance.level / 10;
+        int step = Singleton<GlobaldataManager>.Instance.level % 10;
+        if (rank > 7)
         {
-            p = 7;
-            q = 9;
+            rank = 7;
+            step = 9;
         }
-        levelText.text = MonoSingleton_OnlyGM<MainPage>.instance.rankNames[p] + (q + 1);
-        starText.text = level + "星";
+        levelText.text = MonoSingleton_OnlyGM<MainPage>.instance.rankNames[rank] + (step + 1);
+        starText.text = levelStars + "星";
     }
 
     public void OnConfirmBtnClick()
