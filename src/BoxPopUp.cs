@@ -497,9 +497,9 @@ public class BoxPopUp : PopupManager
         }
         // The start time is stored as a local-culture string, so parsing relies on the same
         // culture it was written in.
-        DateTime d1 = System.Convert.ToDateTime(GlobaldataManager.Instance.unlockBoxStartTime);
-        TimeSpan d3 = DateTime.Now.Subtract(d1);
-        _restTime = unlockTime[GlobaldataManager.Instance.curBoxLevel] - (int)d3.TotalSeconds;
+        DateTime startTime = System.Convert.ToDateTime(GlobaldataManager.Instance.unlockBoxStartTime);
+        TimeSpan elapsed = DateTime.Now.Subtract(startTime);
+        _restTime = unlockTime[GlobaldataManager.Instance.curBoxLevel] - (int)elapsed.TotalSeconds;
         _restTime = _restTime < 0 ? 0 : _restTime;
         return _restTime;
     }
@@ -535,15 +535,15 @@ public class BoxPopUp : PopupManager
     /// </summary>
     public void SubUnlockTime(int hour)
     {
-        DateTime d1 = System.Convert.ToDateTime(GlobaldataManager.Instance.unlockBoxStartTime);
-        d1 = d1.AddHours(hour);
-        GlobaldataManager.Instance.unlockBoxStartTime = d1.ToString();
+        DateTime startTime = System.Convert.ToDateTime(GlobaldataManager.Instance.unlockBoxStartTime);
+        startTime = startTime.AddHours(hour);
+        GlobaldataManager.Instance.unlockBoxStartTime = startTime.ToString();
     }
     public void SubExitTime(int hour)
     {
-        DateTime d1 = System.Convert.ToDateTime(GlobaldataManager.Instance.superBoxAppearTime);
-        d1 = d1.AddHours(hour);
-        GlobaldataManager.Instance.superBoxAppearTime = d1.ToString();
+        DateTime appearTime = System.Convert.ToDateTime(GlobaldataManager.Instance.superBoxAppearTime);
+        appearTime = appearTime.AddHours(hour);
+        GlobaldataManager.Instance.superBoxAppearTime = appearTime.ToString();
     }
     /// <summary>
     /// Selects the highest level whose count is positive as the current chest, or -1 when all
@@ -579,9 +579,9 @@ public class BoxPopUp : PopupManager
         {
             return -1;
         }
-        DateTime d1 = System.Convert.ToDateTime(GlobaldataManager.Instance.superBoxAppearTime);
-        TimeSpan d3 = DateTime.Now.Subtract(d1);
-        superBoxExitTime = 3600 - (int)d3.TotalSeconds;
+        DateTime appearTime = System.Convert.ToDateTime(GlobaldataManager.Instance.superBoxAppearTime);
+        TimeSpan elapsed = DateTime.Now.Subtract(appearTime);
+        superBoxExitTime = 3600 - (int)elapsed.TotalSeconds;
         superBoxExitTime = superBoxExitTime < 0 ? 0 : superBoxExitTime;
         return superBoxExitTime;
     }
