@@ -139,13 +139,13 @@ public class MyGameManager:MonoSingleton_OnlyGM<MyGameManager>
         {
             return;
         }
-        int temp = Singleton<GetGameSceneCfg>.Instance.GetUnlockStarNum(Singleton<GlobaldataManager>.Instance.maxSceneLevel + 1);
+        int unlockStarNum = Singleton<GetGameSceneCfg>.Instance.GetUnlockStarNum(Singleton<GlobaldataManager>.Instance.maxSceneLevel + 1);
         // A negative star count from the config means the next scene has no unlock rule.
-        if (temp < 0)
+        if (unlockStarNum < 0)
         {
             return;
         }
-        if (Singleton<GlobaldataManager>.Instance.starNum>=temp)
+        if (Singleton<GlobaldataManager>.Instance.starNum>=unlockStarNum)
         {
             // Only one scene unlocks per call, even if stars would cover several.
             Singleton<GlobaldataManager>.Instance.maxSceneLevel++;
