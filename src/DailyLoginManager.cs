@@ -81,13 +81,13 @@ public class DailyLoginManager : UIModule
                     {
                         if (lpiList[i].state == LoginPrizeState.canGet)
                         {
-                            var tmp = lpiList[i].transform;
-                            if (tmp.Find("Prize") != null)
+                            var slot = lpiList[i].transform;
+                            if (slot.Find("Prize") != null)
                             {
                                 //可领取的奖励物体提示缩放动画
-                                tmp.Find("Prize").DOScale(Vector3.one * 1.2f, 0.1f).onComplete = () =>
+                                slot.Find("Prize").DOScale(Vector3.one * 1.2f, 0.1f).onComplete = () =>
                                 {
-                                    tmp.Find("Prize").DOScale(Vector3.one, 0.15f);
+                                    slot.Find("Prize").DOScale(Vector3.one, 0.15f);
                                 };
                                 effect.transform.SetParent(lpiList[i].transform);
                                 effect.transform.localPosition = Vector3.zero;
@@ -108,13 +108,13 @@ public class DailyLoginManager : UIModule
                                 break;
                             default:
                             {
-                                var tmp = lpiList[i].transform;
-                                if (tmp.Find("Prize") != null)
+                                var slot = lpiList[i].transform;
+                                if (slot.Find("Prize") != null)
                                 {
                                     //可领取的奖励物体提示缩放动画
-                                    tmp.Find("Prize").DOScale(Vector3.one * 1.2f, 0.1f).onComplete = () =>
+                                    slot.Find("Prize").DOScale(Vector3.one * 1.2f, 0.1f).onComplete = () =>
                                     {
-                                        tmp.Find("Prize").DOScale(Vector3.one, 0.15f);
+                                        slot.Find("Prize").DOScale(Vector3.one, 0.15f);
                                     };
                                     effect.transform.SetParent(lpiList[i].transform);
                                     effect.transform.localPosition = Vector3.zero;
