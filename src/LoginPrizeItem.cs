@@ -57,8 +57,6 @@ public class LoginPrizeItem : MonoBehaviour
                 }
                 else
                 {
-                    // Uses Instance, not instance as the other branches do; both are kept as they
-                    // stand.
                     MyGameManager.Instance.tpMgr.ShowNewcar(40);
                 }
             
