@@ -196,11 +196,11 @@ public class GetPrizePopup : MonoBehaviour
         var listPars = Singleton<GlobaldataManager>.Instance.ParsInfos[index-1];
         // If no part in the list has this ID, Find returns the default value, and reading Num from
         // it fails when the item type is a class.
-        var prop = listPars.Find(i=>i.PartID == id);
+        var part = listPars.Find(i=>i.PartID == id);
 
-        int curNum = prop.Num;
-        int starNum = prop.StarNum;
-        int rarity = prop.Rarity;
+        int curNum = part.Num;
+        int starNum = part.StarNum;
+        int rarity = part.Rarity;
 
         string name = Singleton<GlobaldataManager>.Instance.ParsHandBook[id].Name;
 
