@@ -322,23 +322,23 @@ public class NewGameManager : MonoSingleton_OnlyGM<NewGameManager>
                 }
                 else
                 {
-                    Dictionary<int, int> tempDic = GlobaldataManager.Instance.boxNumDic;
+                    Dictionary<int, int> boxNumDic = GlobaldataManager.Instance.boxNumDic;
 
                     // Takes one box off the entry for the current level only; if that level has no
                     // entry, the count is left as it is.
-                    Dictionary<int, int>.Enumerator enumerator = tempDic.GetEnumerator();
+                    Dictionary<int, int>.Enumerator enumerator = boxNumDic.GetEnumerator();
                     while (enumerator.MoveNext())
                     {
                         if (enumerator.Current.Key == GlobaldataManager.Instance.curBoxLevel)
                         {
-                            tempDic[enumerator.Current.Key] = enumerator.Current.Value - 1;
+                            boxNumDic[enumerator.Current.Key] = enumerator.Current.Value - 1;
                             break;
                         }
                     }
                     ShopPage.Instance.GetPrize(GlobaldataManager.Instance.curBoxLevel);
                     OpenBoxEffect.Instance.Show(GlobaldataManager.Instance.curBoxLevel, false);
-                    GlobaldataManager.Instance.boxNumDic = tempDic;
-                    bPopup.UnLockNewBox(tempDic);                 //解锁新宝箱
+                    GlobaldataManager.Instance.boxNumDic = boxNumDic;
+                    bPopup.UnLockNewBox(boxNumDic);                 //解锁新宝箱
                     // The unlock timer for the next box starts at the moment this box is opened.
                     GlobaldataManager.Instance.unlockBoxStartTime = DateTime.Now.ToString();
                     bPopup.Show(GlobaldataManager.Instance.curBoxLevel);
@@ -564,21 +564,21 @@ public class NewGameManager : MonoSingleton_OnlyGM<NewGameManager>
 			{
 				// The loop index is copied so each delayed closure uses its own coin. ts must not
 				// be longer than _spreadPos, which has 9 entries.
-				int tmp = i;
-				ts[tmp].gameObject.SetActive(true);
-				ts[tmp].DOLocalMove(_spreadPos[tmp], 0.3f);
+				int coinIndex = i;
+				ts[coinIndex].gameObject.SetActive(true);
+				ts[coinIndex].DOLocalMove(_spreadPos[coinIndex], 0.3f);
 
 				Scheduler.Instance.RunOnce(() =>
 					{
 						// Coins set off one after another, 0.1 s apart, with a random flight time
 						// of 0.45 to 0.55 s so they do not arrive together.
-						ts[tmp].DOLocalMove(target.localPosition, Random.Range(0.45f,0.55f)).onComplete =
+						ts[coinIndex].DOLocalMove(target.localPosition, Random.Range(0.45f,0.55f)).onComplete =
 							() => 
 							{
-								ts[tmp].gameObject.SetActive(false);
+								ts[coinIndex].gameObject.SetActive(false);
 								// Each coin is sent back to local zero while hidden, so it starts
 								// from the centre next time.
-								ts[tmp].DOLocalMove(Vector2.zero, 0);
+								ts[coinIndex].DOLocalMove(Vector2.zero, 0);
 								target.DOScale(Vector2.one * 1.1f,0.1f).onComplete = 
 								() => 
 								{
@@ -588,7 +588,7 @@ public class NewGameManager : MonoSingleton_OnlyGM<NewGameManager>
 							};
 					}
 					,
-					0.03f + tmp * 0.1f);
+					0.03f + coinIndex * 0.1f);
 				
 			}
 		}
