@@ -20,7 +20,7 @@ public class LevelPrizeTips : MonoBehaviour {
 		// A prize is encoded as type times 10000 plus a value. For example, 20005 gives type 2 and
 		// value 5.
 		int type = prize / 10000;
-		int other = prize % 10000;
+		int value = prize % 10000;
 
 		// -1 means no prize, and the marker is left unchanged.
 		if (prize == -1)
@@ -28,7 +28,7 @@ public class LevelPrizeTips : MonoBehaviour {
 			return;
 		}
 
-		SetPrize(type, other);
+		SetPrize(type, value);
 	}
 
 	public void SetPrize(int flag, int level = 0)
