@@ -90,7 +90,7 @@ public class DituPopup : PopupManager
         //根据目标地图等级计算地图所要移动的分量
         var moveX = targetLevel * 720 * -1;
         // Level 0 needs no slide, so it snaps in at once; any other level slides over 0.5 seconds.
-        var delayTime = moveX == 0 ? 0f : 0.5f;
+        var duration = moveX == 0 ? 0f : 0.5f;
 
         // The root snaps back to x = 0 first, so every open slides in from the first map whatever
         // page was shown last.
@@ -99,7 +99,7 @@ public class DituPopup : PopupManager
 
         // The current level, arrow buttons and texts change only once the slide ends, so they stay
         // on the old page during the tween.
-        dituRoot.DOLocalMoveX(moveX, delayTime, false).onComplete = () => {
+        dituRoot.DOLocalMoveX(moveX, duration, false).onComplete = () => {
             _BtnControl(true);
             curDituLevel = targetLevel;
             _SetBtn(targetLevel);
