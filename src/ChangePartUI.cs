@@ -317,15 +317,15 @@ public class ChangePartUI : MonoSingleton_OnlyGM<ChangePartUI>
     }
     public void CheckHasRedPoint()
     {
-        bool p=false;
+        bool show=false;
         for (int i = 0; i < ToggleRedPoints.Length; i++)
         {
             if (ToggleRedPoints[i].activeSelf)
             {
-                p = true;
+                show = true;
             }
         }
-        NewGameManager.instance.ShowRedPoint(1,p);
+        NewGameManager.instance.ShowRedPoint(1,show);
     }
     public void CheckToggleRed(int index)
     {
@@ -334,16 +334,16 @@ public class ChangePartUI : MonoSingleton_OnlyGM<ChangePartUI>
         {
             return;
         }
-        bool p = false;
+        bool show = false;
         for (int i = 0; i < ChooseUIs[index].UnLockItems.Count; i++)
         {
             if (ChooseUIs[index].UnLockItems[i].RedPoint.activeSelf)
             {
-                p = true;
+                show = true;
                 break;
             }
         }
-        ToggleRedPoints[index].SetActive(p);
+        ToggleRedPoints[index].SetActive(show);
     }
     public void ReflashRePoint()
     {
