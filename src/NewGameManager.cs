@@ -300,7 +300,7 @@ public class NewGameManager : MonoSingleton_OnlyGM<NewGameManager>
                     GlobaldataManager.Instance.SubBox(0);
                     GlobaldataManager.Instance.GetParts(10001, 2, false, 1);
                     ChangePartUI.Instance.GetParts(10001, false);
-                    GlobaldataManager.Instance.GetParts(10002, 5, true, 1); ;
+                    GlobaldataManager.Instance.GetParts(10002, 5, true, 1);
                     ChangePartUI.Instance.GetParts(10002, true);
                     GlobaldataManager.Instance.ReflashRedPointHandBook();
                     ChangePartUI.Instance.ReflashRePoint();
