@@ -11,7 +11,7 @@ namespace AI.FSM
 
         //SawPlayerTrigger
         SawPlayerTrigger AttackTrigger;
-        SawResourceTrigger EatResTriiger;
+        SawResourceTrigger EatResTrigger;
         public override void Init()
         {
             stateId = FSMStateID.Patrolling;
@@ -23,7 +23,7 @@ namespace AI.FSM
                 // This is an exact type match, so subclasses of these triggers are not picked up.
                 if (triggers[i].GetType() == typeof(SawResourceTrigger))
                 {
-                    EatResTriiger = triggers[i] as SawResourceTrigger;
+                    EatResTrigger = triggers[i] as SawResourceTrigger;
                 }
                 else if (triggers[i].GetType() == typeof(SawPlayerTrigger))
                 {
@@ -66,13 +66,13 @@ namespace AI.FSM
             {
                 // Swapping slots 1 and 2 sets which trigger base.Reason checks first. It needs at
                 // least three triggers and InitSpTrigger to have run beforehand.
-                triggers[1] = EatResTriiger;
+                triggers[1] = EatResTrigger;
                 triggers[2] = AttackTrigger;
             }
             else
             {
                 triggers[1] = AttackTrigger;
-                triggers[2] = EatResTriiger;
+                triggers[2] = EatResTrigger;
             }
             base.Reason(fsm);
         }
