@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class BananaSkill : Skill
 {
-    public Transform _Tagert;
+    public Transform _Target;
     public BananaSkill(SkillData skillData) : base(skillData)
     {
         this.MySkillData.SkillIconPath = "SkillIcon/Banana";
     }
 
     /// <summary>
-    /// Picks a target and caches it in _Tagert for SkillEffect, so this must run first.
+    /// Picks a target and caches it in _Target for SkillEffect, so this must run first.
     /// </summary>
     public override bool CheckCanUse(CharacterStatus characterStatus)
     {
@@ -50,7 +50,7 @@ public class BananaSkill : Skill
                 }
             }
         }
-        _Tagert = Target;
+        _Target = Target;
         return Target != null;
     }
 
@@ -69,7 +69,7 @@ public class BananaSkill : Skill
         Banana bananaCmp = banana.GetComponent<Banana>();
         bananaCmp.EffectTime = ContinueTime;
         bananaCmp.Owner = characterStatus;
-        bananaCmp.SetTarget(_Tagert);
+        bananaCmp.SetTarget(_Target);
 
     }
 
