@@ -650,7 +650,7 @@ public class CharacterStatus : MonoBehaviour
     private bool startCountWeaponCD;
     private float weaponTimer = 0f;
 
-    private Transform _bananaTagert;
+    private Transform _bananaTarget;
     /// <summary>
     /// Each kill grows the car by 0.05 in scale and starts the streak timer if none runs. The
     /// attack label is animated from the same value, so it only pops.
@@ -1121,7 +1121,7 @@ public class CharacterStatus : MonoBehaviour
         Banana banana = MonoSingleton_OnlyGM<ItemManager>.instance.CreateBanana(transform.position, CompareTag("EnemyBody")).GetComponent<Banana>();
         banana.EffectTime = countTime;
         banana.Owner = this;
-        banana.SetTarget(_bananaTagert);
+        banana.SetTarget(_bananaTarget);
     }
     public void UseMissileSkill()//throw Missile skill
     {
@@ -1148,7 +1148,7 @@ public class CharacterStatus : MonoBehaviour
         banana.EffectTime = time;
         banana.speedDownRatio = speedDown;
         banana.Owner = this;
-        banana.SetTarget(_bananaTagert);
+        banana.SetTarget(_bananaTarget);
         SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.MissileLaunch, 1f);
 
     }
@@ -1202,7 +1202,7 @@ public class CharacterStatus : MonoBehaviour
             }
         }
         // The chosen target is kept for the skill call that follows.
-        _bananaTagert = tagert;
+        _bananaTarget = tagert;
         return tagert != null;
     }
 
