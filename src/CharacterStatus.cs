@@ -1180,30 +1180,30 @@ public class CharacterStatus : MonoBehaviour
     {
         // Picks the nearest living car within 20 units and within 50 degrees of the facing
         // direction on the given layer mask. Every hit is assumed to carry a CharacterStatus.
-        Collider[] count_ = Physics.OverlapSphere(characterStatus.transform.position, 20.0f, 262144);
+        Collider[] colliders = Physics.OverlapSphere(characterStatus.transform.position, 20.0f, 262144);
 
-        Transform tagert = null;
-        for (int i = 0; i < count_.Length; i++)
+        Transform target = null;
+        for (int i = 0; i < colliders.Length; i++)
         {
-            if (count_[i].transform != characterStatus.transform)
+            if (colliders[i].transform != characterStatus.transform)
             {
-                if (Vector3.Angle(characterStatus.transform.forward, count_[i].transform.position - characterStatus.transform.position) > 50)
+                if (Vector3.Angle(characterStatus.transform.forward, colliders[i].transform.position - characterStatus.transform.position) > 50)
                     continue;
-                if (count_[i].GetComponent<CharacterStatus>().IsDie)
+                if (colliders[i].GetComponent<CharacterStatus>().IsDie)
                     continue;
-                if (tagert == null)
+                if (target == null)
                 {
-                    tagert = count_[i].transform;
+                    target = colliders[i].transform;
                 }
-                else if (Vector3.SqrMagnitude(count_[i].transform.position - characterStatus.transform.position) < Vector3.SqrMagnitude(tagert.position - characterStatus.transform.position))
+                else if (Vector3.SqrMagnitude(colliders[i].transform.position - characterStatus.transform.position) < Vector3.SqrMagnitude(target.position - characterStatus.transform.position))
                 {
-                    tagert = count_[i].transform;
+                    target = colliders[i].transform;
                 }
             }
         }
         // The chosen target is kept for the skill call that follows.
-        _bananaTarget = tagert;
-        return tagert != null;
+        _bananaTarget = target;
+        return target != null;
     }
 
     public void PlayBeDiciAttacked(int attack, Transform killer)
