@@ -1144,11 +1144,11 @@ public class CharacterStatus : MonoBehaviour
         int CD = 20;
 
         weaponCd = CD;
-        Missile banana = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDaodan(transform.position, false).GetComponent<Missile>();
-        banana.EffectTime = time;
-        banana.speedDownRatio = speedDown;
-        banana.Owner = this;
-        banana.SetTarget(_bananaTarget);
+        Missile missile = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDaodan(transform.position, false).GetComponent<Missile>();
+        missile.EffectTime = time;
+        missile.speedDownRatio = speedDown;
+        missile.Owner = this;
+        missile.SetTarget(_bananaTarget);
         SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.MissileLaunch, 1f);
 
     }
@@ -1169,11 +1169,11 @@ public class CharacterStatus : MonoBehaviour
 
 
         weaponCd = CD;
-        Dici banana = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDici(transform.position, !CompareTag("EnemyBody")).GetComponent<Dici>();
-        banana.EffectTime = 3;
-        banana.Attack = (int)(Attack * percent);
-        banana.Owner = this;
-        banana.JumpToPoint(transform.position + Quaternion.Euler(0f, 0f, 0f) * transform.forward * 15f);
+        Dici dici = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDici(transform.position, !CompareTag("EnemyBody")).GetComponent<Dici>();
+        dici.EffectTime = 3;
+        dici.Attack = (int)(Attack * percent);
+        dici.Owner = this;
+        dici.JumpToPoint(transform.position + Quaternion.Euler(0f, 0f, 0f) * transform.forward * 15f);
     }
 
     public bool CheckCanUseBanana(CharacterStatus characterStatus)
