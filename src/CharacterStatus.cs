@@ -997,15 +997,15 @@ public class CharacterStatus : MonoBehaviour
     public void InitSkillSpeedUp()
     {
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(30005);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WheelLev) - 1;
         // Skill values come from comma-separated config. Index 0 is the effect and index 1 is the
         // cooldown, each as the base value plus its step times (level - 1). For example, "5,30"
         // with steps "1,-2" at level 3 gives 7 seconds and a 26 second cooldown.
-        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount);
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount);
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
         AutoUseSkillSpeedUp(countTime, CD);
     }
 
@@ -1039,14 +1039,14 @@ public class CharacterStatus : MonoBehaviour
         canUseRecover = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(10006);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.BodyLev) - 1;
         // The recover percentage in config is a whole-number percent of MaxHp per tick. A value of
         // 5 heals 5% each second.
-        float percentage = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount) / 100f;
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float percentage = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount) / 100f;
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
 
         recoverCd = CD;
         recoverNum = percentage;
@@ -1078,12 +1078,12 @@ public class CharacterStatus : MonoBehaviour
         canUseWudi = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(10007);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.BodyLev) - 1;
-        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount);
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount);
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
 
         wudiCd = CD;
         var buffCountDown = ChBuff.ShowOtherBuffCutDown(BuffType.God, countTime, countTime);
@@ -1109,12 +1109,12 @@ public class CharacterStatus : MonoBehaviour
         canUseWeapon = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(20006);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WeaponLev) - 1;
-        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount);
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount);
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
 
         weaponCd = CD;
 
@@ -1134,12 +1134,12 @@ public class CharacterStatus : MonoBehaviour
         canUseWeapon = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(20007);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WeaponLev) - 1;
-        float speedDown = (float)(int.Parse(InitNum[0]) + int.Parse(DateNum[0]) * addCount) / 100f;
-        int time = int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount;
+        float speedDown = (float)(int.Parse(InitNum[0]) + int.Parse(DeltaNum[0]) * addCount) / 100f;
+        int time = int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount;
         // Missile and spike use a fixed 20 second cooldown instead of a value from config.
         int CD = 20;
 
