@@ -26,7 +26,7 @@ public class CharacterStatus : MonoBehaviour
     private float _LengthScale = 0.5f;
     public float LengthScale { get { return _LengthScale; } }
     public int DefaultMax = 10;
-    private float ScaleRadio = 0.0034f;
+    private float ScaleRatio = 0.0034f;
     public int Rank = 1;
     private float ShowTipsDur = 0.5f;
     private float CurTipsTime = 0.6f;
@@ -681,7 +681,7 @@ public class CharacterStatus : MonoBehaviour
         this.RoadLength += addLenght * LengthRatio;
         // The scale grows by addLenght * 0.0034 * 0.5 per unit. Adding 100 grows it by 0.17.
         // Growth stops once the result would pass 2.
-        float newScale = transform.localScale.x + addLenght * ScaleRadio * _LengthScale;
+        float newScale = transform.localScale.x + addLenght * ScaleRatio * _LengthScale;
         if (newScale <= 2)
         {
             transform.localScale = new Vector3(newScale, newScale, newScale);
@@ -1245,8 +1245,8 @@ public class CharacterStatus : MonoBehaviour
         ChBuff.SpeedDownBuff.SetActive(true);
 
         // A ratio of 0.3 leaves the car at 70% speed until the callback restores 1.
-        float speedrait = 1.0f - speedDownRatio;
-        ChMotor.SetSpeedRatio(speedrait);
+        float speedRatio = 1.0f - speedDownRatio;
+        ChMotor.SetSpeedRatio(speedRatio);
 
         Scheduler.Instance.RunOnce(() =>
         {
