@@ -665,23 +665,23 @@ public class CharacterStatus : MonoBehaviour
         KillingNum++;
     }
 
-    public void CollectLenght(int addLenght, bool ShowTips = false)
+    public void CollectLength(int addLength, bool ShowTips = false)
     {
         // Tips show at most once every ShowTipsDur seconds. The length is still collected when no
         // tip is shown.
         if (CurTipsTime > ShowTipsDur & ShowTips)
         {
-            MonoSingleton_OnlyGM<UIManager>.instance.CreateTipsLabel(string.Format("+{0:G}米", addLenght), GetTipsShowPoint());
+            MonoSingleton_OnlyGM<UIManager>.instance.CreateTipsLabel(string.Format("+{0:G}米", addLength), GetTipsShowPoint());
             CurTipsTime = 0;
         }
-        this.MaxLength += addLenght;
+        this.MaxLength += addLength;
         // RoadLength grows by the LengthRatio for the current MaxLength, read after MaxLength has
         // been raised. Adding 10 when MaxLength is 195 uses the 205 bracket, so RoadLength grows
         // by 5.
-        this.RoadLength += addLenght * LengthRatio;
-        // The scale grows by addLenght * 0.0034 * 0.5 per unit. Adding 100 grows it by 0.17.
+        this.RoadLength += addLength * LengthRatio;
+        // The scale grows by addLength * 0.0034 * 0.5 per unit. Adding 100 grows it by 0.17.
         // Growth stops once the result would pass 2.
-        float newScale = transform.localScale.x + addLenght * ScaleRatio * _LengthScale;
+        float newScale = transform.localScale.x + addLength * ScaleRatio * _LengthScale;
         if (newScale <= 2)
         {
             transform.localScale = new Vector3(newScale, newScale, newScale);

@@ -652,7 +652,7 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
             case "Item"://碰撞食物
                 //创建碰撞出的粒子特效
                 MonoSingleton_OnlyGM<EffectManager>.instance.CreateCrashEffect(crashTarget.position, transform.rotation);
-                enemySt.CollectLenght(crashTarget.GetComponent<Item>().GivenLength);
+                enemySt.CollectLength(crashTarget.GetComponent<Item>().GivenLength);
                 MonoSingleton_OnlyGM<ItemManager>.instance.CollectItem(crashTarget.gameObject, true);
                 break;
             case "Part"://碰撞零件
@@ -666,7 +666,7 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
                 {
                     enemySt.GetPartHp();
                 }
-                enemySt.CollectLenght(2);
+                enemySt.CollectLength(2);
                 MonoSingleton_OnlyGM<ItemManager>.instance.CollectPart(crashTarget.gameObject);
                 break;
             case "Buff"://碰撞到了Buff

@@ -212,7 +212,7 @@ public class PlayerCrash : CharacterCrash
             SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.EatResources);
             MonoSingleton_OnlyGM<EffectManager>.instance.CreateCrashEffect(other.transform.position, other.transform.rotation);
             // Items add trail length and are returned through the item manager.
-            _CharacterStatus.CollectLenght(other.GetComponent<Item>().GivenLength);
+            _CharacterStatus.CollectLength(other.GetComponent<Item>().GivenLength);
             MonoSingleton_OnlyGM<ItemManager>.instance.CollectItem(other.gameObject);
             if (other.GetComponent<Item>().ShowCrashEffect)
             {
@@ -229,7 +229,7 @@ public class PlayerCrash : CharacterCrash
            else
                 _CharacterStatus.GetPartHp();
             SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.EatResources);
-            _CharacterStatus.CollectLenght(2);
+            _CharacterStatus.CollectLength(2);
             MonoSingleton_OnlyGM<ItemManager>.instance.CollectPart(other.gameObject, false);
             MonoSingleton_OnlyGM<EffectManager>.instance.CreateEatPartEffect(other.transform.position, other.transform.rotation);
         }
