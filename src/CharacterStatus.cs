@@ -915,7 +915,7 @@ public class CharacterStatus : MonoBehaviour
     /// <summary>
     /// 玩家撞击陷阱伤害更改
     /// </summary>
-    public void PlayerHurtDamge()
+    public void PlayerHurtDamage()
     {
         int hpbefore = Hp;
 
@@ -957,7 +957,7 @@ public class CharacterStatus : MonoBehaviour
     /// <summary>
     /// AI车子撞击陷阱的伤害
     /// </summary>
-    public void EnemyHurtDamge()
+    public void EnemyHurtDamage()
     {
         if (IsDie)
             return;

@@ -76,13 +76,13 @@ public class DuQuanManager : MonoSingleton_OnlyGM<DuQuanManager>
         }
         if (!global.Player.IsDie && CheckInDu(global.Player.transform.position))
         {
-            global.Player.PlayerHurtDamge();
+            global.Player.PlayerHurtDamage();
         }
         foreach (CharacterStatus enemy in MonoSingleton_OnlyGM<EnemyManager>.instance.AllEnemy.ToArray())
         {
             if (!enemy.IsDie && enemy.gameObject.activeInHierarchy && CheckInDu(enemy.transform.position))
             {
-                enemy.EnemyHurtDamge();
+                enemy.EnemyHurtDamage();
             }
         }
     }
