@@ -738,7 +738,7 @@ public class CharacterStatus : MonoBehaviour
         if (chBuilder.WheelPartID == 30004)
         {
             float ratio = Singleton<GetAllSkillCfg>.Instance.GetAddition(30004, Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WheelLev) - 1);
-            int share = (int)((float)damage * ratio);
+            int share = (int)(damage * ratio);
             damage -= share;
         }
         // The god skill fires on any hit while it is off cooldown. The hit that triggers it still
@@ -921,7 +921,7 @@ public class CharacterStatus : MonoBehaviour
 
         // A trap always takes 10% of MaxHp, truncated, with no minimum and no defence applied. Hp
         // is not clamped here.
-        int hpchange_ = (int)(MaxHp / 10);
+        int hpchange_ = MaxHp / 10;
         Hp -= hpchange_;
         MonoSingleton_OnlyGM<UIManager>.instance.CreateHurtTipsLabel("-" + hpchange_, GetTipsShowPoint(), false);
         CheckHpResume();
@@ -961,7 +961,7 @@ public class CharacterStatus : MonoBehaviour
     {
         if (IsDie)
             return;
-        int hpchange_ = (int)(MaxHp / 10);
+        int hpchange_ = MaxHp / 10;
         Hp -= hpchange_;
         MonoSingleton_OnlyGM<UIManager>.instance.CreateHurtTipsLabel("-" + hpchange_, GetTipsShowPoint(), false);
         SetHpUI(Hp);
@@ -1138,7 +1138,7 @@ public class CharacterStatus : MonoBehaviour
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WeaponLev) - 1;
-        float speedDown = (float)(int.Parse(InitNum[0]) + int.Parse(DeltaNum[0]) * addCount) / 100f;
+        float speedDown = (int.Parse(InitNum[0]) + int.Parse(DeltaNum[0]) * addCount) / 100f;
         int time = int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount;
         // Missile and spike use a fixed 20 second cooldown instead of a value from config.
         int CD = 20;
