@@ -118,10 +118,10 @@ public class CharacterBuff : MonoBehaviour
         {
             // Max HP grows by 10% of the default, then half of the new max is healed and capped.
             // With default 100 and max 100: max 110, heal 55.
-            _CharacterStatus.MaxHp += (int)((float)_CharacterStatus.DefaultMaxHp * 0.1f);
+            _CharacterStatus.MaxHp += (int)(_CharacterStatus.DefaultMaxHp * 0.1f);
             int hp = _CharacterStatus.Hp;
-            _CharacterStatus.Hp += (int)((float)_CharacterStatus.MaxHp * 0.5f);
-            MonoSingleton_OnlyGM<UIManager>.instance.CreateHpUpTipsLabel("+" + (int)((float)_CharacterStatus.MaxHp * 0.5f), _CharacterStatus.GetTipsShowPoint());
+            _CharacterStatus.Hp += (int)(_CharacterStatus.MaxHp * 0.5f);
+            MonoSingleton_OnlyGM<UIManager>.instance.CreateHpUpTipsLabel("+" + (int)(_CharacterStatus.MaxHp * 0.5f), _CharacterStatus.GetTipsShowPoint());
             if (_CharacterStatus.Hp > _CharacterStatus.MaxHp)
             {
                 _CharacterStatus.Hp = _CharacterStatus.MaxHp;
@@ -136,7 +136,7 @@ public class CharacterBuff : MonoBehaviour
         else if (BuffType.Attack == buff.buffType)
         {
             int attack = _CharacterStatus.Attack;
-            _CharacterStatus.Attack += (int)((float)_CharacterStatus.DefaultAttack * 0.1f);
+            _CharacterStatus.Attack += (int)(_CharacterStatus.DefaultAttack * 0.1f);
             _CharacterStatus.SetAttack(_CharacterStatus.Attack, anim: true, attack);
             if (showTips)
             {
