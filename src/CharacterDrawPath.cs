@@ -19,7 +19,7 @@ public class CharacterDrawPath : MonoBehaviour
     float nowTime = 0f;
     bool curShowRock = false;
     PathPoint point = null;
-    Vector2 RoadDeFaultSize = 0.72f * Vector2.one;
+    Vector2 RoadDefaultSize = 0.72f * Vector2.one;
     void Awake()
     {
 
@@ -64,9 +64,9 @@ public class CharacterDrawPath : MonoBehaviour
     /// </summary>
     /// <param name="center">道具怎么挂载的位置点</param>
     /// <param name="pointForward">道具的方向</param>
-    /// <param name="lenght">道路长度，用来计算缩放</param>
+    /// <param name="length">道路长度，用来计算缩放</param>
     /// <returns></returns>
-    public PathPoint AddPathPoint(Vector3 center, Quaternion pointForward, float lenght = 0)
+    public PathPoint AddPathPoint(Vector3 center, Quaternion pointForward, float length = 0)
     {
 
         nowTime = nowTime + Time.deltaTime;
@@ -86,8 +86,8 @@ public class CharacterDrawPath : MonoBehaviour
         }
         // The piece length follows the distance moved since the last piece, plus 0.5 so that
         // pieces overlap.
-        RoadDeFaultSize.y = lenght + 0.5f;
-        point.SetSize(RoadDeFaultSize);
+        RoadDefaultSize.y = length + 0.5f;
+        point.SetSize(RoadDefaultSize);
       
         point.transform.localScale = this.transform.localScale;
         if (PointMat != null)
