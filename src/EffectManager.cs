@@ -82,10 +82,10 @@ public class EffectManager : MonoSingleton_OnlyGM<EffectManager>
     /// <summary>
     /// 创建死亡特效
     /// </summary>
-    /// <param name="posistion">位置</param>
-    public void CreateDieEffect(Vector3 posistion, Quaternion qt)
+    /// <param name="position">位置</param>
+    public void CreateDieEffect(Vector3 position, Quaternion qt)
     {
-        GameObject gameTarget = GameObjectPool.instance.CreateObject(DieEffect.name, DieEffect, posistion, qt);
+        GameObject gameTarget = GameObjectPool.instance.CreateObject(DieEffect.name, DieEffect, position, qt);
         // Death effect lives three seconds, longer than the others.
         GameObjectPool.instance.CollectObject(gameTarget, 3f);
     }
