@@ -75,9 +75,9 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
     /// </summary>
     public int NoLimitNum = 5;
     /// <summary>
-    /// 三秒
+    /// 回收前等待3.5秒
     /// </summary>
-    private WaitForSeconds Watie3Seconds = new WaitForSeconds(3.5f);
+    private WaitForSeconds WaitBeforeCollect = new WaitForSeconds(3.5f);
 
     /// <summary>
     /// 所有的难度
@@ -497,7 +497,7 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
     public IEnumerator CollectDelay(GameObject Enemy, float time)
     {
         // Always waits 3.5 seconds; the time argument only selects the delayed path.
-        yield return Watie3Seconds;
+        yield return WaitBeforeCollect;
         GameObjectPool.instance.CollectObject(Enemy);
         EnemyTotalNum--;
         AllEnemy.Remove(Enemy.GetComponent<CharacterStatus>());
