@@ -160,8 +160,8 @@ public class CharacterMotor : MonoBehaviour
         }
     }
 
-    public delegate void DisTanceChange(float distance);
-    public event DisTanceChange DisChangeEvent;
+    public delegate void DistanceChange(float distance);
+    public event DistanceChange DisChangeEvent;
 
     public Quaternion GetLerpRotationAndCheckSpeedUp(Quaternion myQt,Quaternion TargetQt)
     {
