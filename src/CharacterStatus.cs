@@ -26,7 +26,7 @@ public class CharacterStatus : MonoBehaviour
     private float _LengthScale = 0.5f;
     public float LengthScale { get { return _LengthScale; } }
     public int DefaultMax = 10;
-    private float ScaleRadio = 0.0034f;
+    private float ScaleRatio = 0.0034f;
     public int Rank = 1;
     private float ShowTipsDur = 0.5f;
     private float CurTipsTime = 0.6f;
@@ -650,7 +650,7 @@ public class CharacterStatus : MonoBehaviour
     private bool startCountWeaponCD;
     private float weaponTimer = 0f;
 
-    private Transform _bananaTagert;
+    private Transform _bananaTarget;
     /// <summary>
     /// Each kill grows the car by 0.05 in scale and starts the streak timer if none runs. The
     /// attack label is animated from the same value, so it only pops.
@@ -665,23 +665,23 @@ public class CharacterStatus : MonoBehaviour
         KillingNum++;
     }
 
-    public void CollectLenght(int addLenght, bool ShowTips = false)
+    public void CollectLength(int addLength, bool ShowTips = false)
     {
         // Tips show at most once every ShowTipsDur seconds. The length is still collected when no
         // tip is shown.
         if (CurTipsTime > ShowTipsDur & ShowTips)
         {
-            MonoSingleton_OnlyGM<UIManager>.instance.CreateTipsLabel(string.Format("+{0:G}米", addLenght), GetTipsShowPoint());
+            MonoSingleton_OnlyGM<UIManager>.instance.CreateTipsLabel(string.Format("+{0:G}米", addLength), GetTipsShowPoint());
             CurTipsTime = 0;
         }
-        this.MaxLength += addLenght;
+        this.MaxLength += addLength;
         // RoadLength grows by the LengthRatio for the current MaxLength, read after MaxLength has
         // been raised. Adding 10 when MaxLength is 195 uses the 205 bracket, so RoadLength grows
         // by 5.
-        this.RoadLength += addLenght * LengthRatio;
-        // The scale grows by addLenght * 0.0034 * 0.5 per unit. Adding 100 grows it by 0.17.
+        this.RoadLength += addLength * LengthRatio;
+        // The scale grows by addLength * 0.0034 * 0.5 per unit. Adding 100 grows it by 0.17.
         // Growth stops once the result would pass 2.
-        float newScale = transform.localScale.x + addLenght * ScaleRadio * _LengthScale;
+        float newScale = transform.localScale.x + addLength * ScaleRatio * _LengthScale;
         if (newScale <= 2)
         {
             transform.localScale = new Vector3(newScale, newScale, newScale);
@@ -738,7 +738,7 @@ public class CharacterStatus : MonoBehaviour
         if (chBuilder.WheelPartID == 30004)
         {
             float ratio = Singleton<GetAllSkillCfg>.Instance.GetAddition(30004, Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WheelLev) - 1);
-            int share = (int)((float)damage * ratio);
+            int share = (int)(damage * ratio);
             damage -= share;
         }
         // The god skill fires on any hit while it is off cooldown. The hit that triggers it still
@@ -915,13 +915,13 @@ public class CharacterStatus : MonoBehaviour
     /// <summary>
     /// 玩家撞击陷阱伤害更改
     /// </summary>
-    public void PlayerHurtDamge()
+    public void PlayerHurtDamage()
     {
         int hpbefore = Hp;
 
         // A trap always takes 10% of MaxHp, truncated, with no minimum and no defence applied. Hp
         // is not clamped here.
-        int hpchange_ = (int)(MaxHp / 10);
+        int hpchange_ = MaxHp / 10;
         Hp -= hpchange_;
         MonoSingleton_OnlyGM<UIManager>.instance.CreateHurtTipsLabel("-" + hpchange_, GetTipsShowPoint(), false);
         CheckHpResume();
@@ -957,11 +957,11 @@ public class CharacterStatus : MonoBehaviour
     /// <summary>
     /// AI车子撞击陷阱的伤害
     /// </summary>
-    public void EnemyHurtDamge()
+    public void EnemyHurtDamage()
     {
         if (IsDie)
             return;
-        int hpchange_ = (int)(MaxHp / 10);
+        int hpchange_ = MaxHp / 10;
         Hp -= hpchange_;
         MonoSingleton_OnlyGM<UIManager>.instance.CreateHurtTipsLabel("-" + hpchange_, GetTipsShowPoint(), false);
         SetHpUI(Hp);
@@ -997,15 +997,15 @@ public class CharacterStatus : MonoBehaviour
     public void InitSkillSpeedUp()
     {
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(30005);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WheelLev) - 1;
         // Skill values come from comma-separated config. Index 0 is the effect and index 1 is the
         // cooldown, each as the base value plus its step times (level - 1). For example, "5,30"
         // with steps "1,-2" at level 3 gives 7 seconds and a 26 second cooldown.
-        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount);
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount);
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
         AutoUseSkillSpeedUp(countTime, CD);
     }
 
@@ -1039,14 +1039,14 @@ public class CharacterStatus : MonoBehaviour
         canUseRecover = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(10006);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.BodyLev) - 1;
         // The recover percentage in config is a whole-number percent of MaxHp per tick. A value of
         // 5 heals 5% each second.
-        float percentage = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount) / 100f;
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float percentage = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount) / 100f;
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
 
         recoverCd = CD;
         recoverNum = percentage;
@@ -1078,12 +1078,12 @@ public class CharacterStatus : MonoBehaviour
         canUseWudi = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(10007);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.BodyLev) - 1;
-        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount);
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount);
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
 
         wudiCd = CD;
         var buffCountDown = ChBuff.ShowOtherBuffCutDown(BuffType.God, countTime, countTime);
@@ -1109,19 +1109,19 @@ public class CharacterStatus : MonoBehaviour
         canUseWeapon = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(20006);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WeaponLev) - 1;
-        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DateNum[0]) * addCount);
-        int CD = (int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount);
+        float countTime = (float)(double.Parse(InitNum[0]) + double.Parse(DeltaNum[0]) * addCount);
+        int CD = (int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount);
 
         weaponCd = CD;
 
         Banana banana = MonoSingleton_OnlyGM<ItemManager>.instance.CreateBanana(transform.position, CompareTag("EnemyBody")).GetComponent<Banana>();
         banana.EffectTime = countTime;
         banana.Owner = this;
-        banana.SetTarget(_bananaTagert);
+        banana.SetTarget(_bananaTarget);
     }
     public void UseMissileSkill()//throw Missile skill
     {
@@ -1134,21 +1134,21 @@ public class CharacterStatus : MonoBehaviour
         canUseWeapon = false;
 
         var SkillConfig = Singleton<GetAllSkillCfg>.Instance.GetSkillConfig(20007);
-        string[] DateNum = SkillConfig.DeltaNum.Split(',');
+        string[] DeltaNum = SkillConfig.DeltaNum.Split(',');
         string[] InitNum = SkillConfig.initNum.Split(',');
 
         int addCount = Singleton<CarComponentManager>.Instance.CheckSkillLevel(chBuilder.WeaponLev) - 1;
-        float speedDown = (float)(int.Parse(InitNum[0]) + int.Parse(DateNum[0]) * addCount) / 100f;
-        int time = int.Parse(InitNum[1]) + int.Parse(DateNum[1]) * addCount;
+        float speedDown = (int.Parse(InitNum[0]) + int.Parse(DeltaNum[0]) * addCount) / 100f;
+        int time = int.Parse(InitNum[1]) + int.Parse(DeltaNum[1]) * addCount;
         // Missile and spike use a fixed 20 second cooldown instead of a value from config.
         int CD = 20;
 
         weaponCd = CD;
-        Missile banana = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDaodan(transform.position, false).GetComponent<Missile>();
-        banana.EffectTime = time;
-        banana.speedDownRatio = speedDown;
-        banana.Owner = this;
-        banana.SetTarget(_bananaTagert);
+        Missile missile = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDaodan(transform.position, false).GetComponent<Missile>();
+        missile.EffectTime = time;
+        missile.speedDownRatio = speedDown;
+        missile.Owner = this;
+        missile.SetTarget(_bananaTarget);
         SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.MissileLaunch, 1f);
 
     }
@@ -1169,41 +1169,41 @@ public class CharacterStatus : MonoBehaviour
 
 
         weaponCd = CD;
-        Dici banana = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDici(transform.position, !CompareTag("EnemyBody")).GetComponent<Dici>();
-        banana.EffectTime = 3;
-        banana.Attack = (int)(Attack * percent);
-        banana.Owner = this;
-        banana.JumpToPoint(transform.position + Quaternion.Euler(0f, 0f, 0f) * transform.forward * 15f);
+        Dici dici = MonoSingleton_OnlyGM<ItemManager>.instance.CreateDici(transform.position, !CompareTag("EnemyBody")).GetComponent<Dici>();
+        dici.EffectTime = 3;
+        dici.Attack = (int)(Attack * percent);
+        dici.Owner = this;
+        dici.JumpToPoint(transform.position + Quaternion.Euler(0f, 0f, 0f) * transform.forward * 15f);
     }
 
     public bool CheckCanUseBanana(CharacterStatus characterStatus)
     {
         // Picks the nearest living car within 20 units and within 50 degrees of the facing
         // direction on the given layer mask. Every hit is assumed to carry a CharacterStatus.
-        Collider[] count_ = Physics.OverlapSphere(characterStatus.transform.position, 20.0f, 262144);
+        Collider[] colliders = Physics.OverlapSphere(characterStatus.transform.position, 20.0f, 262144);
 
-        Transform tagert = null;
-        for (int i = 0; i < count_.Length; i++)
+        Transform target = null;
+        for (int i = 0; i < colliders.Length; i++)
         {
-            if (count_[i].transform != characterStatus.transform)
+            if (colliders[i].transform != characterStatus.transform)
             {
-                if (Vector3.Angle(characterStatus.transform.forward, count_[i].transform.position - characterStatus.transform.position) > 50)
+                if (Vector3.Angle(characterStatus.transform.forward, colliders[i].transform.position - characterStatus.transform.position) > 50)
                     continue;
-                if (count_[i].GetComponent<CharacterStatus>().IsDie)
+                if (colliders[i].GetComponent<CharacterStatus>().IsDie)
                     continue;
-                if (tagert == null)
+                if (target == null)
                 {
-                    tagert = count_[i].transform;
+                    target = colliders[i].transform;
                 }
-                else if (Vector3.SqrMagnitude(count_[i].transform.position - characterStatus.transform.position) < Vector3.SqrMagnitude(tagert.position - characterStatus.transform.position))
+                else if (Vector3.SqrMagnitude(colliders[i].transform.position - characterStatus.transform.position) < Vector3.SqrMagnitude(target.position - characterStatus.transform.position))
                 {
-                    tagert = count_[i].transform;
+                    target = colliders[i].transform;
                 }
             }
         }
         // The chosen target is kept for the skill call that follows.
-        _bananaTagert = tagert;
-        return tagert != null;
+        _bananaTarget = target;
+        return target != null;
     }
 
     public void PlayBeDiciAttacked(int attack, Transform killer)
@@ -1245,8 +1245,8 @@ public class CharacterStatus : MonoBehaviour
         ChBuff.SpeedDownBuff.SetActive(true);
 
         // A ratio of 0.3 leaves the car at 70% speed until the callback restores 1.
-        float speedrait = 1.0f - speedDownRatio;
-        ChMotor.SetSpeedRatio(speedrait);
+        float speedRatio = 1.0f - speedDownRatio;
+        ChMotor.SetSpeedRatio(speedRatio);
 
         Scheduler.Instance.RunOnce(() =>
         {

@@ -75,9 +75,9 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
     /// </summary>
     public int NoLimitNum = 5;
     /// <summary>
-    /// 三秒
+    /// 回收前等待3.5秒
     /// </summary>
-    private WaitForSeconds Watie3Seconds = new WaitForSeconds(3.5f);
+    private WaitForSeconds WaitBeforeCollect = new WaitForSeconds(3.5f);
 
     /// <summary>
     /// 所有的难度
@@ -497,7 +497,7 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
     public IEnumerator CollectDelay(GameObject Enemy, float time)
     {
         // Always waits 3.5 seconds; the time argument only selects the delayed path.
-        yield return Watie3Seconds;
+        yield return WaitBeforeCollect;
         GameObjectPool.instance.CollectObject(Enemy);
         EnemyTotalNum--;
         AllEnemy.Remove(Enemy.GetComponent<CharacterStatus>());
@@ -652,7 +652,7 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
             case "Item"://碰撞食物
                 //创建碰撞出的粒子特效
                 MonoSingleton_OnlyGM<EffectManager>.instance.CreateCrashEffect(crashTarget.position, transform.rotation);
-                enemySt.CollectLenght(crashTarget.GetComponent<Item>().GivenLength);
+                enemySt.CollectLength(crashTarget.GetComponent<Item>().GivenLength);
                 MonoSingleton_OnlyGM<ItemManager>.instance.CollectItem(crashTarget.gameObject, true);
                 break;
             case "Part"://碰撞零件
@@ -666,7 +666,7 @@ public class EnemyManager : MonoSingleton_OnlyGM<EnemyManager>
                 {
                     enemySt.GetPartHp();
                 }
-                enemySt.CollectLenght(2);
+                enemySt.CollectLength(2);
                 MonoSingleton_OnlyGM<ItemManager>.instance.CollectPart(crashTarget.gameObject);
                 break;
             case "Buff"://碰撞到了Buff
