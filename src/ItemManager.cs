@@ -237,13 +237,13 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
         GameObject[] allCreatePart=new GameObject[createNum];
         // One radius is shared by all parts. The offset (1, 0, 1) has length √2, so parts land
         // about 4.2 to 7.1 units from the point.
-        float create = UnityEngine.Random.Range(3f, 5f);
+        float radius = UnityEngine.Random.Range(3f, 5f);
         for (int i = 0; i < createNum/2; i++) {
-            allCreatePart[i]= GameObjectPool.instance.CreateObject(PartPrefabs[0].name, PartPrefabs[0], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*create , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
+            allCreatePart[i]= GameObjectPool.instance.CreateObject(PartPrefabs[0].name, PartPrefabs[0], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*radius , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
         }
 
         for (int i = 0; i < createNum/2; i++) {
-            allCreatePart[createNum/2+i]= GameObjectPool.instance.CreateObject(PartPrefabs[1].name, PartPrefabs[1], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*create , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
+            allCreatePart[createNum/2+i]= GameObjectPool.instance.CreateObject(PartPrefabs[1].name, PartPrefabs[1], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*radius , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
         }
         return allCreatePart;
     }
