@@ -111,7 +111,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
     }
     public IEnumerator CreateItemDelay() {
         for (int i = 0; i < objects.Count; i++) {
-            GameObject currentItemPrefab = null;
+            GameObject currentItem = null;
             Item itemPrefab = objects[i].GetComponent<Item>();
 
             // Random.Range with ints excludes MaxNum, then the result is scaled down, e.g.
@@ -119,10 +119,10 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
             int CreateNum = UnityEngine.Random.Range(itemPrefab.MinNum, itemPrefab.MaxNum);
             CreateNum = (int)(CreateNum * NumScale);
             for (int j = 0; j < CreateNum; j++) {
-                currentItemPrefab = _ObjPool.CreateObject("SceneItem", objects[i], Vector3.zero, Quaternion.identity);
-                currentItemPrefab.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
-                currentItemPrefab.transform.position =
-                    GetCreatPoint(currentItemPrefab.GetComponent<SceneResource>());
+                currentItem = _ObjPool.CreateObject("SceneItem", objects[i], Vector3.zero, Quaternion.identity);
+                currentItem.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
+                currentItem.transform.position =
+                    GetCreatPoint(currentItem.GetComponent<SceneResource>());
                 // Yields every second spawn, so large batches spread across frames instead of
                 // stalling one frame.
                 if (j % 2 == 0) {
