@@ -6,7 +6,7 @@ using UnityEngine;
 public abstract class Skill
 {
 
-    #region Public ParamEater
+    #region Public Param
 
     public SkillData MySkillData;
     public GameObject SkillFx;
