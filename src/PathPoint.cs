@@ -41,8 +41,8 @@ public class PathPoint : MonoBehaviour
         rocks[1].transform.localScale = Vector3.one * Random.Range(2f, 4f);
     }
 
-    public void SetMyMat(Material ustmat)
+    public void SetMyMat(Material mat)
     {
-        _SpriteRender.material = ustmat;
+        _SpriteRender.material = mat;
     }
 }
