@@ -21,11 +21,10 @@ public class FirstGuidTips : MonoBehaviour {
         ContinueText.text = "";
         ContinueImg.SetActive(false);
         _CloseCallBack = callback;
-        string Texttemp = guidtext;
         string Text2 = "点击继续";
         // Text types in at 0.1 s per character, e.g. 20 characters → 2 s. The continue prompt
         // types only after that.
-        GuidText.DOText(Texttemp, Texttemp.Length * 0.1f).SetEase(Ease.OutQuad).onComplete = () =>
+        GuidText.DOText(guidtext, guidtext.Length * 0.1f).SetEase(Ease.OutQuad).onComplete = () =>
         {
             ContinueText.DOText(Text2, Text2.Length * 0.1f).SetEase(Ease.OutQuad).onComplete = () =>
             {
