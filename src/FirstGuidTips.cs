@@ -21,12 +21,12 @@ public class FirstGuidTips : MonoBehaviour {
         ContinueText.text = "";
         ContinueImg.SetActive(false);
         _CloseCallBack = callback;
-        string Text2 = "点击继续";
+        string continuePrompt = "点击继续";
         // Text types in at 0.1 s per character, e.g. 20 characters → 2 s. The continue prompt
         // types only after that.
         GuidText.DOText(guidtext, guidtext.Length * 0.1f).SetEase(Ease.OutQuad).onComplete = () =>
         {
-            ContinueText.DOText(Text2, Text2.Length * 0.1f).SetEase(Ease.OutQuad).onComplete = () =>
+            ContinueText.DOText(continuePrompt, continuePrompt.Length * 0.1f).SetEase(Ease.OutQuad).onComplete = () =>
             {
                 ContinueImg.SetActive(true);
                 CanClick = true;
