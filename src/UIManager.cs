@@ -411,7 +411,7 @@ public class UIManager : MonoSingleton_OnlyGM<UIManager>
         if ((min == 0 && sec <= 10) && showEffect)
             ShowTimeCutDown(sec);
         //释义字符串
-        using (var g_xx_yy = zstring.Block())
+        using (zstring.Block())
         {
             GameInfo.SetTime(
                 (zstring.Format("{0}:{1}", min.ToString().PadLeft(2, '0'), sec.ToString().PadLeft(2, '0')).Intern()));
