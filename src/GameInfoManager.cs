@@ -165,20 +165,20 @@ public class GameInfoManager : MonoBehaviour
     /// <summary>
     /// 设置击杀提示
     /// </summary>
-    /// <param name="name1">击杀者名字</param>
-    /// <param name="name2">被击杀者名字</param>
-    public void ShowKillTips(string name1,string name2,bool firstblood,int continueKill,int totalKill)
+    /// <param name="killer">击杀者名字</param>
+    /// <param name="bekill">被击杀者名字</param>
+    public void ShowKillTips(string killer,string bekill,bool firstblood,int continueKill,int totalKill)
     {
         // A kill that is both a streak and a high total is queued as two tips: a streak tip with
         // total 0, then a total tip with streak 0.
         if (continueKill >= 2 && totalKill >= 3)
         {
-            _killInfos.Add(new KillInfo(firstblood, continueKill, 0, name1, name2));
-            _killInfos.Add(new KillInfo(firstblood, 0, totalKill, name1, name2));
+            _killInfos.Add(new KillInfo(firstblood, continueKill, 0, killer, bekill));
+            _killInfos.Add(new KillInfo(firstblood, 0, totalKill, killer, bekill));
         }
         else
         {
-            _killInfos.Add(new KillInfo(firstblood, continueKill, totalKill, name1, name2));
+            _killInfos.Add(new KillInfo(firstblood, continueKill, totalKill, killer, bekill));
         }
         CheckKillInfo();
        
