@@ -68,9 +68,9 @@ public class TTTest : MonoBehaviour
         angleValue += Time.deltaTime;
         // Moves targets[0] on a radius-10 circle around roundPoint in the XZ plane at height 10,
         // one radian per second; Sin feeds x and Cos feeds z.
-        float x1 = roundPoint.z +  10 * Mathf.Cos(angleValue);
-        float z = roundPoint.x + 10 * Mathf.Sin(angleValue);
-        targets[0].position = new Vector3(z , 10, x1);
+        float z = roundPoint.z +  10 * Mathf.Cos(angleValue);
+        float x = roundPoint.x + 10 * Mathf.Sin(angleValue);
+        targets[0].position = new Vector3(x , 10, z);
 
     }
 }
