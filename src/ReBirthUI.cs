@@ -42,19 +42,18 @@ public class ReBirthUI : MonoBehaviour {
         ALislsUN.Instance.SendAdLogInfo("chuanshanjia", "video", "revive", "click", Singleton<GlobaldataManager>.Instance.firstLoginDay, Singleton<GlobaldataManager>.Instance.currentTimeStamp, Singleton<GlobaldataManager>.Instance.playerGameCount.ToString(), Singleton<GlobaldataManager>.Instance.level.ToString(), Singleton<GlobaldataManager>.Instance.level.ToString(), Singleton<GlobaldataManager>.Instance.carLevelIndex.ToString(), Singleton<GlobaldataManager>.Instance.coinNum, Singleton<GlobaldataManager>.Instance.starNum.ToString());
         // Stops the countdown so the run cannot end while the ad plays.
         StopAllCoroutines();
-        ReBirthUI self = this;
         // Both callbacks revive the player, so closing the ad early still counts as a revive.
         MonoSingleton_OnlyGM<AdvertManager>.instance.CreateRewardAd(delegate (bool b, int i, string s)
         {
             //观看广告成功复活
             MonoSingleton_OnlyGM<Global>.instance.UseReBirth = true;
-            self.gameObject.SetActive(false);
+            this.gameObject.SetActive(false);
             CharacterStatus.BeginRebirth(3);
 
         }, delegate (bool isClose)
         {
             MonoSingleton_OnlyGM<Global>.instance.UseReBirth = true;
-            self.gameObject.SetActive(false);
+            this.gameObject.SetActive(false);
             CharacterStatus.BeginRebirth(3);
         
         }, true);
