@@ -41,13 +41,12 @@ public class ReBirthUINoLimit : MonoBehaviour
 
         JuLiangUN.Instance.SendAdShow("jilishipin", "zhandoufuhuo");
         ALislsUN.Instance.SendAdLogInfo("chuanshanjia", "video", "revive", "click", Singleton<GlobaldataManager>.Instance.firstLoginDay, Singleton<GlobaldataManager>.Instance.currentTimeStamp, Singleton<GlobaldataManager>.Instance.playerGameCount.ToString(), Singleton<GlobaldataManager>.Instance.level.ToString(), Singleton<GlobaldataManager>.Instance.level.ToString(), Singleton<GlobaldataManager>.Instance.carLevelIndex.ToString(), Singleton<GlobaldataManager>.Instance.coinNum, Singleton<GlobaldataManager>.Instance.starNum.ToString());
-        ReBirthUINoLimit self = this;
         // Only a completed ad revives; closing it leaves the dialog open.
         MonoSingleton_OnlyGM<AdvertManager>.instance.CreateRewardAd(delegate (bool b, int i, string s)
         {
             //观看广告成功复活
             MonoSingleton_OnlyGM<Global>.instance.UseReBirth = true;
-            self.gameObject.SetActive(false);
+            this.gameObject.SetActive(false);
             CharacterStatus.BeginRebirth(3);
 
         }, delegate(bool isClose)
