@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// config file before anything reads it.
 /// </summary>
 public class LoadGame : MonoSingleton_OnlyGM<LoadGame> {
-    private string aiConfigFile = "SceneConfig.txt";  // ai 配置
+    private string sceneConfigFile = "SceneConfig.txt";
     private List<List<string>> ScenePrefabNames = null;
     // Start is called before the first frame update
     IEnumerator Start() {
@@ -30,7 +30,7 @@ public class LoadGame : MonoSingleton_OnlyGM<LoadGame> {
 
         // ScenePrefabNames stays null until this finishes, so the indexing on the next lines must
         // come after this yield.
-        yield return StartCoroutine(LoadScenePrefabList(this.aiConfigFile));
+        yield return StartCoroutine(LoadScenePrefabList(this.sceneConfigFile));
         StarConfig.LoadConfig();
         MonoSingleton_OnlyGM<ItemManager>.instance.LoadPrefabsWithList(ScenePrefabNames[Singleton<GlobaldataManager>.Instance.sceneLevel], Singleton<GlobaldataManager>.Instance.sceneLevel);
         MonoSingleton_OnlyGM<ItemManager>.instance.InitItem();
@@ -63,8 +63,8 @@ public class LoadGame : MonoSingleton_OnlyGM<LoadGame> {
         Camera.main.GetComponent<CameraFollow>().SetFollowPosition();
     }
 
-    IEnumerator LoadScenePrefabList(string aiConfigFile) {
-        string path = Application.streamingAssetsPath + "/" + aiConfigFile;
+    IEnumerator LoadScenePrefabList(string sceneConfigFile) {
+        string path = Application.streamingAssetsPath + "/" + sceneConfigFile;
         if (Application.platform != RuntimePlatform.Android) {
             path = "file://" + path; // need using 'file://' header
         }
