@@ -7,14 +7,14 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
-    private string aiConfigFile = "SceneConfig.txt";
+    private string sceneConfigFile = "SceneConfig.txt";
     public List<List<string>> ScenePrefabNames;
     private IEnumerator Start() {
         MonoSingleton_OnlyGM<Global>.instance.IsFirstGame = true;
         GameObject.Find("Player").transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0);
         // The config is awaited first, so ScenePrefabNames is set before the star config and
         // enemies load.
-        yield return StartCoroutine(LoadScenePrefabList(aiConfigFile));
+        yield return StartCoroutine(LoadScenePrefabList(sceneConfigFile));
         StarConfig.LoadConfig();
 
         MonoSingleton_OnlyGM<EnemyManager>.instance.LoadData();
@@ -31,8 +31,8 @@ public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
     }
 
 
-    private IEnumerator LoadScenePrefabList(string aiConfigFile) {
-        string xmlPath = Application.streamingAssetsPath + "/" + aiConfigFile;
+    private IEnumerator LoadScenePrefabList(string sceneConfigFile) {
+        string xmlPath = Application.streamingAssetsPath + "/" + sceneConfigFile;
         if (Application.platform != RuntimePlatform.Android) {
             xmlPath = "file://" + xmlPath;
         }
