@@ -32,11 +32,11 @@ public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
 
 
     private IEnumerator LoadScenePrefabList(string sceneConfigFile) {
-        string xmlPath = Application.streamingAssetsPath + "/" + sceneConfigFile;
+        string path = Application.streamingAssetsPath + "/" + sceneConfigFile;
         if (Application.platform != RuntimePlatform.Android) {
-            xmlPath = "file://" + xmlPath;
+            path = "file://" + path;
         }
-        UnityWebRequest www = UnityWebRequest.Get(xmlPath);
+        UnityWebRequest www = UnityWebRequest.Get(path);
 
         yield return www.SendWebRequest();
         ScenePrefabNames = ConfigLoader.BuildList(Encoding.UTF8.GetString(www.downloadHandler.data));
