@@ -23,10 +23,10 @@ public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
 
 
     private void SetRandomPlayerPos() {
-        float x0 = 30;
-        float y0 = 45;
-        GameObject.Find("Player").transform.position = new Vector3(UnityEngine.Random.Range(x0, GameTerrainConfig.Width - x0), 0,
-            UnityEngine.Random.Range(y0 - 10, GameTerrainConfig.Height - y0));
+        float minDis = 30;
+        float bottomDis = 45;
+        GameObject.Find("Player").transform.position = new Vector3(UnityEngine.Random.Range(minDis, GameTerrainConfig.Width - minDis), 0,
+            UnityEngine.Random.Range(bottomDis - 10, GameTerrainConfig.Height - bottomDis));
         Camera.main.GetComponent<CameraFollow>().SetFollowPosition();
     }
 
