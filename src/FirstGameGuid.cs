@@ -291,7 +291,7 @@ public class FirstGameGuid : MonoSingleton_OnlyGM<FirstGameGuid>
         target.x *= MonoSingleton_OnlyGM<Global>.instance.ScreenScalex;
         target.y *= MonoSingleton_OnlyGM<Global>.instance.ScreenScaley;
 
-        MonoSingleton_OnlyGM<FirstGameUI>.instance.GetTartGuidPoint().transform.localPosition = target;
+        MonoSingleton_OnlyGM<FirstGameUI>.instance.GetTargetGuidPoint().transform.localPosition = target;
     }
 
 

@@ -107,7 +107,7 @@ public class FirstGameUI : MonoSingleton_OnlyGM<FirstGameUI>
 
     }
 
-    public Transform GetTartGuidPoint()
+    public Transform GetTargetGuidPoint()
     {
         return TargetGuidPoint.transform;
     }

@@ -65,7 +65,7 @@ namespace Game.Tests
             // The screen marker goes where the point shows on the canvas, each axis by its own scale.
             g.ShowToPoint(g.Point.position);
             Vector3 screen = Camera.main.WorldToScreenPoint(g.Point.position);
-            Assert.Equal(new Vector3(screen.x * (720f / 1080), screen.y * (1440f / 1920), screen.z), t.UI.GetTartGuidPoint().localPosition);
+            Assert.Equal(new Vector3(screen.x * (720f / 1080), screen.y * (1440f / 1920), screen.z), t.UI.GetTargetGuidPoint().localPosition);
 
             // Tip 0 and the guide road from the car to the marker, a quarter of the gap long.
             Assert.True(t.Field.Global.IsFirstGame);
