@@ -14,7 +14,7 @@ public class FirstGameGuid : MonoSingleton_OnlyGM<FirstGameGuid>
     public Transform Point;
     public Transform Player;
     public Transform GuiTips; //指向箭头
-    private GuidRoad TipsScrpit;
+    private GuidRoad TipsScript;
     /// <summary>
     /// Update and LateUpdate dispatch on this value, and each check advances it once. Steps 4 and 6
     /// have no check, so nothing advances them from a frame.
@@ -29,7 +29,7 @@ public class FirstGameGuid : MonoSingleton_OnlyGM<FirstGameGuid>
     void Start()
     {
         MainCamera = Camera.main;
-        TipsScrpit = GuiTips.GetComponent<GuidRoad>();
+        TipsScript = GuiTips.GetComponent<GuidRoad>();
         _PlayerStatus = Player.GetComponent<CharacterStatus>();
         MonoSingleton_OnlyGM<FirstGameUI>.instance.ShowCurTips(Step);
         ResetGuidTips();
@@ -305,6 +305,6 @@ public class FirstGameGuid : MonoSingleton_OnlyGM<FirstGameGuid>
         End2Pos.y = 0;
         GuiTips.position = (-End2Pos.normalized)*0.5f + Point.position;
         GuiTips.rotation = Quaternion.LookRotation(End2Pos, Vector3.up);
-        TipsScrpit.SetLength(End2Pos.magnitude / 4f);
+        TipsScript.SetLength(End2Pos.magnitude / 4f);
     }
 }
