@@ -34,7 +34,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
     public int ItemMarginBorder=40;
     public int MaxNum=300;
     int MaxBuff = 4;
-    WaitForSeconds SceondsDur = new WaitForSeconds(0.5f);
+    WaitForSeconds SecondsDur = new WaitForSeconds(0.5f);
     public float NumScale = 0.4f;
     #endregion
 
@@ -188,7 +188,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
     }
     public IEnumerator Resetobject(GameObject item,float y=0) {
         // Respawns the item 0.5 s after collection, at a fresh random free spot.
-        yield return SceondsDur;
+        yield return SecondsDur;
         item.GetComponent<SceneResource>().CleanTarget();
         item.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
         item.transform.position = GetCreatPoint(item.GetComponent<SceneResource>(),y);
