@@ -63,7 +63,7 @@ public class GameInfoManager : MonoBehaviour
     Transform _tipsBg;
     Transform _tipsText;
     float _initY;
-    bool _isPlayKiiltips;   //击杀提示是否在播放中
+    bool _isPlayKilltips;   //击杀提示是否在播放中
       
     StringBuilder m_StringBuilder = new StringBuilder(20);
     
@@ -72,7 +72,7 @@ public class GameInfoManager : MonoBehaviour
     {
         _tipsBg = tips.transform.Find("tipsText");
         _initY = killTipsObj.transform.localPosition.y;
-        _isPlayKiiltips = false;
+        _isPlayKilltips = false;
     }
     
     void Start()
@@ -105,12 +105,12 @@ public class GameInfoManager : MonoBehaviour
     public void CheckKillInfo()
     {
         // Plays one queued tip at a time; the tween's callback clears the flag and pulls the next.
-        if (_killInfos.Count > 0 && !_isPlayKiiltips)
+        if (_killInfos.Count > 0 && !_isPlayKilltips)
         {
             KillInfo info = _killInfos[0];
             // Taken from the front so tips play in the order they were queued.
             _killInfos.RemoveAt(0);
-            _isPlayKiiltips = true;
+            _isPlayKilltips = true;
             killTipsObj.SetActive(true);
             if (info.FirstBlood)
             {
@@ -157,7 +157,7 @@ public class GameInfoManager : MonoBehaviour
             killTipsObj.transform.DOLocalMoveY(_initY, 1.2f).onComplete = () =>
             {
                 killTipsObj.SetActive(false);
-                _isPlayKiiltips = false;
+                _isPlayKilltips = false;
                 CheckKillInfo();
             };
         }
