@@ -172,7 +172,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
 
             currentObject.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
             // Integer Range(-2, 2) picks from -2 to 1 on each axis, then multiplies by 5 to 9, so
-            // an offset can be up to 18 units away or zero.
+            // each axis is offset by up to 18 units, or not at all.
             currentObject.transform.position = position + new Vector3(UnityEngine.Random.Range(-2, 2), 0,
                                                    UnityEngine.Random.Range(-2, 2)) *
                                                UnityEngine.Random.Range(5, 10);
