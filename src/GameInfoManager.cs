@@ -63,7 +63,7 @@ public class GameInfoManager : MonoBehaviour
     Transform _tipsBg;
     Transform _tipsText;
     float _initY;
-    bool _isPlayKiiltips;   //击杀提示是否在播放中
+    bool _isPlayKilltips;   //击杀提示是否在播放中
       
     StringBuilder m_StringBuilder = new StringBuilder(20);
     
@@ -72,7 +72,7 @@ public class GameInfoManager : MonoBehaviour
     {
         _tipsBg = tips.transform.Find("tipsText");
         _initY = killTipsObj.transform.localPosition.y;
-        _isPlayKiiltips = false;
+        _isPlayKilltips = false;
     }
     
     void Start()
@@ -105,12 +105,12 @@ public class GameInfoManager : MonoBehaviour
     public void CheckKillInfo()
     {
         // Plays one queued tip at a time; the tween's callback clears the flag and pulls the next.
-        if (_killInfos.Count > 0 && !_isPlayKiiltips)
+        if (_killInfos.Count > 0 && !_isPlayKilltips)
         {
             KillInfo info = _killInfos[0];
             // Taken from the front so tips play in the order they were queued.
             _killInfos.RemoveAt(0);
-            _isPlayKiiltips = true;
+            _isPlayKilltips = true;
             killTipsObj.SetActive(true);
             if (info.FirstBlood)
             {
@@ -157,7 +157,7 @@ public class GameInfoManager : MonoBehaviour
             killTipsObj.transform.DOLocalMoveY(_initY, 1.2f).onComplete = () =>
             {
                 killTipsObj.SetActive(false);
-                _isPlayKiiltips = false;
+                _isPlayKilltips = false;
                 CheckKillInfo();
             };
         }
@@ -165,20 +165,20 @@ public class GameInfoManager : MonoBehaviour
     /// <summary>
     /// 设置击杀提示
     /// </summary>
-    /// <param name="name1">击杀者名字</param>
-    /// <param name="name2">被击杀者名字</param>
-    public void ShowKillTips(string name1,string name2,bool firstblood,int continueKill,int totalKill)
+    /// <param name="killer">击杀者名字</param>
+    /// <param name="bekill">被击杀者名字</param>
+    public void ShowKillTips(string killer,string bekill,bool firstblood,int continueKill,int totalKill)
     {
         // A kill that is both a streak and a high total is queued as two tips: a streak tip with
         // total 0, then a total tip with streak 0.
         if (continueKill >= 2 && totalKill >= 3)
         {
-            _killInfos.Add(new KillInfo(firstblood, continueKill, 0, name1, name2));
-            _killInfos.Add(new KillInfo(firstblood, 0, totalKill, name1, name2));
+            _killInfos.Add(new KillInfo(firstblood, continueKill, 0, killer, bekill));
+            _killInfos.Add(new KillInfo(firstblood, 0, totalKill, killer, bekill));
         }
         else
         {
-            _killInfos.Add(new KillInfo(firstblood, continueKill, totalKill, name1, name2));
+            _killInfos.Add(new KillInfo(firstblood, continueKill, totalKill, killer, bekill));
         }
         CheckKillInfo();
        

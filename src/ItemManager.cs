@@ -34,7 +34,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
     public int ItemMarginBorder=40;
     public int MaxNum=300;
     int MaxBuff = 4;
-    WaitForSeconds SceondsDur = new WaitForSeconds(0.5f);
+    WaitForSeconds SecondsDur = new WaitForSeconds(0.5f);
     public float NumScale = 0.4f;
     #endregion
 
@@ -111,7 +111,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
     }
     public IEnumerator CreateItemDelay() {
         for (int i = 0; i < objects.Count; i++) {
-            GameObject currentItemPrefab = null;
+            GameObject currentItem = null;
             Item itemPrefab = objects[i].GetComponent<Item>();
 
             // Random.Range with ints excludes MaxNum, then the result is scaled down, e.g.
@@ -119,10 +119,10 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
             int CreateNum = UnityEngine.Random.Range(itemPrefab.MinNum, itemPrefab.MaxNum);
             CreateNum = (int)(CreateNum * NumScale);
             for (int j = 0; j < CreateNum; j++) {
-                currentItemPrefab = _ObjPool.CreateObject("SceneItem", objects[i], Vector3.zero, Quaternion.identity);
-                currentItemPrefab.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
-                currentItemPrefab.transform.position =
-                    GetCreatPoint(currentItemPrefab.GetComponent<SceneResource>());
+                currentItem = _ObjPool.CreateObject("SceneItem", objects[i], Vector3.zero, Quaternion.identity);
+                currentItem.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
+                currentItem.transform.position =
+                    GetCreatPoint(currentItem.GetComponent<SceneResource>());
                 // Yields every second spawn, so large batches spread across frames instead of
                 // stalling one frame.
                 if (j % 2 == 0) {
@@ -172,7 +172,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
 
             currentObject.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
             // Integer Range(-2, 2) picks from -2 to 1 on each axis, then multiplies by 5 to 9, so
-            // an offset can be up to 18 units away or zero.
+            // each axis is offset by up to 18 units, or not at all.
             currentObject.transform.position = position + new Vector3(UnityEngine.Random.Range(-2, 2), 0,
                                                    UnityEngine.Random.Range(-2, 2)) *
                                                UnityEngine.Random.Range(5, 10);
@@ -188,7 +188,7 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
     }
     public IEnumerator Resetobject(GameObject item,float y=0) {
         // Respawns the item 0.5 s after collection, at a fresh random free spot.
-        yield return SceondsDur;
+        yield return SecondsDur;
         item.GetComponent<SceneResource>().CleanTarget();
         item.transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0f);
         item.transform.position = GetCreatPoint(item.GetComponent<SceneResource>(),y);
@@ -237,13 +237,13 @@ public class ItemManager : MonoSingleton_OnlyGM<ItemManager> {
         GameObject[] allCreatePart=new GameObject[createNum];
         // One radius is shared by all parts. The offset (1, 0, 1) has length √2, so parts land
         // about 4.2 to 7.1 units from the point.
-        float create = UnityEngine.Random.Range(3f, 5f);
+        float radius = UnityEngine.Random.Range(3f, 5f);
         for (int i = 0; i < createNum/2; i++) {
-            allCreatePart[i]= GameObjectPool.instance.CreateObject(PartPrefabs[0].name, PartPrefabs[0], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*create , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
+            allCreatePart[i]= GameObjectPool.instance.CreateObject(PartPrefabs[0].name, PartPrefabs[0], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*radius , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
         }
 
         for (int i = 0; i < createNum/2; i++) {
-            allCreatePart[createNum/2+i]= GameObjectPool.instance.CreateObject(PartPrefabs[1].name, PartPrefabs[1], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*create , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
+            allCreatePart[createNum/2+i]= GameObjectPool.instance.CreateObject(PartPrefabs[1].name, PartPrefabs[1], createPoint+Quaternion.Euler(0,UnityEngine.Random.Range(0,360),0)*new Vector3(1,0,1)*radius , Quaternion.Euler(0,UnityEngine.Random.Range(-179,179),0));
         }
         return allCreatePart;
     }

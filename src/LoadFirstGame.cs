@@ -7,14 +7,14 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
-    private string aiConfigFile = "SceneConfig.txt";
+    private string sceneConfigFile = "SceneConfig.txt";
     public List<List<string>> ScenePrefabNames;
     private IEnumerator Start() {
         MonoSingleton_OnlyGM<Global>.instance.IsFirstGame = true;
         GameObject.Find("Player").transform.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0);
         // The config is awaited first, so ScenePrefabNames is set before the star config and
         // enemies load.
-        yield return StartCoroutine(LoadScenePrefabList(aiConfigFile));
+        yield return StartCoroutine(LoadScenePrefabList(sceneConfigFile));
         StarConfig.LoadConfig();
 
         MonoSingleton_OnlyGM<EnemyManager>.instance.LoadData();
@@ -23,20 +23,20 @@ public class LoadFirstGame : MonoSingleton_OnlyGM<LoadFirstGame> {
 
 
     private void SetRandomPlayerPos() {
-        float x0 = 30;
-        float y0 = 45;
-        GameObject.Find("Player").transform.position = new Vector3(UnityEngine.Random.Range(x0, GameTerrainConfig.Width - x0), 0,
-            UnityEngine.Random.Range(y0 - 10, GameTerrainConfig.Height - y0));
+        float minDis = 30;
+        float bottomDis = 45;
+        GameObject.Find("Player").transform.position = new Vector3(UnityEngine.Random.Range(minDis, GameTerrainConfig.Width - minDis), 0,
+            UnityEngine.Random.Range(bottomDis - 10, GameTerrainConfig.Height - bottomDis));
         Camera.main.GetComponent<CameraFollow>().SetFollowPosition();
     }
 
 
-    private IEnumerator LoadScenePrefabList(string aiConfigFile) {
-        string xmlPath = Application.streamingAssetsPath + "/" + aiConfigFile;
+    private IEnumerator LoadScenePrefabList(string sceneConfigFile) {
+        string path = Application.streamingAssetsPath + "/" + sceneConfigFile;
         if (Application.platform != RuntimePlatform.Android) {
-            xmlPath = "file://" + xmlPath;
+            path = "file://" + path;
         }
-        UnityWebRequest www = UnityWebRequest.Get(xmlPath);
+        UnityWebRequest www = UnityWebRequest.Get(path);
 
         yield return www.SendWebRequest();
         ScenePrefabNames = ConfigLoader.BuildList(Encoding.UTF8.GetString(www.downloadHandler.data));
