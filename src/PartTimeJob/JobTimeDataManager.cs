@@ -17,23 +17,23 @@ namespace PartTimeJob
                 // Loaded lazily on first read. Missing keys are written with their default, so
                 // later reads always find them. An empty start time means the job was never
                 // started.
-                if (d.Count == 0)
+                if (_jobTimeDic.Count == 0)
                 {
                     for (int i = 0; i < 7; i++)
                     {
                         if (!PlayerPrefs.HasKey("JobStartTime_" + i))
                         {
                             PlayerPrefs.SetString("JobStartTime_" + i, "");
-                            d.Add(i,"");
+                            _jobTimeDic.Add(i,"");
                         }
                         else
                         {
-                            d.Add(i,PlayerPrefs.GetString("JobStartTime_" + i));
+                            _jobTimeDic.Add(i,PlayerPrefs.GetString("JobStartTime_" + i));
                         }
                     }
                 }
                 
-                return d;
+                return _jobTimeDic;
             }
             // Only writes to PlayerPrefs; the cached dictionary is not replaced, so pass back the
             // instance obtained from the getter.
@@ -49,7 +49,7 @@ namespace PartTimeJob
         {
             get
             {
-                if (jpd.Count == 0)
+                if (_jobProfitDic.Count == 0)
                 {
                     for (int i = 0; i < 7; i++)
                     {
@@ -57,15 +57,15 @@ namespace PartTimeJob
                         {
                             // Profit is a decimal string that JobItem parses as ulong.
                             PlayerPrefs.SetString("JobProfit_" + i, "0");
-                            jpd.Add(i,"0");
+                            _jobProfitDic.Add(i,"0");
                         }
                         else
                         {
-                            jpd.Add(i,PlayerPrefs.GetString("JobProfit_" + i));
+                            _jobProfitDic.Add(i,PlayerPrefs.GetString("JobProfit_" + i));
                         }
                     }
                 }
-                return jpd;
+                return _jobProfitDic;
             }
             set
             {
@@ -79,7 +79,7 @@ namespace PartTimeJob
         {
             get
             {
-                if (dgd.Count == 0)
+                if (_doubleGetDic.Count == 0)
                 {
                     for (int i = 0; i < 7; i++)
                     {
@@ -88,15 +88,15 @@ namespace PartTimeJob
                             // Format "used,active,startTime". The default start time is a single
                             // space, which ResetAdTime treats as never set.
                             PlayerPrefs.SetString("doubleGet_" + i, "0,0, ");
-                            dgd.Add(i,"0,0, ");
+                            _doubleGetDic.Add(i,"0,0, ");
                         }
                         else
                         {
-                            dgd.Add(i,PlayerPrefs.GetString("doubleGet_" + i));
+                            _doubleGetDic.Add(i,PlayerPrefs.GetString("doubleGet_" + i));
                         }
                     }
                 }
-                return dgd;
+                return _doubleGetDic;
             }
             set
             {
@@ -107,8 +107,8 @@ namespace PartTimeJob
             }
         }
 
-        private Dictionary<int,string> d=new Dictionary<int,string>();
-        private Dictionary<int,string> jpd=new Dictionary<int,string>();
-        private Dictionary<int,string> dgd=new Dictionary<int,string>();
+        private Dictionary<int,string> _jobTimeDic=new Dictionary<int,string>();
+        private Dictionary<int,string> _jobProfitDic=new Dictionary<int,string>();
+        private Dictionary<int,string> _doubleGetDic=new Dictionary<int,string>();
     }
 }
