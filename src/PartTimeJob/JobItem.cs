@@ -26,7 +26,7 @@ namespace PartTimeJob
         public bool isDoubleGet;
         public int index;
         private int _beishu=1;
-        private int _restTime;
+        private int _elapsedTime;
         private int _doubleGetRestTime;
         private int _spendTime;
         private int _getBrickNum;
@@ -67,7 +67,7 @@ namespace PartTimeJob
             // once per start.
             if (_isCheck&&index>1)
             {
-                if (_restTime > 3)
+                if (_elapsedTime > 3)
                 {
                     SetBtnState(2);
                     _isCheck = false;
@@ -166,7 +166,7 @@ namespace PartTimeJob
                     SetInitTime();
                     SetBtnState(1);
                     SetProgressImg(0);
-                    _restTime = 0;
+                    _elapsedTime = 0;
                     break;
                 case JobItemBtnState.standBy:
                     // Switching to begin first makes the recursive OnGetBtnClick calls below
@@ -263,10 +263,10 @@ namespace PartTimeJob
                         _lastStartTime = Convert.ToDateTime(kv.Value);
                         var nowDateTime = DateTime.Now;
                         var restTime = nowDateTime.Subtract(_lastStartTime);
-                        _restTime =(int) restTime.TotalSeconds;
+                        _elapsedTime =(int) restTime.TotalSeconds;
                         _isCheck = true;
                         // Finished: full bar, and the brick count shown is the slot limit.
-                        if (_restTime >= _spendTime)
+                        if (_elapsedTime >= _spendTime)
                         {
                             SetBtnState(2);
                             SetProgressImg(1);
@@ -278,14 +278,14 @@ namespace PartTimeJob
                         }
                         else
                         {
-                            SetPrizeCoinNume(_restTime,(int)Math.Floor(restTime.TotalHours));
+                            SetPrizeCoinNume(_elapsedTime,(int)Math.Floor(restTime.TotalHours));
                             SetBtnState(1);
-                            SetProgressImg((float)_restTime/_spendTime);
+                            SetProgressImg((float)_elapsedTime/_spendTime);
                             // The text ticks once per second. The tween fills the remaining
                             // seconds linearly, and on completion it switches to collect and stops
                             // the ticking.
                             Scheduler.Instance.Run(SetJobRestTimeText, 0, 1, true);
-                            var temp = _spendTime - _restTime;
+                            var temp = _spendTime - _elapsedTime;
                             progressImg.DOFillAmount(1, temp).SetEase(Ease.Linear).onComplete +=
                                 delegate { SetBtnState(2);
                                     Scheduler.Instance.Unschedule(SetJobRestTimeText);
@@ -307,33 +307,33 @@ namespace PartTimeJob
             }
         }
         /// <summary>
-        /// _restTime counts elapsed seconds, incremented each tick; updates stop once it passes
+        /// _elapsedTime counts elapsed seconds, incremented each tick; updates stop once it passes
         /// _spendTime.
         /// </summary>
         public void SetJobRestTimeText()
         {
-            if (_restTime > _spendTime)
+            if (_elapsedTime > _spendTime)
                 return;
             string temp="";
             if (index == 0)
             {
-                temp = _restTime.ToString() + "秒/" + _spendTime + "秒";
+                temp = _elapsedTime.ToString() + "秒/" + _spendTime + "秒";
             }
             else if (index == 1)
             {
-                temp = ((_spendTime - _restTime)/60).ToString("00") +":"+ ((_spendTime - _restTime)%60).ToString("00")+"后可领取";
+                temp = ((_spendTime - _elapsedTime)/60).ToString("00") +":"+ ((_spendTime - _elapsedTime)%60).ToString("00")+"后可领取";
             }
             else
             {
                 // Remaining time as hh:mm:ss. Example: 3725 s left shows "01:02:05".
-                temp = ((_spendTime - _restTime)/3600).ToString("00")+":"
-                       + ((_spendTime - _restTime)%3600/60).ToString("00")+":"
-                       + ((_spendTime - _restTime)%3600%60).ToString("00")+"后全满";
+                temp = ((_spendTime - _elapsedTime)/3600).ToString("00")+":"
+                       + ((_spendTime - _elapsedTime)%3600/60).ToString("00")+":"
+                       + ((_spendTime - _elapsedTime)%3600%60).ToString("00")+"后全满";
             }
 
             progressText.text = temp;
-            _restTime++;
-            SetPrizeCoinNume(_restTime,_restTime/3600);
+            _elapsedTime++;
+            SetPrizeCoinNume(_elapsedTime,_elapsedTime/3600);
         }
         
         /// <summary>
