@@ -207,10 +207,10 @@ namespace PartTimeJob
                             {
                                 _lastStartTime = Convert.ToDateTime(kv.Value);
                                 var nowDateTime = DateTime.Now;
-                                var restTime = nowDateTime.Subtract(_lastStartTime);
+                                var elapsed = nowDateTime.Subtract(_lastStartTime);
                                 // One brick per full elapsed hour, times the multiplier. Example:
                                 // 2.5 h doubled gives 4.
-                                brickNum = (int)Math.Floor(restTime.TotalHours)*_beishu;
+                                brickNum = (int)Math.Floor(elapsed.TotalHours)*_beishu;
                                 if (brickNum > MonoSingleton_OnlyGM<partTimeJobManager>.Instance.jobBrickGetNum[index])
                                 {
                                     // Over the slot limit, the brick count becomes the limit times
@@ -220,7 +220,7 @@ namespace PartTimeJob
                                 }
                                 else
                                 {
-                                    coinNum = (uint) restTime.TotalSeconds * _profit*(uint)_beishu;
+                                    coinNum = (uint) elapsed.TotalSeconds * _profit*(uint)_beishu;
                                 }
                                 break;
                             }
@@ -262,8 +262,8 @@ namespace PartTimeJob
                     {
                         _lastStartTime = Convert.ToDateTime(kv.Value);
                         var nowDateTime = DateTime.Now;
-                        var restTime = nowDateTime.Subtract(_lastStartTime);
-                        _elapsedTime =(int) restTime.TotalSeconds;
+                        var elapsed = nowDateTime.Subtract(_lastStartTime);
+                        _elapsedTime =(int) elapsed.TotalSeconds;
                         _isCheck = true;
                         // Finished: full bar, and the brick count shown is the slot limit.
                         if (_elapsedTime >= _spendTime)
@@ -278,7 +278,7 @@ namespace PartTimeJob
                         }
                         else
                         {
-                            SetPrizeCoinNume(_elapsedTime,(int)Math.Floor(restTime.TotalHours));
+                            SetPrizeCoinNume(_elapsedTime,(int)Math.Floor(elapsed.TotalHours));
                             SetBtnState(1);
                             SetProgressImg((float)_elapsedTime/_spendTime);
                             // The text ticks once per second. The tween fills the remaining
@@ -356,8 +356,8 @@ namespace PartTimeJob
                     isDoubleGet = true;
                     _lastDoubleStartTime = Convert.ToDateTime(key[2]);
                     var nowDateTime = DateTime.Now;
-                    var restTime = nowDateTime.Subtract(_lastDoubleStartTime);
-                    _doubleGetRestTime =12*60*60-(int) restTime.TotalSeconds;
+                    var elapsed = nowDateTime.Subtract(_lastDoubleStartTime);
+                    _doubleGetRestTime =12*60*60-(int) elapsed.TotalSeconds;
                     SetDoubleGetRestTimeText();
                     Scheduler.Instance.Run(SetDoubleGetRestTimeText, 0, 1, false);
                     break;
