@@ -346,15 +346,15 @@ namespace PartTimeJob
             {
                 if (kv.Key == index)
                 {
-                    var key = kv.Value.Split(',');
-                    if (key[1] == "0")
+                    var fields = kv.Value.Split(',');
+                    if (fields[1] == "0")
                     {
                         doubleGetTips.SetActive(false);
                         break;
                     }
                     doubleGetTips.SetActive(true);
                     isDoubleGet = true;
-                    _lastDoubleStartTime = Convert.ToDateTime(key[2]);
+                    _lastDoubleStartTime = Convert.ToDateTime(fields[2]);
                     var nowDateTime = DateTime.Now;
                     var elapsed = nowDateTime.Subtract(_lastDoubleStartTime);
                     _doubleGetRestTime =12*60*60-(int) elapsed.TotalSeconds;
@@ -380,20 +380,20 @@ namespace PartTimeJob
                 {
                     if (kv.Key == index)
                     {
-                        var key = kv.Value.Split(',');
-                        key[1] = "0";
+                        var fields = kv.Value.Split(',');
+                        fields[1] = "0";
                         string temp;
-                        var lastTime=Convert.ToDateTime(key[2]);
+                        var lastTime=Convert.ToDateTime(fields[2]);
                         lastTime = lastTime.Date;
                         if (lastTime.Equals(DateTime.Now.Date))
                         {
-                            key[0] = "1";
+                            fields[0] = "1";
                         }
                         else
                         {
-                            key[0] = "0";
+                            fields[0] = "0";
                         }
-                        temp = key[0] + "," + key[1] + "," + key[2];
+                        temp = fields[0] + "," + fields[1] + "," + fields[2];
                         _doubleGetDic[index] = temp;
                         Singleton<JobTimeDataManager>.Instance.doubleGetDic = _doubleGetDic;
                         break;
