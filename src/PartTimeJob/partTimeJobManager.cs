@@ -76,8 +76,8 @@ namespace PartTimeJob
             restAdNum = 0;
             foreach (var kv in _doubleGetDic)
             {
-                var key = kv.Value.Split(',');
-                if (kv.Key < jobNum && key[0] == "0" && key[1] == "0")
+                var fields = kv.Value.Split(',');
+                if (kv.Key < jobNum && fields[0] == "0" && fields[1] == "0")
                 {
                     _jItemIndexList.Add(kv.Key);
                     restAdNum ++;
@@ -211,17 +211,17 @@ namespace PartTimeJob
             foreach (var kv in _doubleGetDic)
             {
                 var intdex = kv.Key;
-                var key = kv.Value.Split(',');
-                Debug.Log(key.Length);
-                if (key[2] == " ")
+                var fields = kv.Value.Split(',');
+                Debug.Log(fields.Length);
+                if (fields[2] == " ")
                 {
                     continue;
                 }
-                    var lastTime = Convert.ToDateTime(key[2]);
+                    var lastTime = Convert.ToDateTime(fields[2]);
                     lastTime = lastTime.Date;
                     if (!lastTime.Equals(DateTime.Now.Date))
                     {
-                        temp[intdex] = "0,0," + key[2];
+                        temp[intdex] = "0,0," + fields[2];
                     }
                     else
                     {
