@@ -285,8 +285,7 @@ namespace PartTimeJob
                             // seconds linearly, and on completion it switches to collect and stops
                             // the ticking.
                             Scheduler.Instance.Run(SetJobRestTimeText, 0, 1, true);
-                            var temp = _spendTime - _elapsedTime;
-                            progressImg.DOFillAmount(1, temp).SetEase(Ease.Linear).onComplete +=
+                            progressImg.DOFillAmount(1, _spendTime - _elapsedTime).SetEase(Ease.Linear).onComplete +=
                                 delegate { SetBtnState(2);
                                     Scheduler.Instance.Unschedule(SetJobRestTimeText);
                                 };
@@ -382,7 +381,6 @@ namespace PartTimeJob
                     {
                         var fields = kv.Value.Split(',');
                         fields[1] = "0";
-                        string temp;
                         var lastTime=Convert.ToDateTime(fields[2]);
                         lastTime = lastTime.Date;
                         if (lastTime.Equals(DateTime.Now.Date))
@@ -393,8 +391,7 @@ namespace PartTimeJob
                         {
                             fields[0] = "0";
                         }
-                        temp = fields[0] + "," + fields[1] + "," + fields[2];
-                        _doubleGetDic[index] = temp;
+                        _doubleGetDic[index] = fields[0] + "," + fields[1] + "," + fields[2];
                         Singleton<JobTimeDataManager>.Instance.doubleGetDic = _doubleGetDic;
                         break;
                     }
@@ -408,10 +405,9 @@ namespace PartTimeJob
         public string ChangeTimeFormat(int seconds)
         {
             // Example: 45296 gives "12:34:56".
-            string temp = (seconds / 3600).ToString("00")+":"
+            return (seconds / 3600).ToString("00")+":"
                           + (seconds%3600/60).ToString("00")+":"
                           + (seconds%3600%60).ToString("00");
-            return temp;
         }
 
         void ni()
