@@ -410,7 +410,7 @@ namespace PartTimeJob
                           + (seconds%3600%60).ToString("00");
         }
 
-        void ni()
+        void _OnJobFinished()
         {
             SetBtnState(2);
             Scheduler.Instance.Unschedule(SetJobRestTimeText);
