@@ -210,7 +210,6 @@ namespace PartTimeJob
             var temp = new Dictionary<int, string>();
             foreach (var kv in _doubleGetDic)
             {
-                var intdex = kv.Key;
                 var fields = kv.Value.Split(',');
                 Debug.Log(fields.Length);
                 if (fields[2] == " ")
@@ -221,11 +220,11 @@ namespace PartTimeJob
                     lastTime = lastTime.Date;
                     if (!lastTime.Equals(DateTime.Now.Date))
                     {
-                        temp[intdex] = "0,0," + fields[2];
+                        temp[kv.Key] = "0,0," + fields[2];
                     }
                     else
                     {
-                        temp[intdex] = kv.Value;
+                        temp[kv.Key] = kv.Value;
                     }
             }
 
