@@ -9,7 +9,7 @@ public class PlayerPopUp : PopupManager {
   // Start is called before the first frame update
   void Start() {
     nameInput.onEndEdit.AddListener(Input_End);
-    confirmBtn.onClick.AddListener(_OnCorfiemBtnClick);
+    confirmBtn.onClick.AddListener(_OnConfirmBtnClick);
     randomNameBtn.onClick.AddListener(_OnRandomNameBtnClick);
   }
 
@@ -40,7 +40,7 @@ public class PlayerPopUp : PopupManager {
   /// <summary>
   /// The name is saved only on confirm.
   /// </summary>
-  void _OnCorfiemBtnClick() {
+  void _OnConfirmBtnClick() {
     Singleton<GlobaldataManager>.Instance.playerName = _curName;
     gameObject.SetActive(false);
 
