@@ -21,14 +21,14 @@ public class SwordShower : MonoBehaviour {
         SwordText.text = to.ToString();
 
         int Distance = to - From;
-        string Signe = Distance >= 0 ? "+" : "-";
+        string sign = Distance >= 0 ? "+" : "-";
         ChangeText.color = Distance >= 0 ? Color.green : new Color(255f / 255, 0, 14f / 255);
         
         // The getter always returns 0, so each tween counts up from 0.
-        DOGetter<int> confetti = new DOGetter<int>(() => { return 0; });
-        DOTween.To(confetti, value =>
+        DOGetter<int> fromZero = new DOGetter<int>(() => { return 0; });
+        DOTween.To(fromZero, value =>
         {
-            ChangeText.text = Signe + Utility.GetNumString(value);
+            ChangeText.text = sign + Utility.GetNumString(value);
         }, Distance > 0 ? to - From : From - to, 0.5f);
 
         gameObject.SetActive(true);
