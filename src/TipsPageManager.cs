@@ -139,22 +139,22 @@ public class TipsPageManager : MonoBehaviour
                 // twice.
                 Scheduler.Instance.RunOnce(_AutoGetPrize, 10f);
             }
-            Transform transform = MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carPoolList[level].Spawn().transform;
-            Transform[] componentsInChildren = transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform2 in componentsInChildren)
+            Transform carTransform = MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carPoolList[level].Spawn().transform;
+            Transform[] componentsInChildren = carTransform.GetComponentsInChildren<Transform>();
+            foreach (Transform child in componentsInChildren)
             {
                 // Layer 16 is set on every child so the whole spawned car is drawn by whatever
                 // renders that layer.
-                transform2.gameObject.layer = 16;
+                child.gameObject.layer = 16;
             }
-            transform.SetParent(newCarRoot);
-            transform.localScale = Vector3.one * 80f;
-            transform.localPosition = new Vector3(0f, 12.9f, 270.4f);
-            transform.localEulerAngles = new Vector3(0f, -80.652f, 0f);
+            carTransform.SetParent(newCarRoot);
+            carTransform.localScale = Vector3.one * 80f;
+            carTransform.localPosition = new Vector3(0f, 12.9f, 270.4f);
+            carTransform.localEulerAngles = new Vector3(0f, -80.652f, 0f);
             // -80.652 to -440.652 is one full 360-degree turn over 3 seconds; FastBeyond360 is
             // needed so the tween does not take the short way and stay still.
-            transform.DOLocalRotate(new Vector3(0f, -440.652f, 0f), 3f, RotateMode.FastBeyond360).SetEase(Ease.Linear);
-            _car = transform.GetComponent<Car>();
+            carTransform.DOLocalRotate(new Vector3(0f, -440.652f, 0f), 3f, RotateMode.FastBeyond360).SetEase(Ease.Linear);
+            _car = carTransform.GetComponent<Car>();
         }
     }
 
