@@ -64,7 +64,7 @@ public class TipsPageManager : MonoBehaviour
         newSceneTips.SetActive(value: true);
         sceneName.text = Singleton<GetGameSceneCfg>.Instance.GetSceneName(Singleton<GlobaldataManager>.Instance.maxSceneLevel);
         Texture2D texture2D = Resources.Load("dituSprite/" + Singleton<GlobaldataManager>.Instance.maxSceneLevel) as Texture2D;
-        Sprite sprite = (sceneImg.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero));
+        sceneImg.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
     }
 
     public void ShowAdTips()
@@ -140,8 +140,7 @@ public class TipsPageManager : MonoBehaviour
                 Scheduler.Instance.RunOnce(_AutoGetPrize, 10f);
             }
             Transform carTransform = MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carPoolList[level].Spawn().transform;
-            Transform[] componentsInChildren = carTransform.GetComponentsInChildren<Transform>();
-            foreach (Transform child in componentsInChildren)
+            foreach (Transform child in carTransform.GetComponentsInChildren<Transform>())
             {
                 // Layer 16 is set on every child so the whole spawned car is drawn by whatever
                 // renders that layer.
@@ -170,11 +169,9 @@ public class TipsPageManager : MonoBehaviour
         {
             base.gameObject.SetActive(value: false);
             Singleton<GlobaldataManager>.Instance.isFirstUseSpeedUp = false;
-            GlobaldataManager instance = Singleton<GlobaldataManager>.Instance;
-            DateTime now = DateTime.Now;
             // The stored value is six minutes ahead of now, as local-time text; whatever reads
             // lastSpeedUpBeginTime must parse it with the same culture.
-            instance.lastSpeedUpBeginTime = now.AddMinutes(6.0).ToString();
+            Singleton<GlobaldataManager>.Instance.lastSpeedUpBeginTime = DateTime.Now.AddMinutes(6.0).ToString();
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.OnSpeedUpBtnClick();
             return;
         }
@@ -188,9 +185,7 @@ public class TipsPageManager : MonoBehaviour
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate
         {
             base.gameObject.SetActive(value: false);
-            GlobaldataManager instance2 = Singleton<GlobaldataManager>.Instance;
-            DateTime now2 = DateTime.Now;
-            instance2.lastSpeedUpBeginTime = now2.AddMinutes(6.0).ToString();
+            Singleton<GlobaldataManager>.Instance.lastSpeedUpBeginTime = DateTime.Now.AddMinutes(6.0).ToString();
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.OnSpeedUpBtnClick();
         });
     }
