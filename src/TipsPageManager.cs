@@ -254,9 +254,9 @@ public class TipsPageManager : MonoBehaviour
         }
         // The doubled amount is computed before the ad, and the analytics are sent before the ad
         // finishes, even if the reward is never earned.
-        long num = 2 * Singleton<GetComposeCarPrizeCfg>.Instance.GetPrize(_curLevel + 1);
-        JuLiangUN.Instance.SendLevelUp(num.ToString(), _curLevel - 1, _curLevel, "double");
-        JuLiangUN.Instance.SendGetCoins("coin", "hechengxinche_shuangbei", num.ToString());
+        long doublePrize = 2 * Singleton<GetComposeCarPrizeCfg>.Instance.GetPrize(_curLevel + 1);
+        JuLiangUN.Instance.SendLevelUp(doublePrize.ToString(), _curLevel - 1, _curLevel, "double");
+        JuLiangUN.Instance.SendGetCoins("coin", "hechengxinche_shuangbei", doublePrize.ToString());
         JuLiangUN.Instance.SendAdShow("jilishipin", "hechengxinche");
         MaiDian_Click(1);
         // The 10-second auto-prize is unscheduled before the ad, so it cannot pay the single prize
@@ -264,7 +264,7 @@ public class TipsPageManager : MonoBehaviour
         Scheduler.Instance.Unschedule(_AutoGetPrize);
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate
         {
-            Singleton<GlobaldataManager>.Instance.AddCoin((ulong)num);
+            Singleton<GlobaldataManager>.Instance.AddCoin((ulong)doublePrize);
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.SetCoinText();
             // This despawns through the BgModel's PlatformManager pool, while _AutoGetPrize uses
             // pMgr's pool for the same level.
