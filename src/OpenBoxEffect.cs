@@ -60,28 +60,28 @@ public class OpenBoxEffect : MonoBehaviour {
   /// 0. The displayed and reported values both come from ShopPage.GetCoin on that base.
   /// </summary>
   public void SetCoinText(int index) {
-    int tmpNum = 0;
+    int baseCoin = 0;
     switch (index) {
       case 0:
-        tmpNum = 5;
+        baseCoin = 5;
 
         break;
       case 1:
-        tmpNum = 10;
+        baseCoin = 10;
 
         break;
       case 2:
-        tmpNum = 30;
+        baseCoin = 30;
 
         break;
       case 3:
-        tmpNum = 60;
+        baseCoin = 60;
 
         break;
     }
 
-    coinText.text = "x" + ExchangeNumber.GetCoinNum_RestOneSmallNum(ShopPage.Instance.GetCoin(tmpNum).ToString());
-    JuLiangUN.Instance.SendGetCoins("coin", "kaibaoxiang_" + index, ShopPage.Instance.GetCoin(tmpNum).ToString());
+    coinText.text = "x" + ExchangeNumber.GetCoinNum_RestOneSmallNum(ShopPage.Instance.GetCoin(baseCoin).ToString());
+    JuLiangUN.Instance.SendGetCoins("coin", "kaibaoxiang_" + index, ShopPage.Instance.GetCoin(baseCoin).ToString());
   }
 
   public void SetPropInfo_1(int id) {
