@@ -86,15 +86,15 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
     /// </summary>
     private void _Init()
     {
-        // ddf_0..ddf_2 hold the elapsed time since each free box was last claimed. The cooldowns
+        // elapsed_0..elapsed_2 hold the time since each free box was last claimed. The cooldowns
         // are 24, 48 and 72 hours.
-        TimeSpan ddf_0 = DateTime.Now.Subtract(Singleton<EverydayRefreshData>.Instance.FreeNormalBoxTime);
-        TimeSpan ddf_1 = DateTime.Now.Subtract(Singleton<EverydayRefreshData>.Instance.FreeHigherBoxTime);
-        TimeSpan ddf_2 = DateTime.Now.Subtract(Singleton<EverydayRefreshData>.Instance.FreeSuperBoxTime);
+        TimeSpan elapsed_0 = DateTime.Now.Subtract(Singleton<EverydayRefreshData>.Instance.FreeNormalBoxTime);
+        TimeSpan elapsed_1 = DateTime.Now.Subtract(Singleton<EverydayRefreshData>.Instance.FreeHigherBoxTime);
+        TimeSpan elapsed_2 = DateTime.Now.Subtract(Singleton<EverydayRefreshData>.Instance.FreeSuperBoxTime);
         
         // The comparison is strict: exactly 24 hours elapsed still counts down. The remaining 0
         // seconds then flips the box on the first tick.
-        if (ddf_0.TotalHours > 24)
+        if (elapsed_0.TotalHours > 24)
         {
             free_boxBtn_0.gameObject.SetActive(true);
             boxBtn_0.gameObject.SetActive(false);
@@ -108,12 +108,12 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
             boxBtn_0.gameObject.SetActive(true);
             // Remaining seconds in the window. For example, 10 hours elapsed gives 86400 - 36000 =
             // 50400 seconds, shown as a ticking countdown.
-            _countTime_0 = 24 * 60 * 60 - (int)ddf_0.TotalSeconds;
+            _countTime_0 = 24 * 60 * 60 - (int)elapsed_0.TotalSeconds;
             // Ticks once per second. _CountDown_0 unschedules itself when the count reaches zero.
             Util.MonoSingleton<Scheduler>.Instance.Run(_CountDown_0, 0, 1f);
         }
 
-        if (ddf_1.TotalHours > 48)
+        if (elapsed_1.TotalHours > 48)
         {
             free_boxBtn_1.gameObject.SetActive(true);
             boxBtn_1.gameObject.SetActive(false);
@@ -126,12 +126,12 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
             boxBtn_1.gameObject.SetActive(true);
             // Same derivation over 48 hours. For example, 30 hours elapsed leaves 172800 - 108000
             // = 64800 seconds.
-            _countTime_1 = 48 * 60 * 60 - (int)ddf_1.TotalSeconds;
+            _countTime_1 = 48 * 60 * 60 - (int)elapsed_1.TotalSeconds;
             Util.MonoSingleton<Scheduler>.Instance.Run(_CountDown_1, 0, 1f);
         }
 
         // The 72-hour box sets no text here; its label is only written by _CountDown_2.
-        if (ddf_2.TotalHours > 72)
+        if (elapsed_2.TotalHours > 72)
         {
             free_boxBtn_2.gameObject.SetActive(true);
             boxBtn_2.gameObject.SetActive(false);
@@ -143,7 +143,7 @@ public class ShopPage : MonoSingleton_OnlyGM<ShopPage>
             boxBtn_2.gameObject.SetActive(true);
             // 72 hours is 259200 seconds. For example, 70 hours elapsed leaves 7200 seconds, which
             // is two hours.
-            _countTime_2 = 72 * 60 * 60 - (int)ddf_2.TotalSeconds;
+            _countTime_2 = 72 * 60 * 60 - (int)elapsed_2.TotalSeconds;
             Util.MonoSingleton<Scheduler>.Instance.Run(_CountDown_2, 0, 1f);
         }
     }
