@@ -175,7 +175,7 @@ public class UnLockItem : MonoBehaviour, IComparable<UnLockItem>
 	[SerializeField] private Transform _effectRoot;
 	public GameObject upgradeEffect;
 	public GameObject[] effectPrefabList;
-	void InitUpgradeEffect(int ratity)
+	void InitUpgradeEffect(int rarity)
 	{
 		// The effect is built once per card; later calls with another rarity keep the first
 		// prefab.
@@ -183,11 +183,11 @@ public class UnLockItem : MonoBehaviour, IComparable<UnLockItem>
 			return;
 		}
 		// Rarities above 3 share the last effect, so effectPrefabList needs at least four entries.
-		if (ratity > 3)
+		if (rarity > 3)
 		{
-			ratity = 3;
+			rarity = 3;
 		}
-		GameObject go = Instantiate(effectPrefabList[ratity], _effectRoot);
+		GameObject go = Instantiate(effectPrefabList[rarity], _effectRoot);
 		go.transform.localPosition = new Vector3(0, 17.2f, 0);
 		go.transform.localScale = Vector3.one * 0.75f;
 		go.SetActive(false);
