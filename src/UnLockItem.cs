@@ -231,7 +231,7 @@ public class UnLockItem : MonoBehaviour, IComparable<UnLockItem>
 
 	void SetNum(bool CheckRedPoint)
 	{
-		numText.text = Utility.GetNumString(PartPropertyInfo.ParSword(itemInfo.StarNum)).ToString();
+		numText.text = Utility.GetNumString(PartPropertyInfo.ParSword(itemInfo.StarNum));
 		// The red dot can show only when numImage is full.
 		if (numImage.fillAmount >= 1)
 		{
