@@ -28,7 +28,7 @@ public class PropertyBox : PopupManager
         MoveSpeed.text = ((Builder.GetWheelProperty().SpeedUpRatio + Builder.GetWheelProperty().SpeedUpRatioUp * Builder.WheelLev) * 100).ToString() + "%";
         Attack.text = Utility.GetNumString(Builder.GetWeaponProperty().Attack + Builder.GetWeaponProperty().AttackUp * Builder.WeaponLev);
         HpUpText.text = (Builder.GetWheelProperty().HpResumeNum + Builder.GetWheelProperty().HpResumeNumUp * Builder.WheelLev).ToString() + "/S";
-        DefenceText.text = ((int)Builder.GetBodyProperty().Defence + Builder.GetBodyProperty().DefenceUp * Builder.BodyLev).ToString() ?? "";
+        DefenceText.text = ((int)Builder.GetBodyProperty().Defence + Builder.GetBodyProperty().DefenceUp * Builder.BodyLev).ToString();
         _SetAddition();
     }
     /// <summary>
