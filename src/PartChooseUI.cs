@@ -74,7 +74,7 @@ public class PartChooseUI:MonoBehaviour {
             GuideManager.Instance.ShowRefitGuide_1();
         }
     }
-    public void ChoseLockItemCallBack(CarPartItem item, PartProperty property, LockItem Unlock) {
+    public void ChoseLockItemCallBack(CarPartItem item, PartProperty property, LockItem lockItem) {
         MonoSingleton_OnlyGM<ChangePartUI>.instance.DetailUI.Show();
         MonoSingleton_OnlyGM<ChangePartUI>.instance.DetailUI.ShowDetail(item, property, true);
         MonoSingleton_OnlyGM<ChangePartUI>.instance.DetailUI.SetSword(property.ParSword(item.StarNum), -1);
