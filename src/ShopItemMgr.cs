@@ -57,13 +57,13 @@ public class ShopItemMgr: MonoBehaviour
         
     }
 
-    public void SetRestTimeText(int rt, int totalTime)
+    public void SetRestTimeText(int restTime, int totalTime)
     {
        if(restTimeText == null)
            return;
         // The label shows uses left against the daily total, for example "剩余次数 3/5".
-        restTimeText.text = "剩余次数 " + rt + "/" + totalTime;
-        if (rt == 0)
+        restTimeText.text = "剩余次数 " + restTime + "/" + totalTime;
+        if (restTime == 0)
         {
             btn.interactable = false;
             return;
