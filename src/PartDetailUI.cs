@@ -161,7 +161,7 @@ public class PartDetailUI : PopupManager
         {
             PartType = "车身";
             CarBodyProperty info = property as CarBodyProperty;
-            GodSkillData SkilInfo = GetSkillConfig.Instance.GetConfig("God", Singleton<CarComponentManager>.Instance.CheckSkillLevel(itemInfo.StarNum)) as GodSkillData;
+            GodSkillData skillInfo = GetSkillConfig.Instance.GetConfig("God", Singleton<CarComponentManager>.Instance.CheckSkillLevel(itemInfo.StarNum)) as GodSkillData;
             GodSkillData NextSkillInfo = GetSkillConfig.Instance.GetConfig("God", Singleton<CarComponentManager>.Instance.CheckSkillLevel(itemInfo.StarNum + 1)) as GodSkillData;
             string HpAdd = string.Empty;
             string ContinueTimeAdd = string.Empty;
@@ -174,11 +174,11 @@ public class PartDetailUI : PopupManager
                 CarBodyProperty Nextinfo = NexPartPropertyInfo as CarBodyProperty;
                 HpAdd = "<color=#45ff3cff>+" + Nextinfo.HpUp + "</color>";
                 Defence = "<color=#45ff3cff>+" + (int)Nextinfo.DefenceUp + "</color>";
-                if (SkilInfo.ContinueTime != NextSkillInfo.ContinueTime)
+                if (skillInfo.ContinueTime != NextSkillInfo.ContinueTime)
                 {
                     ContinueTimeAdd = "<color=#45ff3cff>(" + NextSkillInfo.ContinueTime + ")</color>";
                 }
-                if (SkilInfo.ColdTime!= NextSkillInfo.ColdTime)
+                if (skillInfo.ColdTime!= NextSkillInfo.ColdTime)
                 {
                     ColdTimeAdd = "<color=#45ff3cff>(" + NextSkillInfo.ColdTime + ")</color>";
                 }
