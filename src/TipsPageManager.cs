@@ -64,7 +64,7 @@ public class TipsPageManager : MonoBehaviour
         newSceneTips.SetActive(value: true);
         sceneName.text = Singleton<GetGameSceneCfg>.Instance.GetSceneName(Singleton<GlobaldataManager>.Instance.maxSceneLevel);
         Texture2D texture2D = Resources.Load("dituSprite/" + Singleton<GlobaldataManager>.Instance.maxSceneLevel) as Texture2D;
-        Sprite sprite = (sceneImg.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero));
+        sceneImg.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
     }
 
     public void ShowAdTips()
@@ -139,22 +139,21 @@ public class TipsPageManager : MonoBehaviour
                 // twice.
                 Scheduler.Instance.RunOnce(_AutoGetPrize, 10f);
             }
-            Transform transform = MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carPoolList[level].Spawn().transform;
-            Transform[] componentsInChildren = transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform2 in componentsInChildren)
+            Transform carTransform = MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carPoolList[level].Spawn().transform;
+            foreach (Transform child in carTransform.GetComponentsInChildren<Transform>())
             {
                 // Layer 16 is set on every child so the whole spawned car is drawn by whatever
                 // renders that layer.
-                transform2.gameObject.layer = 16;
+                child.gameObject.layer = 16;
             }
-            transform.SetParent(newCarRoot);
-            transform.localScale = Vector3.one * 80f;
-            transform.localPosition = new Vector3(0f, 12.9f, 270.4f);
-            transform.localEulerAngles = new Vector3(0f, -80.652f, 0f);
+            carTransform.SetParent(newCarRoot);
+            carTransform.localScale = Vector3.one * 80f;
+            carTransform.localPosition = new Vector3(0f, 12.9f, 270.4f);
+            carTransform.localEulerAngles = new Vector3(0f, -80.652f, 0f);
             // -80.652 to -440.652 is one full 360-degree turn over 3 seconds; FastBeyond360 is
             // needed so the tween does not take the short way and stay still.
-            transform.DOLocalRotate(new Vector3(0f, -440.652f, 0f), 3f, RotateMode.FastBeyond360).SetEase(Ease.Linear);
-            _car = transform.GetComponent<Car>();
+            carTransform.DOLocalRotate(new Vector3(0f, -440.652f, 0f), 3f, RotateMode.FastBeyond360).SetEase(Ease.Linear);
+            _car = carTransform.GetComponent<Car>();
         }
     }
 
@@ -170,11 +169,9 @@ public class TipsPageManager : MonoBehaviour
         {
             base.gameObject.SetActive(value: false);
             Singleton<GlobaldataManager>.Instance.isFirstUseSpeedUp = false;
-            GlobaldataManager instance = Singleton<GlobaldataManager>.Instance;
-            DateTime now = DateTime.Now;
             // The stored value is six minutes ahead of now, as local-time text; whatever reads
             // lastSpeedUpBeginTime must parse it with the same culture.
-            instance.lastSpeedUpBeginTime = now.AddMinutes(6.0).ToString();
+            Singleton<GlobaldataManager>.Instance.lastSpeedUpBeginTime = DateTime.Now.AddMinutes(6.0).ToString();
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.OnSpeedUpBtnClick();
             return;
         }
@@ -188,9 +185,7 @@ public class TipsPageManager : MonoBehaviour
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate
         {
             base.gameObject.SetActive(value: false);
-            GlobaldataManager instance2 = Singleton<GlobaldataManager>.Instance;
-            DateTime now2 = DateTime.Now;
-            instance2.lastSpeedUpBeginTime = now2.AddMinutes(6.0).ToString();
+            Singleton<GlobaldataManager>.Instance.lastSpeedUpBeginTime = DateTime.Now.AddMinutes(6.0).ToString();
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.OnSpeedUpBtnClick();
         });
     }
@@ -259,9 +254,9 @@ public class TipsPageManager : MonoBehaviour
         }
         // The doubled amount is computed before the ad, and the analytics are sent before the ad
         // finishes, even if the reward is never earned.
-        long num = 2 * Singleton<GetComposeCarPrizeCfg>.Instance.GetPrize(_curLevel + 1);
-        JuLiangUN.Instance.SendLevelUp(num.ToString(), _curLevel - 1, _curLevel, "double");
-        JuLiangUN.Instance.SendGetCoins("coin", "hechengxinche_shuangbei", num.ToString());
+        long doublePrize = 2 * Singleton<GetComposeCarPrizeCfg>.Instance.GetPrize(_curLevel + 1);
+        JuLiangUN.Instance.SendLevelUp(doublePrize.ToString(), _curLevel - 1, _curLevel, "double");
+        JuLiangUN.Instance.SendGetCoins("coin", "hechengxinche_shuangbei", doublePrize.ToString());
         JuLiangUN.Instance.SendAdShow("jilishipin", "hechengxinche");
         MaiDian_Click(1);
         // The 10-second auto-prize is unscheduled before the ad, so it cannot pay the single prize
@@ -269,7 +264,7 @@ public class TipsPageManager : MonoBehaviour
         Scheduler.Instance.Unschedule(_AutoGetPrize);
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate
         {
-            Singleton<GlobaldataManager>.Instance.AddCoin((ulong)num);
+            Singleton<GlobaldataManager>.Instance.AddCoin((ulong)doublePrize);
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.SetCoinText();
             // This despawns through the BgModel's PlatformManager pool, while _AutoGetPrize uses
             // pMgr's pool for the same level.

@@ -26,7 +26,7 @@ namespace PartTimeJob
         public bool isDoubleGet;
         public int index;
         private int _beishu=1;
-        private int _restTime;
+        private int _elapsedTime;
         private int _doubleGetRestTime;
         private int _spendTime;
         private int _getBrickNum;
@@ -67,7 +67,7 @@ namespace PartTimeJob
             // once per start.
             if (_isCheck&&index>1)
             {
-                if (_restTime > 3)
+                if (_elapsedTime > 3)
                 {
                     SetBtnState(2);
                     _isCheck = false;
@@ -166,7 +166,7 @@ namespace PartTimeJob
                     SetInitTime();
                     SetBtnState(1);
                     SetProgressImg(0);
-                    _restTime = 0;
+                    _elapsedTime = 0;
                     break;
                 case JobItemBtnState.standBy:
                     // Switching to begin first makes the recursive OnGetBtnClick calls below
@@ -207,10 +207,10 @@ namespace PartTimeJob
                             {
                                 _lastStartTime = Convert.ToDateTime(kv.Value);
                                 var nowDateTime = DateTime.Now;
-                                var restTime = nowDateTime.Subtract(_lastStartTime);
+                                var elapsed = nowDateTime.Subtract(_lastStartTime);
                                 // One brick per full elapsed hour, times the multiplier. Example:
                                 // 2.5 h doubled gives 4.
-                                brickNum = (int)Math.Floor(restTime.TotalHours)*_beishu;
+                                brickNum = (int)Math.Floor(elapsed.TotalHours)*_beishu;
                                 if (brickNum > MonoSingleton_OnlyGM<partTimeJobManager>.Instance.jobBrickGetNum[index])
                                 {
                                     // Over the slot limit, the brick count becomes the limit times
@@ -220,7 +220,7 @@ namespace PartTimeJob
                                 }
                                 else
                                 {
-                                    coinNum = (uint) restTime.TotalSeconds * _profit*(uint)_beishu;
+                                    coinNum = (uint) elapsed.TotalSeconds * _profit*(uint)_beishu;
                                 }
                                 break;
                             }
@@ -262,11 +262,11 @@ namespace PartTimeJob
                     {
                         _lastStartTime = Convert.ToDateTime(kv.Value);
                         var nowDateTime = DateTime.Now;
-                        var restTime = nowDateTime.Subtract(_lastStartTime);
-                        _restTime =(int) restTime.TotalSeconds;
+                        var elapsed = nowDateTime.Subtract(_lastStartTime);
+                        _elapsedTime =(int) elapsed.TotalSeconds;
                         _isCheck = true;
                         // Finished: full bar, and the brick count shown is the slot limit.
-                        if (_restTime >= _spendTime)
+                        if (_elapsedTime >= _spendTime)
                         {
                             SetBtnState(2);
                             SetProgressImg(1);
@@ -278,15 +278,14 @@ namespace PartTimeJob
                         }
                         else
                         {
-                            SetPrizeCoinNume(_restTime,(int)Math.Floor(restTime.TotalHours));
+                            SetPrizeCoinNume(_elapsedTime,(int)Math.Floor(elapsed.TotalHours));
                             SetBtnState(1);
-                            SetProgressImg((float)_restTime/_spendTime);
+                            SetProgressImg((float)_elapsedTime/_spendTime);
                             // The text ticks once per second. The tween fills the remaining
                             // seconds linearly, and on completion it switches to collect and stops
                             // the ticking.
                             Scheduler.Instance.Run(SetJobRestTimeText, 0, 1, true);
-                            var temp = _spendTime - _restTime;
-                            progressImg.DOFillAmount(1, temp).SetEase(Ease.Linear).onComplete +=
+                            progressImg.DOFillAmount(1, _spendTime - _elapsedTime).SetEase(Ease.Linear).onComplete +=
                                 delegate { SetBtnState(2);
                                     Scheduler.Instance.Unschedule(SetJobRestTimeText);
                                 };
@@ -307,33 +306,33 @@ namespace PartTimeJob
             }
         }
         /// <summary>
-        /// _restTime counts elapsed seconds, incremented each tick; updates stop once it passes
+        /// _elapsedTime counts elapsed seconds, incremented each tick; updates stop once it passes
         /// _spendTime.
         /// </summary>
         public void SetJobRestTimeText()
         {
-            if (_restTime > _spendTime)
+            if (_elapsedTime > _spendTime)
                 return;
             string temp="";
             if (index == 0)
             {
-                temp = _restTime.ToString() + "秒/" + _spendTime + "秒";
+                temp = _elapsedTime.ToString() + "秒/" + _spendTime + "秒";
             }
             else if (index == 1)
             {
-                temp = ((_spendTime - _restTime)/60).ToString("00") +":"+ ((_spendTime - _restTime)%60).ToString("00")+"后可领取";
+                temp = ((_spendTime - _elapsedTime)/60).ToString("00") +":"+ ((_spendTime - _elapsedTime)%60).ToString("00")+"后可领取";
             }
             else
             {
                 // Remaining time as hh:mm:ss. Example: 3725 s left shows "01:02:05".
-                temp = ((_spendTime - _restTime)/3600).ToString("00")+":"
-                       + ((_spendTime - _restTime)%3600/60).ToString("00")+":"
-                       + ((_spendTime - _restTime)%3600%60).ToString("00")+"后全满";
+                temp = ((_spendTime - _elapsedTime)/3600).ToString("00")+":"
+                       + ((_spendTime - _elapsedTime)%3600/60).ToString("00")+":"
+                       + ((_spendTime - _elapsedTime)%3600%60).ToString("00")+"后全满";
             }
 
             progressText.text = temp;
-            _restTime++;
-            SetPrizeCoinNume(_restTime,_restTime/3600);
+            _elapsedTime++;
+            SetPrizeCoinNume(_elapsedTime,_elapsedTime/3600);
         }
         
         /// <summary>
@@ -346,18 +345,18 @@ namespace PartTimeJob
             {
                 if (kv.Key == index)
                 {
-                    var key = kv.Value.Split(',');
-                    if (key[1] == "0")
+                    var fields = kv.Value.Split(',');
+                    if (fields[1] == "0")
                     {
                         doubleGetTips.SetActive(false);
                         break;
                     }
                     doubleGetTips.SetActive(true);
                     isDoubleGet = true;
-                    _lastDoubleStartTime = Convert.ToDateTime(key[2]);
+                    _lastDoubleStartTime = Convert.ToDateTime(fields[2]);
                     var nowDateTime = DateTime.Now;
-                    var restTime = nowDateTime.Subtract(_lastDoubleStartTime);
-                    _doubleGetRestTime =12*60*60-(int) restTime.TotalSeconds;
+                    var elapsed = nowDateTime.Subtract(_lastDoubleStartTime);
+                    _doubleGetRestTime =12*60*60-(int) elapsed.TotalSeconds;
                     SetDoubleGetRestTimeText();
                     Scheduler.Instance.Run(SetDoubleGetRestTimeText, 0, 1, false);
                     break;
@@ -380,21 +379,19 @@ namespace PartTimeJob
                 {
                     if (kv.Key == index)
                     {
-                        var key = kv.Value.Split(',');
-                        key[1] = "0";
-                        string temp;
-                        var lastTime=Convert.ToDateTime(key[2]);
+                        var fields = kv.Value.Split(',');
+                        fields[1] = "0";
+                        var lastTime=Convert.ToDateTime(fields[2]);
                         lastTime = lastTime.Date;
                         if (lastTime.Equals(DateTime.Now.Date))
                         {
-                            key[0] = "1";
+                            fields[0] = "1";
                         }
                         else
                         {
-                            key[0] = "0";
+                            fields[0] = "0";
                         }
-                        temp = key[0] + "," + key[1] + "," + key[2];
-                        _doubleGetDic[index] = temp;
+                        _doubleGetDic[index] = fields[0] + "," + fields[1] + "," + fields[2];
                         Singleton<JobTimeDataManager>.Instance.doubleGetDic = _doubleGetDic;
                         break;
                     }
@@ -408,13 +405,12 @@ namespace PartTimeJob
         public string ChangeTimeFormat(int seconds)
         {
             // Example: 45296 gives "12:34:56".
-            string temp = (seconds / 3600).ToString("00")+":"
+            return (seconds / 3600).ToString("00")+":"
                           + (seconds%3600/60).ToString("00")+":"
                           + (seconds%3600%60).ToString("00");
-            return temp;
         }
 
-        void ni()
+        void _OnJobFinished()
         {
             SetBtnState(2);
             Scheduler.Instance.Unschedule(SetJobRestTimeText);
