@@ -26,11 +26,11 @@ public class ALislsUN : MonoBehaviour
             AndroidJavaObject unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-            AndroidJavaClass TapTapSDK = new AndroidJavaClass("com.fenvano.fenvanosdk.ALislsAD");
+            AndroidJavaClass alislsAD = new AndroidJavaClass("com.fenvano.fenvanosdk.ALislsAD");
 
             // Method names passed to Call must match methods on this Java object, with the same
             // argument count and types.
-            JavaPurchase = TapTapSDK.GetStatic<AndroidJavaObject>("Instance");
+            JavaPurchase = alislsAD.GetStatic<AndroidJavaObject>("Instance");
        }
 
     }

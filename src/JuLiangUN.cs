@@ -24,10 +24,10 @@ public class JuLiangUN : MonoBehaviour
             AndroidJavaObject unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-            AndroidJavaClass TapTapSDK = new AndroidJavaClass("com.fenvano.fenvanosdk.JuLiangAD");
+            AndroidJavaClass juLiangAD = new AndroidJavaClass("com.fenvano.fenvanosdk.JuLiangAD");
             // The bridge holds the Java class's static Instance; when this is skipped off Android,
             // the ?. calls below do nothing.
-            JavaPurchase = TapTapSDK.GetStatic<AndroidJavaObject>("Instance");
+            JavaPurchase = juLiangAD.GetStatic<AndroidJavaObject>("Instance");
         }
 
     }
