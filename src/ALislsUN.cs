@@ -3,7 +3,7 @@ using UnityEngine;
 public class ALislsUN : MonoBehaviour
 {
     public static ALislsUN Instance;
-    private AndroidJavaObject JavaPurchase = null;
+    private AndroidJavaObject JavaAD = null;
 
     /// <summary>
     /// Runs automatically at startup and creates a persistent object, so no scene placement is
@@ -20,7 +20,7 @@ public class ALislsUN : MonoBehaviour
 
     public void InitJuLiangAD()
     {
-        // Off Android JavaPurchase stays null, and the ?. calls below make every send a no-op.
+        // Off Android JavaAD stays null, and the ?. calls below make every send a no-op.
         if (Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaObject unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -30,7 +30,7 @@ public class ALislsUN : MonoBehaviour
 
             // Method names passed to Call must match methods on this Java object, with the same
             // argument count and types.
-            JavaPurchase = alislsAD.GetStatic<AndroidJavaObject>("Instance");
+            JavaAD = alislsAD.GetStatic<AndroidJavaObject>("Instance");
        }
 
     }
@@ -38,18 +38,18 @@ public class ALislsUN : MonoBehaviour
     public void SendLogInGameInfo(string userdatatype , string regtime, string basetime, string fightcount, string depotlv, string maxcarid, string thiscarid, string cion, string star)
     {
         // Every value is passed as a string, so the Java method must take Strings in this order.
-        JavaPurchase?.Call("SendLogInGameInfo", userdatatype, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
+        JavaAD?.Call("SendLogInGameInfo", userdatatype, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
     }
 
     public void SendDepotInfo(string depotstate, string regtime, string basetime, string fightcount, string depotlv, string maxcarid, string thiscarid, string cion, string star)
     {
-        JavaPurchase?.Call("SendDepotInfo", depotstate, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
+        JavaAD?.Call("SendDepotInfo", depotstate, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
     }
 
     //新手引导
     public void SendGuideInfo(string step, string regtime, string basetime, string fightcount, string depotlv, string maxcarid, string thiscarid, string cion, string star)
     {
-        JavaPurchase?.Call("SendGuideInfo", step, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
+        JavaAD?.Call("SendGuideInfo", step, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
     }
 
 
@@ -60,14 +60,14 @@ public class ALislsUN : MonoBehaviour
         // skipped off Android.
         MonoSingleton_OnlyGM<AdvertManager>.Instance.SetALiData(adtype, adlocaltion);
 
-        JavaPurchase?.Call("SendAdLogInfo", adplatform, adtype, adlocaltion, adstate, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
+        JavaAD?.Call("SendAdLogInfo", adplatform, adtype, adlocaltion, adstate, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
     }
 
 
     public void SendFightInfo(string fighttype, string fightstate, string rank, string kill, string cstar, string regtime, string basetime, string fightcount,
                    string depotlv, string maxcarid, string thiscarid, string cion, string star)
     {
-        JavaPurchase?.Call("SendFightInfo", fighttype, fightstate, rank, kill, cstar, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
+        JavaAD?.Call("SendFightInfo", fighttype, fightstate, rank, kill, cstar, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
     }
 
 
@@ -76,6 +76,6 @@ public class ALislsUN : MonoBehaviour
     {
         // Calls the same Java SendAdLogInfo as the method above but does not record anything in
         // AdvertManager.
-        JavaPurchase?.Call("SendAdLogInfo", adplatform, adtype, adlocaltion, adstate, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
+        JavaAD?.Call("SendAdLogInfo", adplatform, adtype, adlocaltion, adstate, regtime, basetime, fightcount, depotlv, maxcarid, thiscarid, cion, star);
     }
 }
