@@ -17,9 +17,9 @@ public class GetAIConfig : Singleton<GetAIConfig>
 {
     bool _hasInit;
     public bool _hasNetInit;
-    string _backTipsConfigPath1 = "Config/AIConfig1";
-    string _backTipsConfigPath2 = "Config/AIConfig2";
-    string _backTipsConfigPath3 = "Config/AIConfig3";
+    string _configPath1 = "Config/AIConfig1";
+    string _configPath2 = "Config/AIConfig2";
+    string _configPath3 = "Config/AIConfig3";
 
     string[] _AiConfigPaths = { "Config/AIConfig1"
         , "Config/AIConfig2" , "Config/AIConfig3" };

@@ -15,13 +15,13 @@ public class GetAINameCfg : Singleton<GetAINameCfg>
 
     public AINameConfig[] _composeCarPrizeCfg;
 
-    string _backTipsConfigPath = "Config/AINameConfig";
+    string _configPath = "Config/AINameConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             AINameConfig[] textsData = SerializationUtil.FromJson<AINameConfig[]>(completeTextAsset.bytes);

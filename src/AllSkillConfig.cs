@@ -23,13 +23,13 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
 
     public AllSkillConfig[] _composeCarPrizeCfg;
 
-    string _backTipsConfigPath = "Config/AllSkillConfig";
+    string _configPath = "Config/AllSkillConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             AllSkillConfig[] textsData = SerializationUtil.FromJson<AllSkillConfig[]>(completeTextAsset.bytes);

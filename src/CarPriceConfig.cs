@@ -15,13 +15,13 @@ public class GetCarPriceCfg : Singleton<GetCarPriceCfg>
 
     public CarPriceConfig[] _carProfitCfg;
 
-    string _backTipsConfigPath = "Config/CarPriceConfig";
+    string _configPath = "Config/CarPriceConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             CarPriceConfig[] textsData = SerializationUtil.FromJson<CarPriceConfig[]>(completeTextAsset.bytes);

@@ -14,13 +14,13 @@ public class GetCarProfitCfg : Singleton<GetCarProfitCfg>
 
     public CarProfit[] _carProfitCfg;
 
-    string _backTipsConfigPath = "Config/CarProfitConfig";
+    string _configPath = "Config/CarProfitConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             CarProfit[] textsData = SerializationUtil.FromJson<CarProfit[]>(completeTextAsset.bytes);

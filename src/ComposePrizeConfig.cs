@@ -14,13 +14,13 @@ public class GetComposeCarPrizeCfg : Singleton<GetComposeCarPrizeCfg>
 
     public ComposeCarPrize[] _composeCarPrizeCfg;
 
-    string _backTipsConfigPath = "Config/ComposeCarPrizeConfig";
+    string _configPath = "Config/ComposeCarPrizeConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             ComposeCarPrize[] textsData = SerializationUtil.FromJson<ComposeCarPrize[]>(completeTextAsset.bytes);

@@ -15,13 +15,13 @@ public class GetDituCfg : Singleton<GetDituCfg>
 
     public DituConfig[] _composeCarPrizeCfg;
 
-    string _backTipsConfigPath = "Config/DituConfig";
+    string _configPath = "Config/DituConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             DituConfig[] textsData = SerializationUtil.FromJson<DituConfig[]>(completeTextAsset.bytes);

@@ -17,13 +17,13 @@ public class GetGameSceneCfg : Singleton<GetGameSceneCfg>
 
     public GameSceneConfig[] _carProfitCfg;
 
-    string _backTipsConfigPath = "Config/GameSceneConfig";
+    string _configPath = "Config/GameSceneConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             GameSceneConfig[] textsData = SerializationUtil.FromJson<GameSceneConfig[]>(completeTextAsset.bytes);

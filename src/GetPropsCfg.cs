@@ -9,7 +9,7 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
     /// Guards Init so the resource is loaded and parsed at most once per singleton.
     /// </summary>
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/PropsCofig";
+    string _configPath = "Config/PropsCofig";
   
     public PropsCofig[] _composeCarPrizeCfg;
                                              /// <summary>
@@ -19,7 +19,7 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 

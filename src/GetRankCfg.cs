@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GetRankCfg : Singleton<GetRankCfg> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/RankConfig";
+    string _configPath = "Config/RankConfig";
   
     public RankConfig[] _carProfitCfg;
                                              /// <summary>
@@ -15,7 +15,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// </summary>
 public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/SettlementCoinConfig";
+    string _configPath = "Config/SettlementCoinConfig";
   
     public SettlementCoinConfig[] _composeCarPrizeCfg;
                                              /// <summary>
@@ -14,7 +14,7 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 

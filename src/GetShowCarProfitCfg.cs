@@ -4,7 +4,7 @@ using UnityEngine;
 /// </summary>
 public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/ShowCarProfitConfig";
+    string _configPath = "Config/ShowCarProfitConfig";
   
     public ShowCarProfitConfig[] _carProfitCfg;
                                              /// <summary>
@@ -14,7 +14,7 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 

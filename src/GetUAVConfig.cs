@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GetUAVConfig : Singleton<GetUAVConfig> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/UAVConfig";
+    string _configPath = "Config/UAVConfig";
   
     public UAVConfig[] _composeCarPrizeCfg;
                                              /// <summary>
@@ -15,7 +15,7 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 
