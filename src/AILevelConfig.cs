@@ -31,7 +31,7 @@ public class GetAILevelConfig : Singleton<GetAILevelConfig>
     bool _hasInit;
     AiLeveLConfig[] _AiLevelDatas;
     public bool _hasNetInit;
-    string _AILevelConfgiPath = "Config/AILeveLConfig";
+    string _configPath = "Config/AILeveLConfig";
 
     /// <summary>
     /// A missing or empty file leaves _AiLevelDatas as it was, yet still marks the table loaded.
@@ -41,7 +41,7 @@ public class GetAILevelConfig : Singleton<GetAILevelConfig>
         if (_hasInit || _hasNetInit)
             return;
         
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             _AiLevelDatas = SerializationUtil.FromJson<AiLeveLConfig[]>(completeTextAsset.bytes);

@@ -29,7 +29,7 @@ public class GetCarBodyConfig : Singleton<GetCarBodyConfig>
         {
             _Configs.Add(new List<CarBodyProperty>());
         }
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             CarBodyPropertyConfig[] AllData = SerializationUtil.FromJson<CarBodyPropertyConfig[]>(completeTextAsset.bytes);
@@ -65,7 +65,7 @@ public class GetCarBodyConfig : Singleton<GetCarBodyConfig>
         return _Configs[Rarity][StarNum];
     }
 
-    string _AILevelConfgiPath = "Config/CarBodyPropertyConfig";
+    string _configPath = "Config/CarBodyPropertyConfig";
 
     List<List<CarBodyProperty>> _Configs = new List<List<CarBodyProperty>>();
 }

@@ -107,7 +107,7 @@ public class GetCarWhellConfig : Singleton<GetCarWhellConfig>
         {
             _Configs.Add(new List<CarWheelProperty>());
         }
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             CarWheelComponentConfig[] AllData = SerializationUtil.FromJson<CarWheelComponentConfig[]>(completeTextAsset.bytes);
@@ -141,7 +141,7 @@ public class GetCarWhellConfig : Singleton<GetCarWhellConfig>
         return _Configs[Rarity][StarNum];
     }
 
-    string _AILevelConfgiPath = "Config/CarWheelComponentConfig";
+    string _configPath = "Config/CarWheelComponentConfig";
 
     List<List<CarWheelProperty>> _Configs = new List<List<CarWheelProperty>>();
 }

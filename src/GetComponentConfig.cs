@@ -32,7 +32,7 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
 
     AIComponentConfig[] _Configs;
 
-    string _AILevelConfgiPath = "Config/GetAIComponentConfig";
+    string _configPath = "Config/GetAIComponentConfig";
 
     List<List<CarPartHandBook>> _HandBooks = new List<List<CarPartHandBook>>();
 
@@ -55,7 +55,7 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
             _HandBooks[(int)Item.PartType].Add(Item);
         }
 
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             AIComponentConfig[] _Configs1 = SerializationUtil.FromJson<AIComponentConfig[]>(completeTextAsset.bytes);

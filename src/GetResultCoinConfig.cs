@@ -4,7 +4,7 @@ using UnityEngine;
 /// </summary>
 public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     bool _hasInit = false;
-    string _AILevelConfgiPath = "Config/ResultCoinConfig";
+    string _configPath = "Config/ResultCoinConfig";
     private ResultCoinConfig[] _AiLevelDatas = null;
     public bool _hasNetInit;
     /// <summary>
@@ -14,7 +14,7 @@ public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
 
             if (asset != null)
             {

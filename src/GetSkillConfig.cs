@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GetSkillConfig : Singleton<GetSkillConfig> {
     bool _hasInit = false;
-    string _AILevelConfgiPath = "Config/SkillConfig";
+    string _configPath = "Config/SkillConfig";
 
     /// <summary>
     /// 初始化．
@@ -14,7 +14,7 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
 
             if (asset != null)
             {

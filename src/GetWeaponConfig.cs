@@ -7,7 +7,7 @@ using UnityEngine;
 public class GetWeaponConfig : Singleton<GetWeaponConfig>
 {
     bool _hasInit = false;
-    string _AILevelConfgiPath = "Config/WeponPropertyConfig";
+    string _configPath = "Config/WeponPropertyConfig";
     private List<List<WeaponProperty>> _Configs = new List<List<WeaponProperty>>();
     /// <summary>
     /// 初始化．
@@ -20,7 +20,7 @@ public class GetWeaponConfig : Singleton<GetWeaponConfig>
             for(int i = 0; i < 7;i++) {
                 _Configs.Add(new List<WeaponProperty>());
             }
-            TextAsset asset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
 
             if (asset != null)
             {
