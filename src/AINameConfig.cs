@@ -13,7 +13,7 @@ public class GetAINameCfg : Singleton<GetAINameCfg>
 {
     bool _hasInit;
 
-    public AINameConfig[] _composeCarPrizeCfg;
+    public AINameConfig[] _aiNameCfg;
 
     string _configPath = "Config/AINameConfig";
 
@@ -32,7 +32,7 @@ public class GetAINameCfg : Singleton<GetAINameCfg>
             }
             else
             {
-                _composeCarPrizeCfg = textsData;
+                _aiNameCfg = textsData;
             }
         }
         _hasInit = true;
@@ -44,8 +44,8 @@ public class GetAINameCfg : Singleton<GetAINameCfg>
     public string GetName(int index)
     {
         Init();
-        if(index < _composeCarPrizeCfg.Length)
-            return _composeCarPrizeCfg[index].name;
+        if(index < _aiNameCfg.Length)
+            return _aiNameCfg[index].name;
         Debug.LogError("Index out of range!");
         return null;
     }
@@ -53,7 +53,7 @@ public class GetAINameCfg : Singleton<GetAINameCfg>
     public int GetAllNameNumber()
     {
         Init();
-        return _composeCarPrizeCfg.Length;
+        return _aiNameCfg.Length;
     }
 
     //随机生成number个机器人的名字防止重复

@@ -21,7 +21,7 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
 {
     bool _hasInit;
 
-    public AllSkillConfig[] _composeCarPrizeCfg;
+    public AllSkillConfig[] _allSkillCfg;
 
     string _configPath = "Config/AllSkillConfig";
 
@@ -40,7 +40,7 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
             }
             else
             {
-                _composeCarPrizeCfg = textsData;
+                _allSkillCfg = textsData;
             }
         }
         _hasInit = true;
@@ -49,9 +49,9 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
     public AllSkillConfig GetSkillConfig(int id)
     {
         Init();
-        for (int i =0;i< _composeCarPrizeCfg.Length;i++)
+        for (int i =0;i< _allSkillCfg.Length;i++)
         {
-            var item = _composeCarPrizeCfg[i];
+            var item = _allSkillCfg[i];
             if (item.ID == id)
                 return item;
         }

@@ -13,7 +13,7 @@ public class GetDituCfg : Singleton<GetDituCfg>
 {
     bool _hasInit;
 
-    public DituConfig[] _composeCarPrizeCfg;
+    public DituConfig[] _dituCfg;
 
     string _configPath = "Config/DituConfig";
 
@@ -32,7 +32,7 @@ public class GetDituCfg : Singleton<GetDituCfg>
             }
             else
             {
-                _composeCarPrizeCfg = textsData;
+                _dituCfg = textsData;
             }
         }
         _hasInit = true;
@@ -44,18 +44,18 @@ public class GetDituCfg : Singleton<GetDituCfg>
     public int GetUnlockLevel(int index)
     {
         Init();
-        return _composeCarPrizeCfg[index].unlockLevel;
+        return _dituCfg[index].unlockLevel;
     }
 
     public string GetSceneName(int index)
     {
         Init();
-        return _composeCarPrizeCfg[index].name;
+        return _dituCfg[index].name;
     }
 
     public string GetLevelName(int index)
     {
         Init();
-        return _composeCarPrizeCfg[index].levelName;
+        return _dituCfg[index].levelName;
     }
 }

@@ -11,7 +11,7 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
     bool _hasInit = false;
     string _configPath = "Config/PropsCofig";
   
-    public PropsCofig[] _composeCarPrizeCfg;
+    public PropsCofig[] _propsCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -31,12 +31,12 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
                 }
                 else
                 {
-                    _composeCarPrizeCfg = backTipsArray;
+                    _propsCfg = backTipsArray;
                 }
             }
 
             // Set even when the file is missing or empty, so a failed load is never retried and
-            // _composeCarPrizeCfg keeps its earlier value.
+            // _propsCfg keeps its earlier value.
             _hasInit = true;
         }
     }
@@ -47,7 +47,7 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
     public PropsCofig getProp(int index)
     {
          Init();
-          return  _composeCarPrizeCfg[index];
+          return  _propsCfg[index];
     }
         /// <summary>
         /// 从指定区间中随机取出若干个不重复的道具
@@ -57,7 +57,7 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
         Init();
         // Picks come only from the half-open index range [min, max), so number is checked
         // against that range as well as the table.
-        int total = _composeCarPrizeCfg.Length;
+        int total = _propsCfg.Length;
         if (number > total || number > max - min)
         {
             Debug.LogError("Number out of range!");
@@ -76,7 +76,7 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
             // The integer overload of Random.Range excludes its upper bound. Removing each drawn
             // index keeps picks distinct.
             int randomIndex = UnityEngine.Random.Range(0, indexList.Count);
-            newList.Add(_composeCarPrizeCfg[indexList[randomIndex]]);
+            newList.Add(_propsCfg[indexList[randomIndex]]);
             indexList.RemoveAt(randomIndex);
         }
         return newList;

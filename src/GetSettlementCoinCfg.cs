@@ -6,7 +6,7 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
     bool _hasInit = false;
     string _configPath = "Config/SettlementCoinConfig";
   
-    public SettlementCoinConfig[] _composeCarPrizeCfg;
+    public SettlementCoinConfig[] _settlementCoinCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -26,7 +26,7 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
                 }
                 else
                 {
-                    _composeCarPrizeCfg = backTipsArray;
+                    _settlementCoinCfg = backTipsArray;
                 }
             }
 
@@ -40,14 +40,14 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
        public long GetCoinNum(int level)
     {
         Init();
-        if(level >= _composeCarPrizeCfg.Length) {
+        if(level >= _settlementCoinCfg.Length) {
             Debug.LogError("Level out of range!");
             return 0;
         }
         long coinNum;
         // coinNum is stored as text so values beyond int range survive the JSON. TryParse leaves 0
         // for unparsable text, e.g. "12a" gives 0.
-        long.TryParse(_composeCarPrizeCfg[level].coinNum, out coinNum);
+        long.TryParse(_settlementCoinCfg[level].coinNum, out coinNum);
         return coinNum;
     }
 }

@@ -7,7 +7,7 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
     bool _hasInit = false;
     string _configPath = "Config/UAVConfig";
   
-    public UAVConfig[] _composeCarPrizeCfg;
+    public UAVConfig[] _uavCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -27,7 +27,7 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
                 }
                 else
                 {
-                    _composeCarPrizeCfg = backTipsArray;
+                    _uavCfg = backTipsArray;
                 }
             }
 
@@ -40,9 +40,9 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
     /// </summary>
     public UAVConfig GetUAVCfg(int id) {
         Init();
-        for (int i = 0; i < _composeCarPrizeCfg.Length; i++) {
-            if(_composeCarPrizeCfg[i].partId == id) {
-                return _composeCarPrizeCfg[i];
+        for (int i = 0; i < _uavCfg.Length; i++) {
+            if(_uavCfg[i].partId == id) {
+                return _uavCfg[i];
             }
         }
         Debug.LogError("Config Don't has This ID!");

@@ -17,7 +17,7 @@ public class PlayerUAVDataManager : Singleton<PlayerUAVDataManager>
             if (!PlayerPrefs.HasKey("PlayerUAVID"))
             {
                 Singleton<GetUAVConfig>.Instance.Init();
-                PlayerPrefs.SetInt("PlayerUAVID", Singleton<GetUAVConfig>.Instance._composeCarPrizeCfg[0].partId);
+                PlayerPrefs.SetInt("PlayerUAVID", Singleton<GetUAVConfig>.Instance._uavCfg[0].partId);
             }
             return PlayerPrefs.GetInt("PlayerUAVID");
         }
@@ -49,7 +49,7 @@ public class PlayerUAVDataManager : Singleton<PlayerUAVDataManager>
         {
             Singleton<GetUAVConfig>.Instance.Init();
             Dictionary<int, int> levels = new Dictionary<int, int>();
-            foreach (UAVConfig uav in Singleton<GetUAVConfig>.Instance._composeCarPrizeCfg)
+            foreach (UAVConfig uav in Singleton<GetUAVConfig>.Instance._uavCfg)
             {
                 if (uav.unlockLevel <= Singleton<GlobaldataManager>.Instance.level)
                 {

@@ -50,7 +50,7 @@ namespace Game.Tests
             // AI cars wake after 3 s: MaxEnemy of the level, named from the name table, tuned by the level mix.
             Assert.True(Engine.RunUntil(() => s.Enemies.AllEnemy.Count == 9, 4f));
             Assert.Equal(9, s.Enemies.ToTalLeft);
-            string[] names = Singleton<GetAINameCfg>.Instance._composeCarPrizeCfg.Select(n => n.name).ToArray();
+            string[] names = Singleton<GetAINameCfg>.Instance._aiNameCfg.Select(n => n.name).ToArray();
             Assert.Equal(9, s.Enemies.AllEnemy.Select(e => e.PlayerName).Distinct().Count());
             Assert.All(s.Enemies.AllEnemy, e => Assert.Contains(e.PlayerName, names));
             // 0 stars: 8 of 10 slots easy (level 1) and 2 medium (level 2), none hard.
