@@ -13,7 +13,7 @@ public class GetCarPriceCfg : Singleton<GetCarPriceCfg>
 {
     bool _hasInit;
 
-    public CarPriceConfig[] _carProfitCfg;
+    public CarPriceConfig[] _carPriceCfg;
 
     string _configPath = "Config/CarPriceConfig";
 
@@ -31,7 +31,7 @@ public class GetCarPriceCfg : Singleton<GetCarPriceCfg>
             }
             else
             {
-                _carProfitCfg = textsData;
+                _carPriceCfg = textsData;
             }
         }
         _hasInit = true;
@@ -44,12 +44,12 @@ public class GetCarPriceCfg : Singleton<GetCarPriceCfg>
     {
         Init();
         long price;
-        long.TryParse(_carProfitCfg[level].price, out price);
+        long.TryParse(_carPriceCfg[level].price, out price);
         return price;
     }
     public float GetExponential(int level)
     {
         Init();
-        return _carProfitCfg[level].exponential;
+        return _carPriceCfg[level].exponential;
     }
 }

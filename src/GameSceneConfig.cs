@@ -15,7 +15,7 @@ public class GetGameSceneCfg : Singleton<GetGameSceneCfg>
 {
     bool _hasInit;
 
-    public GameSceneConfig[] _carProfitCfg;
+    public GameSceneConfig[] _gameSceneCfg;
 
     string _configPath = "Config/GameSceneConfig";
 
@@ -34,7 +34,7 @@ public class GetGameSceneCfg : Singleton<GetGameSceneCfg>
             }
             else
             {
-                _carProfitCfg = textsData;
+                _gameSceneCfg = textsData;
             }
         }
         _hasInit = true;
@@ -46,12 +46,12 @@ public class GetGameSceneCfg : Singleton<GetGameSceneCfg>
     public int GetUnlockStarNum(int index)
     {
         Init();
-        if (index >= _carProfitCfg.Length)
+        if (index >= _gameSceneCfg.Length)
         {
             Debug.LogError("Index Out of Range!");
             return -1;
         }
-        return _carProfitCfg[index].unlockStarNum;
+        return _gameSceneCfg[index].unlockStarNum;
     }
     
 
@@ -61,12 +61,12 @@ public class GetGameSceneCfg : Singleton<GetGameSceneCfg>
     public int GetPlayerNum(int index)
     {
         Init();
-        return _carProfitCfg[index].playerNum;
+        return _gameSceneCfg[index].playerNum;
     }
 
     public string GetSceneName(int index)
     {
         Init();
-        return _carProfitCfg[index].sceneName;
+        return _gameSceneCfg[index].sceneName;
     }
 }

@@ -7,7 +7,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     bool _hasInit = false;
     string _configPath = "Config/RankConfig";
   
-    public RankConfig[] _carProfitCfg;
+    public RankConfig[] _rankCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -27,7 +27,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
                 }
                 else
                 {
-                    _carProfitCfg = backTipsArray;
+                    _rankCfg = backTipsArray;
                 }
             }
 
@@ -40,12 +40,12 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     /// </summary>
     public int GetUnlockStarNum(int index) {
         Init();
-        if (index >= _carProfitCfg.Length)
+        if (index >= _rankCfg.Length)
         {
             Debug.LogError("Index Out of Range!");
             return -1;
         }
-        return _carProfitCfg[index].unlockStarNum;
+        return _rankCfg[index].unlockStarNum;
     }
     /// <summary>
     /// index is an array position, not RankConfig.id.
@@ -53,7 +53,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     public string GetRank(int index)
     {
              Init();
-        return _carProfitCfg[index].rank;
+        return _rankCfg[index].rank;
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     public int GetPrize(int index)
     {
              Init();
-        return _carProfitCfg[index].getPrize;
+        return _rankCfg[index].getPrize;
     }
     
 }

@@ -6,7 +6,7 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     bool _hasInit = false;
     string _configPath = "Config/ShowCarProfitConfig";
   
-    public ShowCarProfitConfig[] _carProfitCfg;
+    public ShowCarProfitConfig[] _showCarProfitCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -26,7 +26,7 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
                 }
                 else
                 {
-                    _carProfitCfg = backTipsArray;
+                    _showCarProfitCfg = backTipsArray;
                 }
             }
 
@@ -41,7 +41,7 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     {
         Init();
         // long.Parse throws on null or non-numeric text, whereas GetCoinNum yields 0 in that case.
-        return  long.Parse(_carProfitCfg[level].showNum);
+        return  long.Parse(_showCarProfitCfg[level].showNum);
     }
 }
 /// <summary>
