@@ -5,7 +5,7 @@ using UnityEngine;
 public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     bool _hasInit = false;
     string _configPath = "Config/ResultCoinConfig";
-    private ResultCoinConfig[] _AiLevelDatas = null;
+    private ResultCoinConfig[] _resultCoinCfg = null;
     public bool _hasNetInit;
     /// <summary>
     /// 初始化．
@@ -21,9 +21,9 @@ public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
 
                 // Unlike the other tables, the parsed result is stored even when it is null or
                 // empty.
-                _AiLevelDatas = SerializationUtil.FromJson<ResultCoinConfig[]>(asset.bytes);
+                _resultCoinCfg = SerializationUtil.FromJson<ResultCoinConfig[]>(asset.bytes);
 
-                if (_AiLevelDatas == null || _AiLevelDatas.Length == 0)
+                if (_resultCoinCfg == null || _resultCoinCfg.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
@@ -40,7 +40,7 @@ public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     /// </summary>
     public ResultCoinConfig GetConfig(int level) {
         Init();
-        return _AiLevelDatas[level];
+        return _resultCoinCfg[level];
     }
 }
 /// <summary>
