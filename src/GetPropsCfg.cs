@@ -23,15 +23,15 @@ public class GetPropsCfg : Singleton<GetPropsCfg> {
             if (asset != null)
             {
 
-                PropsCofig[] backTipsArray = SerializationUtil.FromJson<PropsCofig[]>(asset.bytes);
+                PropsCofig[] rows = SerializationUtil.FromJson<PropsCofig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _propsCfg = backTipsArray;
+                    _propsCfg = rows;
                 }
             }
 

@@ -19,15 +19,15 @@ public class GetRankCfg : Singleton<GetRankCfg> {
             if (asset != null)
             {
 
-                RankConfig[] backTipsArray = SerializationUtil.FromJson<RankConfig[]>(asset.bytes);
+                RankConfig[] rows = SerializationUtil.FromJson<RankConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _rankCfg = backTipsArray;
+                    _rankCfg = rows;
                 }
             }
 

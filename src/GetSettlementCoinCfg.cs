@@ -18,15 +18,15 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
             if (asset != null)
             {
 
-                SettlementCoinConfig[] backTipsArray = SerializationUtil.FromJson<SettlementCoinConfig[]>(asset.bytes);
+                SettlementCoinConfig[] rows = SerializationUtil.FromJson<SettlementCoinConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _settlementCoinCfg = backTipsArray;
+                    _settlementCoinCfg = rows;
                 }
             }
 

@@ -18,15 +18,15 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
             if (asset != null)
             {
 
-                ShowCarProfitConfig[] backTipsArray = SerializationUtil.FromJson<ShowCarProfitConfig[]>(asset.bytes);
+                ShowCarProfitConfig[] rows = SerializationUtil.FromJson<ShowCarProfitConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _showCarProfitCfg = backTipsArray;
+                    _showCarProfitCfg = rows;
                 }
             }
 

@@ -18,16 +18,16 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
 
             if (asset != null)
             {
-                SkillConfig[] backTipsArray = SerializationUtil.FromJson<SkillConfig[]>(asset.bytes);
+                SkillConfig[] rows = SerializationUtil.FromJson<SkillConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
 
-                    foreach (SkillConfig item in backTipsArray)
+                    foreach (SkillConfig item in rows)
                     {
                         if (!_Dics.ContainsKey(item.SkillName))
                         {

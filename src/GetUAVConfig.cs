@@ -19,15 +19,15 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
             if (asset != null)
             {
 
-                UAVConfig[] backTipsArray = SerializationUtil.FromJson<UAVConfig[]>(asset.bytes);
+                UAVConfig[] rows = SerializationUtil.FromJson<UAVConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _uavCfg = backTipsArray;
+                    _uavCfg = rows;
                 }
             }
 

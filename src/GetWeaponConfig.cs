@@ -25,16 +25,16 @@ public class GetWeaponConfig : Singleton<GetWeaponConfig>
             if (asset != null)
             {
 
-                WeponPropertyConfig[] backTipsArray = SerializationUtil.FromJson<WeponPropertyConfig[]>(asset.bytes);
+                WeponPropertyConfig[] rows = SerializationUtil.FromJson<WeponPropertyConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
 
-                    foreach (var item in backTipsArray)
+                    foreach (var item in rows)
                     {
                         // Rows are appended in file order, so within a rarity the list position
                         // equals star minus one. Rows must be sorted by StartNum with no gaps.
