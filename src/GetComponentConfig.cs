@@ -58,16 +58,16 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
         TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
-            AIComponentConfig[] _Configs1 = SerializationUtil.FromJson<AIComponentConfig[]>(completeTextAsset.bytes);
+            AIComponentConfig[] rows = SerializationUtil.FromJson<AIComponentConfig[]>(completeTextAsset.bytes);
 
-            if (_Configs1 == null || _Configs1.Length == 0)
+            if (rows == null || rows.Length == 0)
             {
                 Debug.LogError("BacktipsData has errors !");
 
             }
             else
             {
-                _Configs = _Configs1;
+                _Configs = rows;
             }
         }
         _hasInit = true;
