@@ -52,7 +52,7 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
         foreach (var key in Singleton<GlobaldataManager>.Instance.ParsHandBook.Keys)
         {
             var Item = Singleton<GlobaldataManager>.Instance.ParsHandBook[key];
-            _HandBooks[(int)Item.PartType].Add(Item);
+            _HandBooks[Item.PartType].Add(Item);
         }
 
         TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
@@ -79,8 +79,7 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
     {
         FileStream fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read);
         IExcelDataReader excelReader = ExcelReaderFactory.CreateBinaryReader(fileStream);
-        DataSet resultSet = excelReader.AsDataSet();
-        return resultSet;
+        return excelReader.AsDataSet();
     }
     
 
