@@ -80,12 +80,12 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
                 speedSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
                 return speedSkill;
             case "Banana":
-                BananaSkillData BananaSkill = new BananaSkillData() { 
+                BananaSkillData bananaSkill = new BananaSkillData() { 
                     ColdTime = config.SkillCold ,
                    BananaNum  = config.BananaNum
                 };
-                BananaSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
-                return BananaSkill;
+                bananaSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
+                return bananaSkill;
             case "Hammer":
                 HammerSkillData HammerSkill = new HammerSkillData() { 
                     DizzyTime = config.DizzyTime ,
@@ -94,12 +94,12 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
                 HammerSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
                 return HammerSkill;
             case "Boom":
-                BoomSkillData Booomskill = new BoomSkillData() { 
+                BoomSkillData boomSkill = new BoomSkillData() { 
                   BoomDamage = config.BoomDamage ,
                   ColdTime = config.SkillCold 
                 };
-                Booomskill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
-                return Booomskill;
+                boomSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
+                return boomSkill;
         }
          return null;
     }
