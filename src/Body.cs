@@ -20,10 +20,10 @@ public class Body : CarComponent
         if (PartID == 10005)
         {
             // GetSkillLevel gives 1 to 5, so the config index here runs 0 to 4.
-            float HpAddtition = GetAllSkillCfg.Instance.GetAddition(10005, GetSkillLevel(PartStar) - 1);
+            float HpAddition = GetAllSkillCfg.Instance.GetAddition(10005, GetSkillLevel(PartStar) - 1);
             // Truncated to int, e.g. Hp 1000 with addition 0.15 adds 150; both max values are then
             // reset to the boosted Hp.
-            int HpEx = (int)(chStatus.Hp * HpAddtition);
+            int HpEx = (int)(chStatus.Hp * HpAddition);
             chStatus.Hp += HpEx;
             chStatus.MaxHp = chStatus.Hp;
             chStatus.DefaultMaxHp = chStatus.Hp;
