@@ -82,15 +82,15 @@ public class GetAIConfig : Singleton<GetAIConfig>
             yield return www.SendWebRequest();
             // A failed request or an empty body leaves that table as it was and only clears
             // allSucess; the other files still load.
-            var date = www.isNetworkError || www.isHttpError ? null : SerializationUtil.FromJson<AIConfig[]>(www.downloadHandler.data);
+            var data = www.isNetworkError || www.isHttpError ? null : SerializationUtil.FromJson<AIConfig[]>(www.downloadHandler.data);
             www.Dispose();
-            if (date == null)
+            if (data == null)
             {
                 allSucess = false;
             }
             else
             {
-                foreach (var item in date)
+                foreach (var item in data)
                 {
                     // Remote values overwrite bundled ones with the same name; new names are
                     // added.
