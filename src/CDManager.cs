@@ -76,8 +76,6 @@ public class CDManager : Singleton<CDManager>
         // Parsed with Convert.ToDateTime using current culture formatting, matching how
         // DateTime.Now.ToString wrote it.
         TimeSpan ts1 = System.DateTime.Now.Subtract(Convert.ToDateTime(PlayerPrefs.GetString(name)));
-        var ss = (int)ts1.TotalSeconds;
-
-        return ss;
+        return (int)ts1.TotalSeconds;
     }
 }
