@@ -11,5 +11,5 @@ public class CarPartHandBook
     public int Rarity;
     public int StarNum;
     public int UnLock;
-    public int PartType;    //1：轮子 2：车身
+    public int PartType;    //0：车身 1：武器 2：轮子
 }
