@@ -1018,20 +1018,20 @@ public class GlobaldataManager : Singleton<GlobaldataManager>
     /// </summary>
     public Dictionary<int,int> buyTime {
         get {
-            // Loaded once into d for keys 0 to 39, then served from the cache. The setter writes
-            // only the keys it is given and does not refill d, so assigning a different dictionary
-            // leaves the cache showing the old values.
-            if (d.Count == 0) {
+            // Loaded once into d_buyTime for keys 0 to 39, then served from the cache. The setter
+            // writes only the keys it is given and does not refill d_buyTime, so assigning a
+            // different dictionary leaves the cache showing the old values.
+            if (d_buyTime.Count == 0) {
                 for (int i = 0; i < 40; i++) {
                     if (!PlayerPrefs.HasKey ("buyTime_" + i)) {
                         PlayerPrefs.SetInt ("buyTime_" + i, 0);
-                        d.Add (i, 0);
+                        d_buyTime.Add (i, 0);
                     } else {
-                        d.Add (i, PlayerPrefs.GetInt ("buyTime_" + i));
+                        d_buyTime.Add (i, PlayerPrefs.GetInt ("buyTime_" + i));
                     }
                 }
             }
-            return d;
+            return d_buyTime;
         }
         set {
             foreach (KeyValuePair<int,int> kv in value) {
@@ -1039,7 +1039,7 @@ public class GlobaldataManager : Singleton<GlobaldataManager>
             }
         }
     }
-    private Dictionary<int, int> d = new Dictionary<int, int>();
+    private Dictionary<int, int> d_buyTime = new Dictionary<int, int>();
     /// <summary>
     /// 小车出售位置数据
     /// </summary>
