@@ -17,9 +17,9 @@ public class GetAIConfig : Singleton<GetAIConfig>
 {
     bool _hasInit;
     public bool _hasNetInit;
-    string _backTipsConfigPath1 = "Config/AIConfig1";
-    string _backTipsConfigPath2 = "Config/AIConfig2";
-    string _backTipsConfigPath3 = "Config/AIConfig3";
+    string _configPath1 = "Config/AIConfig1";
+    string _configPath2 = "Config/AIConfig2";
+    string _configPath3 = "Config/AIConfig3";
 
     string[] _AiConfigPaths = { "Config/AIConfig1"
         , "Config/AIConfig2" , "Config/AIConfig3" };
@@ -82,15 +82,15 @@ public class GetAIConfig : Singleton<GetAIConfig>
             yield return www.SendWebRequest();
             // A failed request or an empty body leaves that table as it was and only clears
             // allSucess; the other files still load.
-            var date = www.isNetworkError || www.isHttpError ? null : SerializationUtil.FromJson<AIConfig[]>(www.downloadHandler.data);
+            var data = www.isNetworkError || www.isHttpError ? null : SerializationUtil.FromJson<AIConfig[]>(www.downloadHandler.data);
             www.Dispose();
-            if (date == null)
+            if (data == null)
             {
                 allSucess = false;
             }
             else
             {
-                foreach (var item in date)
+                foreach (var item in data)
                 {
                     // Remote values overwrite bundled ones with the same name; new names are
                     // added.

@@ -21,15 +21,15 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
 {
     bool _hasInit;
 
-    public AllSkillConfig[] _composeCarPrizeCfg;
+    public AllSkillConfig[] _allSkillCfg;
 
-    string _backTipsConfigPath = "Config/AllSkillConfig";
+    string _configPath = "Config/AllSkillConfig";
 
     public void Init()
     {
         if (_hasInit)
             return;
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_backTipsConfigPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             AllSkillConfig[] textsData = SerializationUtil.FromJson<AllSkillConfig[]>(completeTextAsset.bytes);
@@ -40,7 +40,7 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
             }
             else
             {
-                _composeCarPrizeCfg = textsData;
+                _allSkillCfg = textsData;
             }
         }
         _hasInit = true;
@@ -49,9 +49,9 @@ public class GetAllSkillCfg : Singleton<GetAllSkillCfg>
     public AllSkillConfig GetSkillConfig(int id)
     {
         Init();
-        for (int i =0;i< _composeCarPrizeCfg.Length;i++)
+        for (int i =0;i< _allSkillCfg.Length;i++)
         {
-            var item = _composeCarPrizeCfg[i];
+            var item = _allSkillCfg[i];
             if (item.ID == id)
                 return item;
         }

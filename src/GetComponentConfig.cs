@@ -32,7 +32,7 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
 
     AIComponentConfig[] _Configs;
 
-    string _AILevelConfgiPath = "Config/GetAIComponentConfig";
+    string _configPath = "Config/GetAIComponentConfig";
 
     List<List<CarPartHandBook>> _HandBooks = new List<List<CarPartHandBook>>();
 
@@ -52,22 +52,22 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
         foreach (var key in Singleton<GlobaldataManager>.Instance.ParsHandBook.Keys)
         {
             var Item = Singleton<GlobaldataManager>.Instance.ParsHandBook[key];
-            _HandBooks[(int)Item.PartType].Add(Item);
+            _HandBooks[Item.PartType].Add(Item);
         }
 
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
-            AIComponentConfig[] _Configs1 = SerializationUtil.FromJson<AIComponentConfig[]>(completeTextAsset.bytes);
+            AIComponentConfig[] rows = SerializationUtil.FromJson<AIComponentConfig[]>(completeTextAsset.bytes);
 
-            if (_Configs1 == null || _Configs1.Length == 0)
+            if (rows == null || rows.Length == 0)
             {
                 Debug.LogError("BacktipsData has errors !");
 
             }
             else
             {
-                _Configs = _Configs1;
+                _Configs = rows;
             }
         }
         _hasInit = true;
@@ -79,8 +79,7 @@ public class GetAIComponentConfig : Singleton<GetAIComponentConfig>
     {
         FileStream fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read);
         IExcelDataReader excelReader = ExcelReaderFactory.CreateBinaryReader(fileStream);
-        DataSet resultSet = excelReader.AsDataSet();
-        return resultSet;
+        return excelReader.AsDataSet();
     }
     
 

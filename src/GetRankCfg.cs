@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class GetRankCfg : Singleton<GetRankCfg> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/RankConfig";
+    string _configPath = "Config/RankConfig";
   
-    public RankConfig[] _carProfitCfg;
+    public RankConfig[] _rankCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -15,19 +15,19 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 
-                RankConfig[] backTipsArray = SerializationUtil.FromJson<RankConfig[]>(asset.bytes);
+                RankConfig[] rows = SerializationUtil.FromJson<RankConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _carProfitCfg = backTipsArray;
+                    _rankCfg = rows;
                 }
             }
 
@@ -40,12 +40,12 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     /// </summary>
     public int GetUnlockStarNum(int index) {
         Init();
-        if (index >= _carProfitCfg.Length)
+        if (index >= _rankCfg.Length)
         {
             Debug.LogError("Index Out of Range!");
             return -1;
         }
-        return _carProfitCfg[index].unlockStarNum;
+        return _rankCfg[index].unlockStarNum;
     }
     /// <summary>
     /// index is an array position, not RankConfig.id.
@@ -53,7 +53,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     public string GetRank(int index)
     {
              Init();
-        return _carProfitCfg[index].rank;
+        return _rankCfg[index].rank;
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public class GetRankCfg : Singleton<GetRankCfg> {
     public int GetPrize(int index)
     {
              Init();
-        return _carProfitCfg[index].getPrize;
+        return _rankCfg[index].getPrize;
     }
     
 }

@@ -4,8 +4,8 @@ using UnityEngine;
 /// </summary>
 public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     bool _hasInit = false;
-    string _AILevelConfgiPath = "Config/ResultCoinConfig";
-    private ResultCoinConfig[] _AiLevelDatas = null;
+    string _configPath = "Config/ResultCoinConfig";
+    private ResultCoinConfig[] _resultCoinCfg = null;
     public bool _hasNetInit;
     /// <summary>
     /// 初始化．
@@ -14,16 +14,16 @@ public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
 
             if (asset != null)
             {
 
                 // Unlike the other tables, the parsed result is stored even when it is null or
                 // empty.
-                _AiLevelDatas = SerializationUtil.FromJson<ResultCoinConfig[]>(asset.bytes);
+                _resultCoinCfg = SerializationUtil.FromJson<ResultCoinConfig[]>(asset.bytes);
 
-                if (_AiLevelDatas == null || _AiLevelDatas.Length == 0)
+                if (_resultCoinCfg == null || _resultCoinCfg.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
@@ -40,7 +40,7 @@ public class GetResultCoinConfig : Singleton<GetResultCoinConfig> {
     /// </summary>
     public ResultCoinConfig GetConfig(int level) {
         Init();
-        return _AiLevelDatas[level];
+        return _resultCoinCfg[level];
     }
 }
 /// <summary>

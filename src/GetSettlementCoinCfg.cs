@@ -4,9 +4,9 @@ using UnityEngine;
 /// </summary>
 public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/SettlementCoinConfig";
+    string _configPath = "Config/SettlementCoinConfig";
   
-    public SettlementCoinConfig[] _composeCarPrizeCfg;
+    public SettlementCoinConfig[] _settlementCoinCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -14,19 +14,19 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 
-                SettlementCoinConfig[] backTipsArray = SerializationUtil.FromJson<SettlementCoinConfig[]>(asset.bytes);
+                SettlementCoinConfig[] rows = SerializationUtil.FromJson<SettlementCoinConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _composeCarPrizeCfg = backTipsArray;
+                    _settlementCoinCfg = rows;
                 }
             }
 
@@ -40,14 +40,14 @@ public class GetSettlementCoinCfg : Singleton<GetSettlementCoinCfg> {
        public long GetCoinNum(int level)
     {
         Init();
-        if(level >= _composeCarPrizeCfg.Length) {
+        if(level >= _settlementCoinCfg.Length) {
             Debug.LogError("Level out of range!");
             return 0;
         }
         long coinNum;
         // coinNum is stored as text so values beyond int range survive the JSON. TryParse leaves 0
         // for unparsable text, e.g. "12a" gives 0.
-        long.TryParse(_composeCarPrizeCfg[level].coinNum, out coinNum);
+        long.TryParse(_settlementCoinCfg[level].coinNum, out coinNum);
         return coinNum;
     }
 }

@@ -4,9 +4,9 @@ using UnityEngine;
 /// </summary>
 public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/ShowCarProfitConfig";
+    string _configPath = "Config/ShowCarProfitConfig";
   
-    public ShowCarProfitConfig[] _carProfitCfg;
+    public ShowCarProfitConfig[] _showCarProfitCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -14,19 +14,19 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 
-                ShowCarProfitConfig[] backTipsArray = SerializationUtil.FromJson<ShowCarProfitConfig[]>(asset.bytes);
+                ShowCarProfitConfig[] rows = SerializationUtil.FromJson<ShowCarProfitConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _carProfitCfg = backTipsArray;
+                    _showCarProfitCfg = rows;
                 }
             }
 
@@ -41,7 +41,7 @@ public class GetShowCarProfitCfg : Singleton<GetShowCarProfitCfg> {
     {
         Init();
         // long.Parse throws on null or non-numeric text, whereas GetCoinNum yields 0 in that case.
-        return  long.Parse(_carProfitCfg[level].showNum);
+        return  long.Parse(_showCarProfitCfg[level].showNum);
     }
 }
 /// <summary>

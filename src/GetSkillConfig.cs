@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GetSkillConfig : Singleton<GetSkillConfig> {
     bool _hasInit = false;
-    string _AILevelConfgiPath = "Config/SkillConfig";
+    string _configPath = "Config/SkillConfig";
 
     /// <summary>
     /// 初始化．
@@ -14,20 +14,20 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
 
             if (asset != null)
             {
-                SkillConfig[] backTipsArray = SerializationUtil.FromJson<SkillConfig[]>(asset.bytes);
+                SkillConfig[] rows = SerializationUtil.FromJson<SkillConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
 
-                    foreach (SkillConfig item in backTipsArray)
+                    foreach (SkillConfig item in rows)
                     {
                         if (!_Dics.ContainsKey(item.SkillName))
                         {
@@ -80,12 +80,12 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
                 speedSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
                 return speedSkill;
             case "Banana":
-                BananaSkillData BananaSkill = new BananaSkillData() { 
+                BananaSkillData bananaSkill = new BananaSkillData() { 
                     ColdTime = config.SkillCold ,
                    BananaNum  = config.BananaNum
                 };
-                BananaSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
-                return BananaSkill;
+                bananaSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
+                return bananaSkill;
             case "Hammer":
                 HammerSkillData HammerSkill = new HammerSkillData() { 
                     DizzyTime = config.DizzyTime ,
@@ -94,12 +94,12 @@ public class GetSkillConfig : Singleton<GetSkillConfig> {
                 HammerSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
                 return HammerSkill;
             case "Boom":
-                BoomSkillData Booomskill = new BoomSkillData() { 
+                BoomSkillData boomSkill = new BoomSkillData() { 
                   BoomDamage = config.BoomDamage ,
                   ColdTime = config.SkillCold 
                 };
-                Booomskill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
-                return Booomskill;
+                boomSkill.SkillMode = config.SkillContinue ? SkillMode.Continue : SkillMode.Instant;
+                return boomSkill;
         }
          return null;
     }

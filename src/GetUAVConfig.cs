@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class GetUAVConfig : Singleton<GetUAVConfig> {
     bool _hasInit = false;
-    string _backTipsConfigPath = "Config/UAVConfig";
+    string _configPath = "Config/UAVConfig";
   
-    public UAVConfig[] _composeCarPrizeCfg;
+    public UAVConfig[] _uavCfg;
                                              /// <summary>
                                              /// 初始化．
                                              /// </summary>
@@ -15,19 +15,19 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
     {
         if (!_hasInit)
         {
-            TextAsset asset = Resources.Load<TextAsset>(_backTipsConfigPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
             if (asset != null)
             {
 
-                UAVConfig[] backTipsArray = SerializationUtil.FromJson<UAVConfig[]>(asset.bytes);
+                UAVConfig[] rows = SerializationUtil.FromJson<UAVConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
-                    _composeCarPrizeCfg = backTipsArray;
+                    _uavCfg = rows;
                 }
             }
 
@@ -40,9 +40,9 @@ public class GetUAVConfig : Singleton<GetUAVConfig> {
     /// </summary>
     public UAVConfig GetUAVCfg(int id) {
         Init();
-        for (int i = 0; i < _composeCarPrizeCfg.Length; i++) {
-            if(_composeCarPrizeCfg[i].partId == id) {
-                return _composeCarPrizeCfg[i];
+        for (int i = 0; i < _uavCfg.Length; i++) {
+            if(_uavCfg[i].partId == id) {
+                return _uavCfg[i];
             }
         }
         Debug.LogError("Config Don't has This ID!");

@@ -7,7 +7,7 @@ using UnityEngine;
 public class GetWeaponConfig : Singleton<GetWeaponConfig>
 {
     bool _hasInit = false;
-    string _AILevelConfgiPath = "Config/WeponPropertyConfig";
+    string _configPath = "Config/WeponPropertyConfig";
     private List<List<WeaponProperty>> _Configs = new List<List<WeaponProperty>>();
     /// <summary>
     /// 初始化．
@@ -20,21 +20,21 @@ public class GetWeaponConfig : Singleton<GetWeaponConfig>
             for(int i = 0; i < 7;i++) {
                 _Configs.Add(new List<WeaponProperty>());
             }
-            TextAsset asset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+            TextAsset asset = Resources.Load<TextAsset>(_configPath);
 
             if (asset != null)
             {
 
-                WeponPropertyConfig[] backTipsArray = SerializationUtil.FromJson<WeponPropertyConfig[]>(asset.bytes);
+                WeponPropertyConfig[] rows = SerializationUtil.FromJson<WeponPropertyConfig[]>(asset.bytes);
 
-                if (backTipsArray == null || backTipsArray.Length == 0)
+                if (rows == null || rows.Length == 0)
                 {
                     Debug.LogError("BacktipsData has errors !");
                 }
                 else
                 {
 
-                    foreach (var item in backTipsArray)
+                    foreach (var item in rows)
                     {
                         // Rows are appended in file order, so within a rarity the list position
                         // equals star minus one. Rows must be sorted by StartNum with no gaps.
