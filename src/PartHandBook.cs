@@ -16,7 +16,7 @@ public class GetHandBookConfig : Singleton<GetHandBookConfig>
 {
     bool _hasInit;
 
-    string _AILevelConfgiPath = "Config/PartHandBook";
+    string _configPath = "Config/PartHandBook";
 
     Dictionary<int, HandBook> _dics = new Dictionary<int, HandBook>();
 
@@ -26,7 +26,7 @@ public class GetHandBookConfig : Singleton<GetHandBookConfig>
             return;
 
 
-        TextAsset completeTextAsset = Resources.Load<TextAsset>(_AILevelConfgiPath);
+        TextAsset completeTextAsset = Resources.Load<TextAsset>(_configPath);
         if (completeTextAsset != null)
         {
             HandBook[] AllData = SerializationUtil.FromJson<HandBook[]>(completeTextAsset.bytes);
