@@ -57,11 +57,11 @@ public class TipsPageManager : MonoBehaviour
 
     public void ShowUnlockNewScene()
     {
-        base.gameObject.SetActive(value: true);
-        newCarTips.SetActive(value: false);
-        adTips.SetActive(value: false);
-        newCarRoot.gameObject.SetActive(value: false);
-        newSceneTips.SetActive(value: true);
+        gameObject.SetActive(true);
+        newCarTips.SetActive(false);
+        adTips.SetActive(false);
+        newCarRoot.gameObject.SetActive(false);
+        newSceneTips.SetActive(true);
         sceneName.text = Singleton<GetGameSceneCfg>.Instance.GetSceneName(Singleton<GlobaldataManager>.Instance.maxSceneLevel);
         Texture2D texture2D = Resources.Load("dituSprite/" + Singleton<GlobaldataManager>.Instance.maxSceneLevel) as Texture2D;
         sceneImg.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
@@ -69,20 +69,20 @@ public class TipsPageManager : MonoBehaviour
 
     public void ShowAdTips()
     {
-        base.gameObject.SetActive(value: true);
-        newCarTips.SetActive(value: false);
-        newSceneTips.SetActive(value: false);
-        newCarRoot.gameObject.SetActive(value: true);
-        adTips.SetActive(value: true);
+        gameObject.SetActive(true);
+        newCarTips.SetActive(false);
+        newSceneTips.SetActive(false);
+        newCarRoot.gameObject.SetActive(true);
+        adTips.SetActive(true);
         if (Singleton<GlobaldataManager>.Instance.isFirstUseSpeedUp)
         {
-            _firstSpeedUp.SetActive(value: true);
-            _normalSpeedUp.SetActive(value: false);
+            _firstSpeedUp.SetActive(true);
+            _normalSpeedUp.SetActive(false);
         }
         else
         {
-            _normalSpeedUp.SetActive(value: true);
-            _firstSpeedUp.SetActive(value: false);
+            _normalSpeedUp.SetActive(true);
+            _firstSpeedUp.SetActive(false);
             MaiDian(0);
         }
     }
@@ -110,26 +110,26 @@ public class TipsPageManager : MonoBehaviour
             getDoubleBtn.transform.localScale = Vector3.one;
             getDoubleBtn.transform.DOScale(Vector3.one * 1.1f, 0.3f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
             _curLevel = level;
-            base.gameObject.SetActive(value: true);
-            newCarTips.SetActive(value: true);
-            newSceneTips.SetActive(value: false);
-            newCarRoot.gameObject.SetActive(value: true);
-            adTips.SetActive(value: false);
-            adCar.SetActive(value: false);
+            gameObject.SetActive(true);
+            newCarTips.SetActive(true);
+            newSceneTips.SetActive(false);
+            newCarRoot.gameObject.SetActive(true);
+            adTips.SetActive(false);
+            adCar.SetActive(false);
             // From level 40 on, the coin text, coin icon and double button are hidden and the
             // prize is zero, so _AutoGetPrize adds 0 coins.
             if (level >= 40)
             {
-                base.transform.Find("GetNewCar/Text (2)").gameObject.SetActive(value: false);
-                base.transform.Find("GetNewCar/coin").gameObject.SetActive(value: false);
-                base.transform.Find("GetNewCar/getDoubleButton").gameObject.SetActive(value: false);
+                transform.Find("GetNewCar/Text (2)").gameObject.SetActive(false);
+                transform.Find("GetNewCar/coin").gameObject.SetActive(false);
+                transform.Find("GetNewCar/getDoubleButton").gameObject.SetActive(false);
                 _prizeNum = 0L;
             }
             else
             {
-                base.transform.Find("GetNewCar/Text (2)").gameObject.SetActive(value: true);
-                base.transform.Find("GetNewCar/coin").gameObject.SetActive(value: true);
-                base.transform.Find("GetNewCar/getDoubleButton").gameObject.SetActive(value: true);
+                transform.Find("GetNewCar/Text (2)").gameObject.SetActive(true);
+                transform.Find("GetNewCar/coin").gameObject.SetActive(true);
+                transform.Find("GetNewCar/getDoubleButton").gameObject.SetActive(true);
                 // The prize is looked up by level + 1, matching _OnGetBtnClick and
                 // _OnGetDoubleBtnClick, which must use the same index.
                 _prizeNum = Singleton<GetComposeCarPrizeCfg>.Instance.GetPrize(level + 1);
@@ -167,7 +167,7 @@ public class TipsPageManager : MonoBehaviour
         // later uses go through the ad.
         if (Singleton<GlobaldataManager>.Instance.isFirstUseSpeedUp)
         {
-            base.gameObject.SetActive(value: false);
+            gameObject.SetActive(false);
             Singleton<GlobaldataManager>.Instance.isFirstUseSpeedUp = false;
             // The stored value is six minutes ahead of now, as local-time text; whatever reads
             // lastSpeedUpBeginTime must parse it with the same culture.
@@ -184,7 +184,7 @@ public class TipsPageManager : MonoBehaviour
         MaiDian_Click(0);
         MonoSingleton_OnlyGM<AdvertManager>.Instance.CreateRewardAd(delegate
         {
-            base.gameObject.SetActive(value: false);
+            gameObject.SetActive(false);
             Singleton<GlobaldataManager>.Instance.lastSpeedUpBeginTime = DateTime.Now.AddMinutes(6.0).ToString();
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.OnSpeedUpBtnClick();
         });
@@ -192,7 +192,7 @@ public class TipsPageManager : MonoBehaviour
 
     private void _OnCloseBtnClick()
     {
-        base.gameObject.SetActive(value: false);
+        gameObject.SetActive(false);
         if (Singleton<GlobaldataManager>.Instance.isPlaySound)
         {
             SoundManager.Instance.PlayOtherSound(SoundManager.OtherSound.click);
@@ -201,7 +201,7 @@ public class TipsPageManager : MonoBehaviour
 
     private void _OnCloseBtnClick_2()
     {
-        base.gameObject.SetActive(value: false);
+        gameObject.SetActive(false);
         MonoSingleton_OnlyGM<MyGameManager>.Instance.mainMgr.ShowPlayer();
         if (Singleton<GlobaldataManager>.Instance.isPlaySound)
         {
@@ -269,7 +269,7 @@ public class TipsPageManager : MonoBehaviour
             // This despawns through the BgModel's PlatformManager pool, while _AutoGetPrize uses
             // pMgr's pool for the same level.
             MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.BgModel.GetComponent<PlatformManager>().carPoolList[_curLevel].Despawn(_car);
-            this.gameObject.SetActive(value: false);
+            this.gameObject.SetActive(false);
         });
     }
 
@@ -282,12 +282,12 @@ public class TipsPageManager : MonoBehaviour
         Singleton<GlobaldataManager>.Instance.AddCoin((ulong)_prizeNum);
         MonoSingleton_OnlyGM<MyGameManager>.Instance.gMgr.SetCoinText();
         MonoSingleton_OnlyGM<MyGameManager>.Instance.pMgr.carPoolList[_curLevel].Despawn(_car);
-        base.gameObject.SetActive(value: false);
+        gameObject.SetActive(false);
     }
 
     private void _OnGoBtnClick()
     {
-        base.gameObject.SetActive(value: false);
+        gameObject.SetActive(false);
         // Jumps to the newest unlocked scene before SetBg, so the background is built for that
         // level.
         Singleton<GlobaldataManager>.Instance.sceneLevel = Singleton<GlobaldataManager>.Instance.maxSceneLevel;
