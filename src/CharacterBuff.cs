@@ -102,13 +102,13 @@ public class CharacterBuff : MonoBehaviour
         IsInGod = false;
         IsInDoubleCrit = false;
         IsInOneKill = false;
-        GoodeBuff.SetActive(value: false);
-        RecoverBuff.SetActive(value: false);
-        BirthSpeedUpBuff.SetActive(value: false);
-        SpeedUpBuff.SetActive(value: false);
-        GodBuff.SetActive(value: false);
-        RecoverBuff.SetActive(value: false);
-        SpeedDownBuff.SetActive(value: false);
+        GoodeBuff.SetActive(false);
+        RecoverBuff.SetActive(false);
+        BirthSpeedUpBuff.SetActive(false);
+        SpeedUpBuff.SetActive(false);
+        GodBuff.SetActive(false);
+        RecoverBuff.SetActive(false);
+        SpeedDownBuff.SetActive(false);
     }
 
     public void EffectBuff(Buff buff, bool showTips = false)
@@ -127,7 +127,7 @@ public class CharacterBuff : MonoBehaviour
                 _CharacterStatus.Hp = _CharacterStatus.MaxHp;
             }
             _CharacterStatus.SetHpUI(_CharacterStatus.Hp, anim: true, hp);
-            MonoSingleton_OnlyGM<EffectManager>.instance.CreateJiaXueEffect(base.transform.position, base.transform.rotation);
+            MonoSingleton_OnlyGM<EffectManager>.instance.CreateJiaXueEffect(transform.position, transform.rotation);
             if (showTips)
             {
                 _CharacterStatus.CreateBuffTips(BuffType.HP);
@@ -256,7 +256,7 @@ public class CharacterBuff : MonoBehaviour
         if (!IsInGod)
         {
             IsInGod = true;
-            GoodeBuff.SetActive(value: true);
+            GoodeBuff.SetActive(true);
             StartCoroutine(CheckGodEnd());
         }
     }
@@ -269,7 +269,7 @@ public class CharacterBuff : MonoBehaviour
             yield return delay;
             LeftTime--;
         }
-        GoodeBuff.SetActive(value: false);
+        GoodeBuff.SetActive(false);
         IsInGod = false;
     }
 
@@ -298,7 +298,7 @@ public class CharacterBuff : MonoBehaviour
             RemoveSpeedUp();
             isInSpeedUp = true;
             _CharacterStatus.ChMotor.SpeedUp(0.2f);
-            _CharacterStatus.ChBuff.SpeedUpBuff.SetActive(value: true);
+            _CharacterStatus.ChBuff.SpeedUpBuff.SetActive(true);
             buffCountDown = ShowOtherBuffCutDown(BuffType.SpeedUp, 3, 3);
             Scheduler.Instance.RunOnce(RemoveSpeedUp, 3f);
             return;
@@ -309,7 +309,7 @@ public class CharacterBuff : MonoBehaviour
         }
         isInSpeedUp = true;
         _CharacterStatus.ChMotor.SpeedUp(0.2f);
-        _CharacterStatus.ChBuff.SpeedUpBuff.SetActive(value: true);
+        _CharacterStatus.ChBuff.SpeedUpBuff.SetActive(true);
         buffCountDown = ShowOtherBuffCutDown(BuffType.SpeedUp, 3, 3);
         Scheduler.Instance.RunOnce(RemoveSpeedUp, 3f);
     }
@@ -317,7 +317,7 @@ public class CharacterBuff : MonoBehaviour
     public void RemoveSpeedUp()
     {
         isInSpeedUp = false;
-        _CharacterStatus.ChBuff.SpeedUpBuff.SetActive(value: false);
+        _CharacterStatus.ChBuff.SpeedUpBuff.SetActive(false);
         // This has to undo exactly the 0.2 added in GetSpeedUpBuff, or the motor speed drifts with
         // each pickup.
         _CharacterStatus.ChMotor.SpeedUp(-0.2f);
