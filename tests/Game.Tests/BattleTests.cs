@@ -122,7 +122,8 @@ namespace Game.Tests
             item.transform.position = p.transform.position;
             DriveToCentre(s, 1.5f);
             Assert.True(p.transform.localScale.x > 1.2f);
-            Assert.Equal(30 * (1 + (p.transform.localScale.x - 1) / 2.5f), s.Camera.transform.position.y - p.transform.position.y, 1);
+            // The camera eases there; the eaten item comes back elsewhere and may be eaten again on the way.
+            Assert.True(Engine.RunUntil(() => Math.Abs(30 * (1 + (p.transform.localScale.x - 1) / 2.5f) - (s.Camera.transform.position.y - p.transform.position.y)) < 0.05f, 2f));
             Assert.Empty(Engine.Errors);
         }
 
